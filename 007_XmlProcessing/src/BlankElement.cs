@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace XmlProcessing
+{
+    /// <summary>
+    /// Has no members; it serializes to an empty element.
+    /// </summary>
+    public class BlankElement
+    {
+        public BlankElement()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using RALTAZO.DataProcessing;
+using GeometryProcessing.NatsBuilder;
+
+namespace XmlProcessing
+{
+    /// <summary>
+    /// Abstract base for unit kinds.
+    /// </summary>
+    public abstract class MeasurementUnitType : BaseXmlExhangeClass
+    {
+
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using RALTAZO.DataProcessing;
+using GeometryProcessing.NatsBuilder;
+
+namespace XmlProcessing
+{
+    /// <summary>
+    /// XmlInclude registers the subclasses so the serializer can handle both kinds.
+    /// </summary>
+    [XmlInclude(typeof(NaturalPersonInfo))]
+    [XmlInclude(typeof(LegalEntityInfo))]
+    public abstract class Person : BaseXmlExhangeClass { }
+}
