@@ -179,7 +179,80 @@ namespace RALTAZO.DataProcessing
     Local,
     [Description("Невідома")]
     [DescriptionService("Unknown")]
-    Unknown
+    Unknown,
+    //Геоэксом не использует, но испольуем для всех геодезических данных
+    [Description("WGS-84 (геодезичні координати)")]
+    [DescriptionService("GenWGS84")]
+    GenWGS84,
+    /// <summary>
+    /// СК-42 (поясная система координат)
+    /// </summary>
+    [Description("СК-42 6°")]
+    [DescriptionService("SC-42 6°")]
+    SC42_6,
+    /// <summary>
+    /// СК-63 Укр геодезическая система
+    /// </summary>
+    [Description("СК-63 (геодезичні координати)")]
+    [DescriptionService("SC-63 D")]
+    SC63_D,
+    /// <summary>
+    /// С63 Мск (3-градусная зона)
+    /// </summary>
+    [Description("СК-63 3°")]
+    [DescriptionService("SC-63 3°")]
+    SC63_3,
+    /// <summary>
+    /// С63 Мск (6-градусная зона)
+    /// </summary>
+    [Description("СК-63 6°")]
+    [DescriptionService("SC-63 6°")]
+    SC63_6,
+    /// <summary>
+    /// Мск Укр геодезическая система
+    /// </summary>
+    [Description("МСК-63")]
+    [DescriptionService("SC-63 K")]
+    SC63_K,
+    /// <summary>
+    /// м СК63 (м)
+    /// </summary>
+    [Description("СК-63 (м)")]
+    [DescriptionService("SC-63 M")]
+    SC63_M,
+    /// <summary>
+    /// С63 Мск (в прямоуг. координатах)
+    /// </summary>
+    [Description("СК-63 (прямокутні координати)")]
+    [DescriptionService("SC-63 Rectangular")]
+    SC63_Rectangular,
+    /// <summary>
+    /// Правобережець Киев (поясная система координат)
+    /// </summary>
+    [Description("ПК")]
+    [DescriptionService("PK")]
+    PK,
+    /// <summary>
+    /// Система координат Пулково-1942 (Гаусса-Крюгера) (ПТК)
+    /// </summary>
+    [Description("ПТК")]
+    [DescriptionService("PTK")]
+    PTK,
+    [Description("СК-93")]
+    [DescriptionService("SC-93")]
+    SC93,
+    [Description("СК-93 3°")]
+    [DescriptionService("SC-93 3°")]
+    SC93_3Deg,
+    [Description("WAAS")]
+    [DescriptionService("WAAS")]
+    WAAS,
+    /// <summary>
+    /// Для проекций Крюгера
+    /// </summary>
+    [Description("Гаусса-Крюгера")]
+    [DescriptionService("KRUGER")]
+    KRUGER
   }
 
   /// <summary>

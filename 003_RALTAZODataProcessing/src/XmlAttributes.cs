@@ -51,80 +51,6 @@ namespace RALTAZO.DataProcessing
     }
 
     /// <summary>
-    /// The values are consecutive from 0 (None is -1); GetCoordinateSystemTypeHelpers depends on
-    /// this and on KRUGER being last.
-    /// </summary>
-    public enum CoordinateSystemType
-    {
-        None = -1,
-        GenWGS84,
-        //Геоэксом не использует, но испольуем для всех геодезических данных
-        SC42, 
-        /// <summary>
-        /// СК-42 (поясная система координат)
-        /// </summary>
-        SC42_6, 
-        SC42_3, 
-        /// <summary>
-        /// СК-63 Укр геодезическая система
-        /// </summary>
-        SC63_D, 
-        /// <summary>
-        /// СК-63 Национальная геодезическая система координат здания
-        /// </summary>
-        SC63_X, 
-        /// <summary>
-        /// м СК63 (м)
-        /// </summary>
-        SC63_M,
-        /// <summary>
-        /// Мск Укр геодезическая система
-        /// </summary>
-        SC63_K, 
-        /// <summary>
-        /// Мск Национальная геодезическая система координат самолета
-        /// </summary>
-        SC63_P,
-        /// <summary>
-        /// Мск Национальная геодезическая система координат телевышки
-        /// </summary>
-        SC63_T,
-        SC63_C,
-        /// <summary>
-        /// С63 Мск (в прямоуг. координатах)
-        /// </summary>
-        SC63_Rectangular, 
-        /// <summary>
-        /// СК-63 (геодезическая)
-        /// </summary>
-        SC63, 
-        /// <summary>
-        /// С63 Мск (6-градусная зона)
-        /// </summary>
-        SC63_6, 
-        /// <summary>
-        /// С63 Мск (3-градусная зона)
-        /// </summary>
-        SC63_3, 
-        /// <summary>
-        /// Система координат Пулково-1942 (Гаусса-Крюгера) (ПТК)
-        /// </summary>
-        PTK, 
-        /// <summary>
-        /// Правобережець Киев (поясная система координат)
-        /// </summary>
-        PK, 
-        SC93, 
-        SC93_3Deg, 
-        WAAS,
-	    /// <summary>
-	    /// Для проекций Крюгера
-	    /// </summary>
-	    KRUGER
-    }
-
-
-    /// <summary>
     /// Вспомогательный класс, предоставляющий названия типов системы координат для отображения и для сохранения в файле
     /// </summary>
     public class CoordinateSystemTypeHelper
@@ -151,16 +77,16 @@ namespace RALTAZO.DataProcessing
         {
             List<CoordinateSystemTypeHelper> listNamesTitlesCoordinateSystemTypes = new List<CoordinateSystemTypeHelper>();
 
-            // Walks every value from 0 to KRUGER by its integer value, so None is never listed,
-            // and a value added after KRUGER would be missed.
-            for (int i = 0; i < (int)CoordinateSystemType.KRUGER + 1; i++)
+            // Walks every value of the enum but None, so None is never listed.
+            foreach (CoordinateSystemType currType in Enum.GetValues(typeof(CoordinateSystemType)))
             {
-                CoordinateSystemType currType = (CoordinateSystemType)i;
+                if (currType == CoordinateSystemType.None)
+                    continue;
 
-                if (excludeCoordinateSystemType == null || Array.IndexOf(excludeCoordinateSystemType, (CoordinateSystemType)i) < 0)
+                if (excludeCoordinateSystemType == null || Array.IndexOf(excludeCoordinateSystemType, currType) < 0)
                     listNamesTitlesCoordinateSystemTypes.Add(new CoordinateSystemTypeHelper() 
-                    { SystemName = Enum.GetName(typeof(CoordinateSystemType), (CoordinateSystemType)i),
-                      SystemTitle = CoordinateSystemTypeHelper.GetSystemTitle((CoordinateSystemType)i) });
+                    { SystemName = Enum.GetName(typeof(CoordinateSystemType), currType),
+                      SystemTitle = CoordinateSystemTypeHelper.GetSystemTitle(currType) });
             }
 
             return listNamesTitlesCoordinateSystemTypes;

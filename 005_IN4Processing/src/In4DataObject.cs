@@ -1730,7 +1730,7 @@ namespace IN4Processing
                                             // instances.
                                             lock (lockVectOper)
                                             {
-                                                if (vecOp.DoOperation(OperationType.Clip, tmpPol1, tmpPol2, ref intersectionResult))
+                                                if (vecOp.DoOperation(OperationType.Intersection, tmpPol1, tmpPol2, out intersectionResult))
                                                 {
                                                     Geometries.GeoPolygon tmpPol = Convertor.FromShape(intersectionResult as ShpPolygon) as Geometries.GeoPolygon;
                                                     if (tmpPol != null && tmpPol.Points != null && tmpPol.Points.Count > 2)

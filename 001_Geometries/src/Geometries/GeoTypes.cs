@@ -38,6 +38,11 @@ namespace Geometries
         /// <summary>
         /// Ломаная
         /// </summary>
-        Polyline = 5
+        Polyline = 5,
+
+        /// <summary>
+        /// Окружность (условный знак легенды радиусом Radius)
+        /// </summary>
+        Circle = 6
     }
 }

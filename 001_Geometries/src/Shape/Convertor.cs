@@ -99,12 +99,12 @@ namespace Shape
                                 if (orientation == PolygonOrientation.Counterclockwise)
                                 {
                                     // Дырка - против часовой стрелки
-                                    currentParent.Holes.Add(part);
+                                    currentParent.AddHole(part);
                                 }
                                 else if (orientation == PolygonOrientation.Clockwise)
                                 {
                                     // Остров - по часовой стрелке
-                                    polygon.Islands.Add(part);
+                                    polygon.AddIsland(part);
                                     // Later counterclockwise parts become holes of this island
                                     // rather than of the outer ring, so part order in the record
                                     // decides nesting.

@@ -189,7 +189,7 @@ namespace GIS
 			// the map-space centroid.
 			transform.InvertTransformSize(ref textSize);
 
-			if(geoObject.GeoType == GeoTypes.geoPoint)
+			if(geoObject.GeoType == GeoTypes.Point)
 			{
 				// Position is a flag set: Top wins over Bottom and Left wins over Right; with
 				// neither flag on an axis the text is centred on it. Bottom or Right leaves the
@@ -212,11 +212,11 @@ namespace GIS
 					textUpperLeftCorner.X -= textSize.Width / 2;
 				}
 			}
-			else if(geoObject.GeoType == GeoTypes.geoPolyline)
+			else if(geoObject.GeoType == GeoTypes.Polyline)
 			{
 				// Only the first two points set the angle, so the polyline needs at least two
 				// points; a longer line is rotated along its first segment only.
-				if((Position & LabelPosition.FollowSegment) > 0)
+				if((Position & LabelPosition.AlongLine) > 0)
 				{
 					transformation = new System.Drawing.Drawing2D.Matrix();
 
@@ -259,7 +259,7 @@ namespace GIS
 					textUpperLeftCorner.X -= textSize.Width / 2;
 				}
 			}
-			else if(geoObject.GeoType == GeoTypes.geoPolygon)
+			else if(geoObject.GeoType == GeoTypes.Polygon)
 			{
 				if((Position & LabelPosition.Top) > 0)
 				{
@@ -279,7 +279,7 @@ namespace GIS
 					textUpperLeftCorner.X -= textSize.Width / 2;
 				}
 			}
-			else if(geoObject.GeoType == GeoTypes.geoSegment)
+			else if(geoObject.GeoType == GeoTypes.Segment)
 			{
 				if((Position & LabelPosition.Top) > 0)
 				{

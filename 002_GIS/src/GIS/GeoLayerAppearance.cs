@@ -16,7 +16,11 @@ namespace GIS
         {
             Transparent,
             Solid,
-            Hatch
+            Hatch,
+            /// <summary>
+            /// Filled with FillColor like Solid.
+            /// </summary>
+            Custom
         }
 
         float lineWith = 1f;

@@ -89,7 +89,7 @@ namespace Geometries.Visualization
         //-------------------------------------
         public virtual void Draw(GISControl gisControl, Graphics g, GeoLayer layer, GeoLayerAppearance appearance)
         {
-            if (layer.Appearance != null)
+            if (appearance != null)
             {
                 g.SmoothingMode = SmoothingMode.HighQuality;
             }
@@ -98,7 +98,7 @@ namespace Geometries.Visualization
 
             // With Transparent fill the brush field is left as it was; DrawPolygon and DrawPoint
             // skip filling in that case, so the old brush is never used.
-            if (appearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid)
+            if (appearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid || appearance.FillStyle == GeoLayerAppearance.FillingStyle.Custom)
             {
                 brush = new SolidBrush(appearance.FillColor);
             }
@@ -121,7 +121,7 @@ namespace Geometries.Visualization
                             }
                             case GeoTypes.Polyline:
                             {
-                                DrawLine(gisControl, g, geoObject as GeoLine, appearance);
+                                DrawLine(gisControl, g, geoObject, appearance);
                                 break;
                             }
                             case GeoTypes.Line:
@@ -219,7 +219,7 @@ namespace Geometries.Visualization
         }
 
         //-------------------------------------
-        protected virtual void DrawLine(GISControl gisControl, Graphics g, GeoLine line, GeoLayerAppearance appearance)
+        protected virtual void DrawLine(GISControl gisControl, Graphics g, GeoObject line, GeoLayerAppearance appearance)
         {
             // Unlike polygons, a line with null Points is not guarded here and will throw.
             PointD[] points = line.Points.ToArray();

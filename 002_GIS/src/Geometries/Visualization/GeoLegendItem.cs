@@ -2,7 +2,6 @@ using System;
 using GIS;
 using System.Drawing;
 using System.Windows.Forms;
-using Geometries.Visualization.Properties;
 
 namespace Geometries.Visualization
 {
@@ -44,6 +43,11 @@ namespace Geometries.Visualization
             {
                 this.Name = layer.Description;
             }
+        }
+
+        public GeoLegendItem(string name, LegendItem owner, GeoLayer layer)
+            : this(name, owner, layer, null)
+        {
         }
 
         public GeoLegendItem(string name, LegendItem owner, LayerAppearance appearance)
@@ -115,7 +119,7 @@ namespace Geometries.Visualization
             Pen pen = new Pen(layerAppearance.LineColor, 1.0f);
             Brush brush = null;
 
-            if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid)
+            if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid || layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Custom)
                 brush = new SolidBrush(layerAppearance.FillColor);
             else if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Hatch)
                 brush = new System.Drawing.Drawing2D.HatchBrush(layerAppearance.FillHatchStyle, layerAppearance.LineColor, layerAppearance.FillColor);
@@ -125,7 +129,7 @@ namespace Geometries.Visualization
             // An undefined layer type falls back to the first object's type; an empty layer gives
             // no symbol.
             GeoTypes type = layer.GeoType;
-            if (type == GeoTypes.UNDEFINED && layer.Objects.Count > 0)
+            if (type == GeoTypes.Unknown && layer.Objects.Count > 0)
             {
                 GeoObject geoObject = layer.Objects[0];
                 type = geoObject.GeoType;
@@ -136,28 +140,28 @@ namespace Geometries.Visualization
 
             switch (type)
             {
-                case GeoTypes.POLYGON:
+                case GeoTypes.Polygon:
                 case
-                    GeoTypes.RECTANGLE:
+                    GeoTypes.Rectangle:
                     {
-                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.NoFill && brush != null)
+                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
                             g.FillRectangle(brush, rectangle);
                         }
                         g.DrawRectangle(pen, rectangle);
                     }
                     break;
-                 case GeoTypes.POLILYNE:
+                 case GeoTypes.Polyline:
                     {
                         g.DrawLine(pen, rectangle.X, rectangle.Y + rectangle.Height / 2, rectangle.Right, rectangle.Y + rectangle.Height / 2);
                     }
                     break;
-                case GeoTypes.POINT:
+                case GeoTypes.Point:
                     {
                         g.DrawLine(pen, rectangle.X, rectangle.Y + rectangle.Height / 2, rectangle.Right, rectangle.Y + rectangle.Height / 2);
                     }
                     break;
-                case GeoTypes.CIRCLE:
+                case GeoTypes.Circle:
                     {
                         Rectangle ellipseRect = new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
                         // The radius shrinks the circle only when it fits inside both half-sides;
@@ -180,7 +184,7 @@ namespace Geometries.Visualization
                             ellipseRect.Width -= d * 2;
                             ellipseRect.Height -= d * 2;
                         }
-                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.NoFill && brush != null)
+                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
                             g.FillEllipse(brush, ellipseRect);
                         }

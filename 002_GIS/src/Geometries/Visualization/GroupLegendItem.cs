@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GIS;
 using System.Drawing;
 using System.Windows.Forms;
-using Geometries.Visualization.Properties;
 
 namespace Geometries.Visualization
 {

@@ -50,7 +50,7 @@ namespace Geometries.Visualization
             Pen pen = new Pen(layerAppearance.LineColor, 1.0f);
             Brush brush = null;
 
-            if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid)
+            if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Solid || layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Custom)
                 brush = new SolidBrush(layerAppearance.FillColor);
             else if (layerAppearance.FillStyle == GeoLayerAppearance.FillingStyle.Hatch)
                 brush = new System.Drawing.Drawing2D.HatchBrush(layerAppearance.FillHatchStyle, layerAppearance.LineColor, layerAppearance.FillColor);
@@ -60,7 +60,7 @@ namespace Geometries.Visualization
             GeoTypes type = layer.GeoType;
             // A layer with an undefined shape type takes the type of its first object; an empty
             // undefined layer gets no symbol.
-            if (type == GeoTypes.UNDEFINED && layer.Objects.Count > 0)
+            if (type == GeoTypes.Unknown && layer.Objects.Count > 0)
             {
                 GeoObject geoObject = layer.Objects[0];
                 type = geoObject.GeoType;
@@ -71,30 +71,30 @@ namespace Geometries.Visualization
 
             switch (type)
             {
-                case GeoTypes.POLYGON:
+                case GeoTypes.Polygon:
                 case
-                    GeoTypes.RECTANGLE:
+                    GeoTypes.Rectangle:
                     {
-                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.NoFill && brush != null)
+                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
                             g.FillRectangle(brush, rectangle);
                         }
                         g.DrawRectangle(pen, rectangle);
                     }
                     break;
-                case GeoTypes.POLILYNE:
+                case GeoTypes.Polyline:
                     {
                         // Lines and points are both shown as a horizontal stroke through the
                         // vertical middle of the rectangle.
                         g.DrawLine(pen, rectangle.X, rectangle.Y + rectangle.Height / 2, rectangle.Right, rectangle.Y + rectangle.Height / 2);
                     }
                     break;
-                case GeoTypes.POINT:
+                case GeoTypes.Point:
                     {
                         g.DrawLine(pen, rectangle.X, rectangle.Y + rectangle.Height / 2, rectangle.Right, rectangle.Y + rectangle.Height / 2);
                     }
                     break;
-                case GeoTypes.CIRCLE:
+                case GeoTypes.Circle:
                     {
                         Rectangle ellipseRect = new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
                         // The circle is shrunk to the configured radius only when that radius fits
@@ -118,7 +118,7 @@ namespace Geometries.Visualization
                             ellipseRect.Width -= d * 2;
                             ellipseRect.Height -= d * 2;
                         }
-                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.NoFill && brush != null)
+                        if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
                             g.FillEllipse(brush, ellipseRect);
                         }
