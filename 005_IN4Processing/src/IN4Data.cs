@@ -65,7 +65,7 @@ namespace IN4Processing
 
 			_listCommonXmlProperties = new List<CommonXmlProperties>();
 
-			coordinateSystemType = CoordinateSystemType.UndefinedSystem;
+			coordinateSystemType = CoordinateSystemType.None;
 		}
 
 		/// <summary>
@@ -276,7 +276,7 @@ namespace IN4Processing
 			return null;
 		}
 
-		CoordinateSystemType coordinateSystemType = CoordinateSystemType.UndefinedSystem;
+		CoordinateSystemType coordinateSystemType = CoordinateSystemType.None;
 		string coordinateSystemType_projParam = "";
         /// <summary>
         /// Gets the type of coordinate system.
@@ -287,7 +287,7 @@ namespace IN4Processing
 		{
 			// The result is cached after the first defined answer. An undefined result is
 			// recomputed on every call. initData resets the cache.
-			if (coordinateSystemType != CoordinateSystemType.UndefinedSystem)
+			if (coordinateSystemType != CoordinateSystemType.None)
 			{
 				projParam = coordinateSystemType_projParam;
 				return coordinateSystemType;
@@ -330,37 +330,37 @@ namespace IN4Processing
 
 										if (sub_system == "0")
 										{
-											coordinateSystemType = CoordinateSystemType.SK42zone6System;
+											coordinateSystemType = CoordinateSystemType.SC42_6;
 										}
 										if (sub_system == "1")
 										{
-											coordinateSystemType = CoordinateSystemType.SK42zone3SubURCSystem;
+											coordinateSystemType = CoordinateSystemType.SC42_3;
 										}
 										if (sub_system == "2")
 										{
-											coordinateSystemType = CoordinateSystemType.SK63System;
+											coordinateSystemType = CoordinateSystemType.SC63;
 											// Each area letter is accepted in both the Latin and
 											// the Cyrillic form of the same glyph.
 											if (projParam == "X" || projParam == "Х") // техническая ошибка - разный алфавит
 											{
-												coordinateSystemType = CoordinateSystemType.SK63x;
+												coordinateSystemType = CoordinateSystemType.SC63_X;
 											}
 											if (projParam == "C" || projParam == "С") // техническая ошибка - разный алфавит
 											{
-												coordinateSystemType = CoordinateSystemType.SK63c;
+												coordinateSystemType = CoordinateSystemType.SC63_C;
 											}
 											if (projParam == "P" || projParam == "Р") // техническая ошибка - разный алфавит
 											{
-												coordinateSystemType = CoordinateSystemType.SK63p;
+												coordinateSystemType = CoordinateSystemType.SC63_P;
 											}
 											if (projParam == "T" || projParam == "Т") // техническая ошибка - разный алфавит
 											{
-												coordinateSystemType = CoordinateSystemType.SK63t;
+												coordinateSystemType = CoordinateSystemType.SC63_T;
 											}
 										}
 										if (sub_system == "3")
 										{
-											coordinateSystemType = CoordinateSystemType.LocalSubURCSystem;
+											coordinateSystemType = CoordinateSystemType.Local;
 										}
 									}
 								}
@@ -418,16 +418,16 @@ namespace IN4Processing
 						CoordinateSystemType cst = GetCoordinateSystemType(ref projParam);
 
 						int zoneNumber = -1;
-						if (cst == CoordinateSystemType.SK63System || cst == CoordinateSystemType.SK63x ||
-							cst == CoordinateSystemType.SK42zone6System ||
-							cst == CoordinateSystemType.SK42zone3SubURCSystem)
+						if (cst == CoordinateSystemType.SC63 || cst == CoordinateSystemType.SC63_X ||
+							cst == CoordinateSystemType.SC42_6 ||
+							cst == CoordinateSystemType.SC42_3)
 						{
 							zoneNumber = GetProjectionZoneNumber();
 						}
 						// If the coordinates carry no zone, the zone is taken from the CS area
 						// parameter by its central meridian. For example, 30 maps to zone 10.
 						// Unparsable or unlisted values also fall back to zone 10.
-						if (cst == CoordinateSystemType.SK42zone3SubURCSystem && zoneNumber == -1)
+						if (cst == CoordinateSystemType.SC42_3 && zoneNumber == -1)
 						{
 							int ccmNumber = -1;
 							try
@@ -465,18 +465,18 @@ namespace IN4Processing
 							        break;
 							}
 						}
-						if (cst == CoordinateSystemType.SK42zone6System)
+						if (cst == CoordinateSystemType.SC42_6)
 						{
 							zoneNumber = GetProjectionZoneNumber();
 						}
-						if (cst == CoordinateSystemType.LocalSubURCSystem)
+						if (cst == CoordinateSystemType.Local)
 						{
 							zoneNumber = 0;
 						}
 						// An undefined system is looked up as the local system with zone 0.
-						if (cst == CoordinateSystemType.UndefinedSystem)
+						if (cst == CoordinateSystemType.None)
 						{
-							cst = CoordinateSystemType.LocalSubURCSystem;
+							cst = CoordinateSystemType.Local;
 							zoneNumber = 0;
 						}
 						for (int i = 0; i < model.Projections.Count; i++)
@@ -503,9 +503,9 @@ namespace IN4Processing
 
 			if (ListPoints != null && ListPoints.Count > 0)
 			{
-				if (cst == CoordinateSystemType.SK63x || cst == CoordinateSystemType.SK63p ||
-					cst == CoordinateSystemType.SK63c || cst == CoordinateSystemType.SK63t || 
-					cst == CoordinateSystemType.SK63System)
+				if (cst == CoordinateSystemType.SC63_X || cst == CoordinateSystemType.SC63_P ||
+					cst == CoordinateSystemType.SC63_C || cst == CoordinateSystemType.SC63_T || 
+					cst == CoordinateSystemType.SC63)
 				{
 					int zoneNumber = -1;
 					for (int i = 0; i < ListPoints.Count; i++)
@@ -572,7 +572,7 @@ namespace IN4Processing
 			
 			In4DataAttribute attrCS = GetCoordinateSystemAttribute();
 
-			if (cst == CoordinateSystemType.SK63x)
+			if (cst == CoordinateSystemType.SC63_X)
 			{
 				bool hasZoneOnCoordinates = false;
 				if (ListPoints != null)
@@ -696,7 +696,7 @@ namespace IN4Processing
 											}
 											if (hasPointCoordinatesError)
 											{
-												listError.AddError(new In4Error(ErrorType.Critical_error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, errorMessage, errorExplanation, ErrorCategory.Appliance_of_CSK63_system));
+												listError.AddError(new In4Error(ErrorType.Critical, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, errorMessage, errorExplanation, ErrorCategory.CoordinateSystemError));
 												checkReport = errorMessage;
 												isError = hasPointCoordinatesError;
 												// Only the first bad point of each object is
@@ -726,7 +726,7 @@ namespace IN4Processing
 													nLastLineNumber = allNonPointObjects[i].In4Data.LineNumber;
 													nLastLinePosition = allNonPointObjects[i].In4Data.Position;
 												}
-												listError.AddError(new In4Error(ErrorType.Warning, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, "Координати об'єктів належать до різних зон проекції СК63.", "", ErrorCategory.Appliance_of_CSK63_system));
+												listError.AddError(new In4Error(ErrorType.Warning, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, "Координати об'єктів належать до різних зон проекції СК63.", "", ErrorCategory.CoordinateSystemError));
 												needToWriteCoordinatesZoneDifferency = false;
 											}
 										}
@@ -750,44 +750,44 @@ namespace IN4Processing
 					nLastLineNumber = attrCS.In4Data.LineNumber;
 					nLastLinePosition = attrCS.In4Data.Position;
 				}
-				if (cst == CoordinateSystemType.UndefinedSystem)
+				if (cst == CoordinateSystemType.None)
 				{
 					errorMessage = "Система координат не визначена.";
 					isError = true;
 				}
-				else if (cst == CoordinateSystemType.LocalSubURCSystem)
+				else if (cst == CoordinateSystemType.Local)
 				{
 					errorMessage = "Визначена місцева система координат. Параметри переходу в СК63 не відомі.";
 					definedCoordinateSystem = false;
 				}
-				else if (cst == CoordinateSystemType.SK63System ||
-					cst == CoordinateSystemType.SK63p || cst == CoordinateSystemType.SK63c || 
-					cst == CoordinateSystemType.SK63t)
+				else if (cst == CoordinateSystemType.SC63 ||
+					cst == CoordinateSystemType.SC63_P || cst == CoordinateSystemType.SC63_C || 
+					cst == CoordinateSystemType.SC63_T)
 				{
 					isError = true;
-					if (cst == CoordinateSystemType.SK63System)
+					if (cst == CoordinateSystemType.SC63)
 					{
 						errorMessage = "Для системи координат СК63 невірно вказаний район.";
 					}
 					else
 					{
 						errorMessage = "Для системи координат СК63 вказано район ";
-						if (cst == CoordinateSystemType.SK63c)
+						if (cst == CoordinateSystemType.SC63_C)
 						{
 							errorMessage += "\"C\""; // техническая ошибка - разный алфавит
 						}
-						if (cst == CoordinateSystemType.SK63p)
+						if (cst == CoordinateSystemType.SC63_P)
 						{
 							errorMessage += "\"P\""; // техническая ошибка - разный алфавит
 						}
-						if (cst == CoordinateSystemType.SK63t)
+						if (cst == CoordinateSystemType.SC63_T)
 						{
 							errorMessage += "\"T\""; // техническая ошибка - разный алфавит
 						}
 						errorMessage += ". Допустимим для обробки являється тільки район \"X\".";
 					}
 				}
-				else if (cst == CoordinateSystemType.SK42zone6System)
+				else if (cst == CoordinateSystemType.SC42_6)
 				{
 					errorMessage = "Визначена система координат \"СК-42\" (6 град – зона). Допустимою для обробки являється тільки СК63 район \"X\".";
 					DataProjection dataProjSK42zone6 = GetProjection();
@@ -800,7 +800,7 @@ namespace IN4Processing
 						LogProjections();
 					}
 				}
-				else if (cst == CoordinateSystemType.SK42zone3SubURCSystem)
+				else if (cst == CoordinateSystemType.SC42_3)
 				{
 					errorMessage = "Визначена система координат \"СК-42\" (3 град – зона). Допустимою для обробки являється тільки СК63 район \"X\".";
 					DataProjection dataProjSK42zone3SubURC = GetProjection();
@@ -815,7 +815,7 @@ namespace IN4Processing
 				}
 				// Every system except SK63x adds a critical-severity entry here, even when isError
 				// stays false, as for the local system.
-				listError.AddError(new In4Error(ErrorType.Critical_error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, errorMessage, errorExplanation, ErrorCategory.Appliance_of_CSK63_system));
+				listError.AddError(new In4Error(ErrorType.Critical, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, errorMessage, errorExplanation, ErrorCategory.CoordinateSystemError));
 				checkReport = errorMessage;
 			}
 			if (isError)
@@ -983,7 +983,7 @@ namespace IN4Processing
 					{
 						errorExplanation = "В об'єкті \"N\" відсутній обов'язковий атрибут \"NP\".";
 					}
-					ListError.AddError(new In4Error(ErrorType.Error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.Attributes));
+					ListError.AddError(new In4Error(ErrorType.Error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.AttributeError));
 					if (pName == null)
 					{
 						pName = "";
@@ -1011,7 +1011,7 @@ namespace IN4Processing
 						errorMessage = "Kоордината точки \"Y\" невизначена.";
 						errorExplanation = "В об'єкті \"N\" відсутній обов'язковий атрибут \"Y\".";
 					}
-					ListError.AddError(new In4Error(ErrorType.Critical_error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.Geometry));
+					ListError.AddError(new In4Error(ErrorType.Critical, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.GeometryError));
 					//удалить точку, поэтому что точка некорректная
 					if (parentsObjectData != null && parentsObjectData.ChildObjects != null && parentsObjectData.ChildObjects.Count > 0)
 					{
@@ -1108,7 +1108,7 @@ namespace IN4Processing
 						{
 							errorMessage = "Точка з іменем \"" + pName + "\" уже задана в файлі з другими координатами.";
 							errorExplanation = "Ім'я точки повинно бути унікальним в рамках обмінного файлу.";
-							ListError.AddError(new In4Error(ErrorType.Error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.Geometry));
+							ListError.AddError(new In4Error(ErrorType.Error, nLastLineNumber, nLastLinePosition, sLastLineInFile, sLastLineInError, errorMessage, errorExplanation, ErrorCategory.GeometryError));
 						}
 					}
 				}
@@ -1670,7 +1670,7 @@ namespace IN4Processing
 							StringProcess.CheckByString(line, In4Model.BaseModel.Delimiter, ref isLastOperationSuccessful, ref nPosition, out line);
 							if (isLastOperationSuccessful)
 							{
-								ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition - 1, initLine, In4Model.BaseModel.Delimiter, (currentModelObject == null ? "Очікується код об'єкту." : "Очікується код об'єкту або атрибуту."), "", ErrorCategory.Format_violation));
+								ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition - 1, initLine, In4Model.BaseModel.Delimiter, (currentModelObject == null ? "Очікується код об'єкту." : "Очікується код об'єкту або атрибуту."), "", ErrorCategory.FormatError));
 							}
 						}
 
@@ -1731,13 +1731,13 @@ namespace IN4Processing
 											if (!isLastOperationSuccessful)
 											{
 												isCurrentValueError = true;
-												ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Очікується номер точки - ціле число.", "", ErrorCategory.Format_violation));
+												ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Очікується номер точки - ціле число.", "", ErrorCategory.FormatError));
 											}
 										}
 										else
 										{
 											isCurrentValueError = true;
-											ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Очікується символ '='.", "", ErrorCategory.Format_violation));
+											ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Очікується символ '='.", "", ErrorCategory.FormatError));
 										}
 									}
 									//test delimiter
@@ -1745,13 +1745,13 @@ namespace IN4Processing
 									if (!isLastOperationSuccessful)
 									{
 										isCurrentValueError = true;
-										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Очікується розмежовувач '{0}'.", In4Model.BaseModel.Delimiter), "", ErrorCategory.Format_violation));
+										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Очікується розмежовувач '{0}'.", In4Model.BaseModel.Delimiter), "", ErrorCategory.FormatError));
 									}
 								}
 								else
 								{
 									isCurrentValueError = true;
-									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.Service));
+									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.ProgramExeption));
 								}
 							}
 							else if (currentEntity is In4ModelAttribute)
@@ -1761,7 +1761,7 @@ namespace IN4Processing
 								{
 									//attribute was already added
 									isCurrentValueError = true;
-									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Для об'єкту {0} ({1}) значення атрибуту {2} ({3}) вже задане.", currentModelObject.Name, currentModelObject.Description, ((In4ModelAttribute)currentEntity).Name, ((In4ModelAttribute)currentEntity).Description), "", ErrorCategory.Format_violation));
+									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Для об'єкту {0} ({1}) значення атрибуту {2} ({3}) вже задане.", currentModelObject.Name, currentModelObject.Description, ((In4ModelAttribute)currentEntity).Name, ((In4ModelAttribute)currentEntity).Description), "", ErrorCategory.FormatError));
 								}
 								curAttributeData = new In4DataAttribute((In4ModelAttribute)currentEntity);
 								curAttributeData.In4Data = in4Value;
@@ -1779,7 +1779,7 @@ namespace IN4Processing
 										{
 											sLineInError = line.Substring(0, 1);
 										}
-										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, "Очікується символ '='.", "", ErrorCategory.Format_violation));
+										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, "Очікується символ '='.", "", ErrorCategory.FormatError));
 									}
 									bool isIgnoreCheckValue = true;
 									int nValueStart = nPosition;
@@ -1844,7 +1844,7 @@ namespace IN4Processing
 										{
 											sLineInError = initLine.Substring(nValueStart, nPosition - nValueStart);
 										}
-										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, string.Format("Очікується {0}.", errorLineText), "", ErrorCategory.Attributes));
+										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, string.Format("Очікується {0}.", errorLineText), "", ErrorCategory.AttributeError));
 									}
 									else
 									{
@@ -1872,7 +1872,7 @@ namespace IN4Processing
 										{
 											sLineInError = line.Substring(0, 1);
 										}
-										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, string.Format("Очікується розмежовувач '{0}'.", In4Model.BaseModel.Delimiter), "", ErrorCategory.Format_violation));
+										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, sLineInError, string.Format("Очікується розмежовувач '{0}'.", In4Model.BaseModel.Delimiter), "", ErrorCategory.FormatError));
 										//check if the last delimiter not exists and it is the last attribute of the current object
 										//and last value is attribute of the last object
 										if (currentModelObject != null && currentModelObject.Name == "N" && line.Length == 0)
@@ -1885,13 +1885,13 @@ namespace IN4Processing
 								else
 								{
 									isCurrentValueError = true;
-									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.Service));
+									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.ProgramExeption));
 								}
 							}
 							else
 							{
 								isCurrentValueError = true;
-								ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.Service));
+								ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.ProgramExeption));
 							}
 							if (previousModelObject == null)
 							{
@@ -1912,7 +1912,7 @@ namespace IN4Processing
 								else if (!isCurrentValueError)
 								{
 									isCurrentValueError = true;
-									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.Service));
+									ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Внутрішня помилка.", "", ErrorCategory.ProgramExeption));
 								}
 							}
 							else
@@ -2007,7 +2007,7 @@ namespace IN4Processing
                                         previousDataObject = curObjectData;
 										if (foundCadastralZoneHeader)
 										{
-											ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Об'єкт {0} ({1}) уже задано.", previousModelObject.Name, previousModelObject.Description), "", ErrorCategory.Format_violation));
+											ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Об'єкт {0} ({1}) уже задано.", previousModelObject.Name, previousModelObject.Description), "", ErrorCategory.FormatError));
 											ListIn4ObjectData.Add(previousDataObject);
                                         }
                                         else
@@ -2052,7 +2052,7 @@ namespace IN4Processing
 									else
 									{
 										isCurrentValueError = true;
-										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Об'єкт {0} ({1}) не містить атрибуту {2} ({3}).", currentModelObject.Name, currentModelObject.Description, ((In4ModelAttribute)currentEntity).Name, ((In4ModelAttribute)currentEntity).Description), "", ErrorCategory.Format_violation));
+										ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, string.Format("Об'єкт {0} ({1}) не містить атрибуту {2} ({3}).", currentModelObject.Name, currentModelObject.Description, ((In4ModelAttribute)currentEntity).Name, ((In4ModelAttribute)currentEntity).Description), "", ErrorCategory.FormatError));
 									}
 								}
 							}
@@ -2065,7 +2065,7 @@ namespace IN4Processing
 						}
 						else
 						{
-							ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Невідомий код об'єкту або атрибуту.", "", ErrorCategory.Format_violation));
+							ListError.AddError(new In4Error(ErrorType.Error, nLineNumber, nPosition, initLine, line, "Невідомий код об'єкту або атрибуту.", "", ErrorCategory.FormatError));
 							line = ""; 
 						}
 					}

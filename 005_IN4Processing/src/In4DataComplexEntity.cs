@@ -340,12 +340,12 @@ namespace IN4Processing
                     if (ComplexEntityModel != null && valuePartsWithoutSpace.Count != ComplexEntityModel.Fields.Count && ComplexEntityModel.IsCheckOnFieldsCount)
                     {
                         string message = "";
-                        ErrorType errorType = ErrorType.ERROR;
+                        ErrorType errorType = ErrorType.Error;
                         message = string.Format("{0} повинен містити {1}{2}.",
                                                         ComplexEntityModel.SimpleNameToAttribute,
                                                         ComplexEntityModel.Fields.Count,
                                                         ComplexEntityModel.Fields.Count == 1 ? "-не поле" : (ComplexEntityModel.Fields.Count < 5 ? " поля" : "-ть полів"));
-                        Error error = new In4Error(errorType, lineNumber, _in4Data.Position, lineInFile, _in4Data.Value.ToString(), message, "", ErrorCategory.PROCESS);
+                        Error error = new In4Error(errorType, lineNumber, _in4Data.Position, lineInFile, _in4Data.Value.ToString(), message, "", ErrorCategory.ProgramExeption);
                         listError.AddError(error);
                     }
 
@@ -510,14 +510,14 @@ namespace IN4Processing
                         continue;
 
                     string message = "";
-                    ErrorType errorType = ErrorType.ERROR;
-                    ErrorCategory errorCategory = ErrorCategory.PROCESS;
+                    ErrorType errorType = ErrorType.Error;
+                    ErrorCategory errorCategory = ErrorCategory.ProgramExeption;
 
                     // Type2 is an alternative type: the value is accepted if either type converts
                     // it, and an error is raised only when both fail.
                     List<In4AttributeType> processTypes = new List<In4AttributeType>();
                     processTypes.Add(this.ComplexEntityModel.Type);
-                    if (this.ComplexEntityModel.Type2 != In4AttributeType.Undefined)
+                    if (this.ComplexEntityModel.Type2 != In4AttributeType.None)
                     {
                         processTypes.Add(this.ComplexEntityModel.Type2);
                     }
@@ -668,8 +668,8 @@ namespace IN4Processing
                                         // dictionary warnings instead of errors.
                                         if (ComplexEntityModel.Dictionary.Name == "KOATUUDictionary")
                                         {
-                                            errorType = ErrorType.WARNING;
-                                            errorCategory = ErrorCategory.DICTIONARY;
+                                            errorType = ErrorType.Warning;
+                                            errorCategory = ErrorCategory.AttributeError;
                                         }
                                     }
                                     break;

@@ -908,8 +908,8 @@ namespace IN4Processing
                 String zoneNumberStr = "";
                 CoordinateSystemType csType = tmpData.GetCoordinateSystemType(ref zoneNumberStr);
                 int zoneNumber = -1;
-                if (csType == CoordinateSystemType.Krov1942_3 || csType == CoordinateSystemType.Krov1942_6 
-                    || csType == CoordinateSystemType.Krov1995 || csType == CoordinateSystemType.UTM)
+                if (csType == CoordinateSystemType.SC42_3 || csType == CoordinateSystemType.SC42_6 
+                    || csType == CoordinateSystemType.SC93 || csType == CoordinateSystemType.USC2000)
                 {
                     In4Point searchPoint = null;
                     if (this.ObjectModel != null && this.ObjectModel.GeometryType == In4GeometryType.Point)
@@ -929,7 +929,7 @@ namespace IN4Processing
 
                 // For UTM, the zone string read from the data is used only when no zone could be
                 // taken from a point's X value.
-                if (csType == CoordinateSystemType.UTM && zoneNumber == -1)
+                if (csType == CoordinateSystemType.USC2000 && zoneNumber == -1)
                 {
                     int intFormulaDS = -1;
                     try
@@ -973,7 +973,7 @@ namespace IN4Processing
                 }
 
                 // if krov 1942 3 degree
-                if (csType == CoordinateSystemType.Krov1942_3)
+                if (csType == CoordinateSystemType.SC42_3)
                 {
                     // search formula DS
                     int intFormulaDS = -1;
@@ -1009,7 +1009,7 @@ namespace IN4Processing
                 }
 
 				// if coordinate system not defined
-				if (csType == CoordinateSystemType.Undefined) 
+				if (csType == CoordinateSystemType.None) 
 				{
 					csType = CoordinateSystemType.WGS84;
 					zoneNumber = 0;
@@ -1017,7 +1017,7 @@ namespace IN4Processing
 
                 // Projections are matched on both system type and zone number. If nothing matches,
                 // the method returns null and caches nothing, so the next call searches again.
-                if (csType != CoordinateSystemType.Undefined)
+                if (csType != CoordinateSystemType.None)
                     for (int p = 0; p < model.Projections.Count; p++)
                         if (model.Projections[p].CoordinateSystemType == csType && model.Projections[p].ZoneNumber == zoneNumber)
                         {
@@ -1375,7 +1375,7 @@ namespace IN4Processing
                                     }
 
                                     listError.AddError(new In4Error(ErrorType.Error, tmpLineNumber, tmpPosition, tmpLine, tmpData, 
-                                        tmpErrDescription, tmpErrContext, ErrorCategory.Graphics));
+                                        tmpErrDescription, tmpErrContext, ErrorCategory.GeometryError));
                                     isPolygonCorrect = false;
                                 }
 
@@ -1420,7 +1420,7 @@ namespace IN4Processing
                                                     }
 
                                                     listError.AddError(new In4Error(ErrorType.Error, tmpLineNumber, tmpPosition, tmpLine, tmpData, 
-                                                        tmpErrDescription, tmpErrContext, ErrorCategory.Graphics));
+                                                        tmpErrDescription, tmpErrContext, ErrorCategory.GeometryError));
                                                     isPolygonCorrect = false;
                                                 }
                                             }
@@ -1464,7 +1464,7 @@ namespace IN4Processing
                                             tmpErrDescription = "Межа площадного об'єкту перетинається сама з собою.";
                                             tmpErrContext = "Сегмент межі, утворений точками \"" + curPoint1.Name + "\" та \"" + nxtPoint1.Name + "\", перетинає інший сегмент, утворений точками \"" + curPoint2.Name + "\" та \"" + nxtPoint2.Name + "\".";
                                             listError.AddError(new In4Error(ErrorType.Error, tmpLineNumber, tmpPosition, tmpLine, tmpData, 
-                                                tmpErrDescription, tmpErrContext, ErrorCategory.Graphics));
+                                                tmpErrDescription, tmpErrContext, ErrorCategory.GeometryError));
                                             isPolygonCorrect = false;
                                         }
                                     }
@@ -1548,7 +1548,7 @@ namespace IN4Processing
                                                 }
 
                                                 listError.AddError(new In4Error(ErrorType.Error, tmpLineNumber, tmpPosition, tmpLine, tmpData, 
-                                                    tmpErrDescription, tmpErrContext, ErrorCategory.Graphics));
+                                                    tmpErrDescription, tmpErrContext, ErrorCategory.GeometryError));
                                                 isPolygonCorrect = false;
                                             }
                                         }
@@ -1642,7 +1642,7 @@ namespace IN4Processing
                                     }
 
                                     listError.AddError(new In4Error(ErrorType.Error, tmpLineNumber, tmpPosition, tmpLine, tmpData,
-                                        tmpErrDescription, tmpErrContext, ErrorCategory.Graphics));
+                                        tmpErrDescription, tmpErrContext, ErrorCategory.GeometryError));
                                     isPolygonCorrect = false;
 
                                     if (partsMisc[m].Count >= 2)

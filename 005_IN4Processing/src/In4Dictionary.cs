@@ -11,13 +11,6 @@ namespace IN4Processing
     {
         public In4Dictionary() { }
 
-        private In4Entity _parentEntity;
-        public In4Entity ParentEntity
-        {
-            get { return _parentEntity; }
-            set { _parentEntity = value; }
-        }
-        
         private string _typeSource;
         [XmlElement("TypeSource")]
         public string TypeSource

@@ -26,7 +26,8 @@ namespace IN4Processing
         String,
         Date,
         Dependent,
-        Geometry
+        Geometry,
+        Record
     }
 
     /// <summary>

@@ -373,9 +373,9 @@ namespace IN4Processing
             {
                 for (int i = 0; i < _listDictionaries.Count; i++)
                 {
-                    // The assignment comes before the null check in the condition, so a null entry
+                    // The link comes before the null check in the condition, so a null entry
                     // in the list throws here.
-                    _listDictionaries[i].ParentEntity = this;
+                    AddChildEntity(_listDictionaries[i]);
                     if (_listDictionaries[i] != null && _listDictionaries[i].Name != null && _listDictionaries[i].Name.Length > 0 &&
                         (_listDictionaries[i].Items == null || (_listDictionaries[i].Items != null && _listDictionaries[i].Items.Count == 0)))
                     {

@@ -1,7 +1,6 @@
 using System;
 
 using RALTAZO.DataProcessing;
-using RALTAZO.GeometryProcessing;
 
 namespace IN4Processing
 {
@@ -165,9 +164,9 @@ namespace IN4Processing
         [PropertyDescription("", "Джерело", "Джерело помилки", VisibleInTable = false)]
         public override ErrorSource Source {
             get {
-                return ErrorSource.Validator;
+                return ErrorSource.In4Error;
             }
-            // Assignments are ignored; validator errors always report ErrorSource.Validator
+            // Assignments are ignored; validator errors always report ErrorSource.In4Error
             // whatever a caller sets.
             set {
 
@@ -292,12 +291,12 @@ namespace IN4Processing
         /// The default source is Topology. Only the full constructor switches it to TopologyError
         /// for non-exception errors, and the short constructors leave it as set here.
         /// </summary>
-        private ErrorSource _source = ErrorSource.Topology;
+        private ErrorSource _source = ErrorSource.TopologyError;
 
         /// <summary>
         /// Конструктор системної помилки
         /// </summary>
-        public TopologyError() : base(ErrorType.Exception, "")
+        public TopologyError() : base(ErrorType.Critical, "")
         {
 
         }
@@ -318,7 +317,7 @@ namespace IN4Processing
         /// <param name="description">Опис помилки</param>
         /// <param name="isException">Чи є помилка є аварійного типу</param>
         public TopologyError(string description, bool isException)
-            : base(isException ? ErrorType.Exception : ErrorType.Error, description)
+            : base(isException ? ErrorType.Critical : ErrorType.Error, description)
         {
 
         }
@@ -341,7 +340,7 @@ namespace IN4Processing
         /// <param name="fullDescription">Повний опис помилки</param>
         /// <param name="isException">Чи є помилка є аварійного типу</param>
         public TopologyError(string description, string fullDescription, bool isException)
-            : base(isException ? ErrorType.Exception : ErrorType.Error, description, fullDescription)
+            : base(isException ? ErrorType.Critical : ErrorType.Error, description, fullDescription)
         {
 
         }
@@ -365,7 +364,7 @@ namespace IN4Processing
         public TopologyError(int errorID, int originOID, int originClassID, int destinationOID, int destinationClassID, 
             string originFeatureClassName, string destinationFeatureClassName, TopologyRuleType topologyRuleType, ErrorGeometryType geometryType, In4Geometry errorGeometry, 
             string description, string fullDescription, bool isException)
-            : base(isException ? ErrorType.Exception : ErrorType.Error, description, fullDescription)
+            : base(isException ? ErrorType.Critical : ErrorType.Error, description, fullDescription)
         {
 
             _errorID = errorID;
@@ -383,7 +382,7 @@ namespace IN4Processing
             // Topology, while geometry errors found in the data report TopologyError.
             if (isException)
             {
-                _source = ErrorSource.Topology;
+                _source = ErrorSource.TopologyError;
             }
             else
             {

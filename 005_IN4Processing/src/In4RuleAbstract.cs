@@ -63,8 +63,8 @@ namespace IN4Processing
         {
             // Any serves as the "not set" value; AddError turns an Any level into Error when it
             // builds the report entry.
-            errLevel = ErrorType.Any;
-            errCategory = ErrorCategory.Any;
+            errLevel = ErrorType.None;
+            errCategory = ErrorCategory.None;
             ErrorDescription = null;
         }
 
@@ -353,7 +353,7 @@ namespace IN4Processing
             if (listError != null)
             {
                 ErrorType errType = ErrType;
-                if (errType == ErrorType.Any)
+                if (errType == ErrorType.None)
                 {
                     errType = ErrorType.Error;
                 }
@@ -388,7 +388,7 @@ namespace IN4Processing
             if (listError != null)
             {
                 ErrorType errType = ErrType;
-                if (errType == ErrorType.Any)
+                if (errType == ErrorType.None)
                 {
                     errType = ErrorType.Error;
                 }

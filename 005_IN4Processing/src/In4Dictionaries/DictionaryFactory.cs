@@ -14,7 +14,7 @@ namespace IN4Processing.In4Dictionaries
         private static In4Dictionary _KOATUUDictionary;
         public static IDictionaryLoader GetLoader(In4Dictionary dictionary)
         {
-            if (dictionary != null)
+            if (dictionary != null && dictionary.TypeSource != null)
             {
                 if (dictionary.TypeSource.ToUpper() == "XML")
                 {

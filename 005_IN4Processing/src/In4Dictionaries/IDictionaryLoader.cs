@@ -1,6 +1,5 @@
 using System.Text;
 
-using Geometry;
 
 
 namespace IN4Processing.In4Dictionaries

@@ -32,7 +32,7 @@ namespace IN4Processing.Rules
         /// </summary>
         public CheckAlphabetRule():base()
         {
-            ErrCategory = ErrorCategory.UNDEFINED;
+            ErrCategory = ErrorCategory.None;
             WithPoint = false;
             WithDigits = false;
             WithSymbols = false;

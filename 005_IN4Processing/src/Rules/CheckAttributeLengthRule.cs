@@ -22,7 +22,7 @@ namespace IN4Processing.Rules
 
         public CheckAttributeLengthRule() : base()
         { 
-            ErrCategory= ErrorCategory.UNDEFINED;
+            ErrCategory= ErrorCategory.None;
         }
 
         [XmlElement("NeedLength")]

@@ -18,7 +18,7 @@ namespace IN4Processing.Rules
         {
             // Reported under the Info category rather than Error, so a missing required value is
             // surfaced as information unless a rule definition sets its own category.
-            ErrCategory = ErrorCategory.Info;
+            ErrCategory = ErrorCategory.None;
             // With IsMultiple false, CheckOnMultiple accepts any entity; when true, only entities
             // holding more than one repeated value pass IsIn4DataOK.
             IsMultiple = false;

@@ -90,7 +90,7 @@ namespace IN4Processing.Rules
 		public CheckAttributeSubstringRule()
 		{
             // Violations are reported as errors by default.
-            ErrCategory = ErrorCategory.Error;
+            ErrCategory = ErrorCategory.None;
 		}
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace IN4Processing.Rules
         /// </summary>
         public CheckFIORule()
         {
-            ErrCategory = ErrorCategory.Error;
+            ErrCategory = ErrorCategory.None;
             // By default initials are allowed for the first name and patronymic; only the surname
             // must be longer than one character.
             IsFullFIO = false;

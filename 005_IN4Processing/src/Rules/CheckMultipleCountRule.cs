@@ -14,7 +14,7 @@ namespace IN4Processing.Rules
 
         public CheckMultipleCountRule()
         {
-            ErrCategory = ErrorCategory.AttributeRequiredError;
+            ErrCategory = ErrorCategory.MissingAttribute;
         }
 
         private string _checkAttributeName = null;

@@ -18,7 +18,7 @@ namespace IN4Processing.Rules
             // With both direction flags off, any deviation of one square metre or more is reported
             // using the generic ErrorDescription.
             CheckOnMore = false;
-            ErrCategory = ErrorCategory.AnyWarning;
+            ErrCategory = ErrorCategory.None;
         }
 
         #region Properties

@@ -15,7 +15,7 @@ namespace IN4Processing.Rules {
             CheckValue = 0;
             // CheckValue of 0 turns off the upper-bound check, because that check requires
             // CheckValue > 0.
-            ErrCategory = ErrorCategory.AnyWarning;
+            ErrCategory = ErrorCategory.None;
         }
 
         #region Properties

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using RALTAZO.DataProcessing;
-using Geometry;
 
 namespace IN4Processing.Rules
 {
@@ -20,7 +19,7 @@ namespace IN4Processing.Rules
             // every non-zero segment.
             CheckOnMoreSegment = false;
             MaxSegmentValue = 0;
-            ErrCategory = ErrorCategory.Topology;
+            ErrCategory = ErrorCategory.TopologyError;
         }
 
         [XmlElementAttribute("CheckOnMoreSegment")]

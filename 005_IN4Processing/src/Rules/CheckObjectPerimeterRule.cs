@@ -12,7 +12,7 @@ namespace IN4Processing.Rules
     {
         public CheckObjectPerimeterRule()
         {
-            ErrCategory = ErrorCategory.WarningInPerimeterMeasurements;
+            ErrCategory = ErrorCategory.PerimeterError;
         }
         /// <summary>
         /// Always returns true. Values that are missing or not a double are skipped without an

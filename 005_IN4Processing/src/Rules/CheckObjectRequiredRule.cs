@@ -36,7 +36,7 @@ namespace IN4Processing.Rules
             // With the default of 1, the count branch never fires, and only complete absence is
             // reported.
             MinObjectCount = 1;
-            ErrCategory = ErrorCategory.ObjectRequiredError;
+            ErrCategory = ErrorCategory.MissingObject;
         }
 
         /// <summary>

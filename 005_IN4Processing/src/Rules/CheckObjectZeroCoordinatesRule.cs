@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 using RALTAZO.DataProcessing;
-using Geometry;
 
 namespace IN4Processing.Rules
 {
@@ -16,7 +15,7 @@ namespace IN4Processing.Rules
         public CheckObjectZeroCoordinatesRule()
             : base()
         {
-            ErrCategory = ErrorCategory.Topology;
+            ErrCategory = ErrorCategory.TopologyError;
             ErrType = ErrorType.Error;
         }
 

@@ -14,7 +14,7 @@ namespace IN4Processing.Rules
     {
         public CheckOneOfAttributeRequiredRule()
         {
-            ErrCategory = ErrorCategory.AttributeRequiredError;
+            ErrCategory = ErrorCategory.MissingAttribute;
         }
         public string _attribute2Name = null;
         [XmlElement("Attribute2Name")]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RALTAZO.DataProcessing;
-using Geometry;
 
 namespace IN4Processing.Rules
 {
@@ -14,7 +13,7 @@ namespace IN4Processing.Rules
         public CheckVPRule()
             : base()
         {
-            ErrCategory = ErrorCategory.Attribute;
+            ErrCategory = ErrorCategory.AttributeError;
         }
 
         /// <summary>
