@@ -17,12 +17,6 @@ using System.Globalization;
 
 namespace IN4Converter
 {
-    public enum ContextOperation
-    {
-        Text,
-        Map
-    }
-
     public class Context
     {
         private string _fileNameWithoutExtension = null;
@@ -54,7 +48,7 @@ namespace IN4Converter
         private Dictionary<string, bool> _in4LayersOnOff = new Dictionary<string, bool>();
         private Dictionary<string, bool> _xmlLayersOnOff = new Dictionary<string, bool>();
 
-        private ContextOperation operation = ContextOperation.Text;
+        private ContextOperation operation = ContextOperation.None;
 
         private bool _isIn4Checked = false; // Был ли представлен документ как In4
         public object In4Tag = null; // Дополнительные объекты контекста для формата IN4
@@ -339,15 +333,15 @@ namespace IN4Converter
             List<List<In4Point>> in4PointsOfIslands, List<List<In4Point>> in4PointsOfHoles, XElement objectElement)
         {
             // A layer is created on first use of a name, with its type fixed by the first object
-            // added. Types other than MultiPolygon or Polyline give GeoTypes.None, and such layers
+            // added. Types other than Polygon or Polyline give GeoTypes.Unknown, and such layers
             // take the line branch.
             if (name.Length > 0)
             {
                 GeoLayer l = geoLayers.FindLayer(name);
                 if (l == null)
                 {
-                    GeoTypes geoType = GeoTypes.None;
-                    if (type == In4GeometryType.MultiPolygon)
+                    GeoTypes geoType = GeoTypes.Unknown;
+                    if (type == In4GeometryType.Polygon)
                     {
                         geoType = GeoTypes.Polygon;
                     }
@@ -378,7 +372,7 @@ namespace IN4Converter
                         // Outer rings and islands are stored clockwise and holes
                         // counter-clockwise. Rendering and area code can use winding to tell them
                         // apart, so the reverses must stay.
-                        if (Convertor.Orientation(p) == PolygonOrientation.CounrterClockwise)
+                        if (Convertor.Orientation(p) == PolygonOrientation.Counterclockwise)
                         {
                             p.Points.Reverse();
                         }
@@ -396,7 +390,7 @@ namespace IN4Converter
                                         pointsOfIsland.Add(new PointD(in4PointsOfIslands[i][j].X, in4PointsOfIslands[i][j].Y));
                                     }
                                     GeoPolygon pi = new GeoPolygon(pointsOfIsland);
-                                    if (Convertor.Orientation(pi) == PolygonOrientation.CounrterClockwise)
+                                    if (Convertor.Orientation(pi) == PolygonOrientation.Counterclockwise)
                                     {
                                         pi.Points.Reverse();
                                     }
@@ -458,8 +452,8 @@ namespace IN4Converter
                 GeoLayer l = geoLayers.FindLayer(name);
                 if (l == null)
                 {
-                    GeoTypes geoType = GeoTypes.None;
-                    if (type == In4GeometryType.MultiPolygon)
+                    GeoTypes geoType = GeoTypes.Unknown;
+                    if (type == In4GeometryType.Polygon)
                     {
                         geoType = GeoTypes.Polygon;
                     }
@@ -1590,7 +1584,7 @@ namespace IN4Converter
                                 xmlPath = "/" + xmlPath;
                                 errorString.Append(string.Format("{0,5}|{1,12}|{2}\r\n",
                                     i + 1,
-                                    this.XmlProcessingData.ListXmlError[i].XmlType == XmlErrorType.Error ? "помилка" : "попередження",
+                                    this.XmlProcessingData.ListXmlError[i].XmlType == System.Xml.Schema.XmlSeverityType.Error ? "помилка" : "попередження",
                                     xmlPath));
                                 errorString.Append(string.Format("{0,18}|{1}\r\n",
                                     "",

@@ -22,7 +22,7 @@ namespace IN4Converter
         public GeometryError(RALTAZO.DataProcessing.ErrorType errorType, String description)
             : base(errorType, description) 
         {
-            this.Category = RALTAZO.DataProcessing.ErrorCategory.Geometry;
+            this.Category = RALTAZO.DataProcessing.ErrorCategory.GeometryError;
         }
         /// <summary>
         /// Passes an empty full description to the base class.

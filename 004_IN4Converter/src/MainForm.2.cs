@@ -7,14 +7,11 @@ using System.Threading;
 using System.Xml.Linq;
 using RALTAZO.DataProcessing;
 using log4net;
-using XMLProcessing;
-using Utility = GeometryProcessing.Utility;
 using GeometryProcessing;
 using GIS;
 using Geometries;
 using Geometries.Visualization;
 
-using RALTAZO.DataProcessing.Common;
 
 namespace IN4Converter
 {

@@ -7,13 +7,8 @@ using System.IO;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using System.Xml.XPath;
-using RALTAZO.DataProcessing.Common;
 using IN4Processing;
-using IN4Processing.In4XmlAdapter;
-using IN4Processing.In4Model.FieldsInformation;
-using IN4Processing.In4Model.Fields;
-using IN4Processing.In4Model;
-using IN4Processing.In4FieldFactories;
+using static IN4Processing.In4Model;
 using In4ToXmlProcessing;
 using XmlProcessing;
 using Geometries;
@@ -179,7 +174,7 @@ namespace IN4Converter
             }
 
             // ------ Відображення IN4 ------//
-            if (_currentContext.In4Status != DocumentStatus.Empty)
+            if (_currentContext.In4Status != DocumentStatus.None)
             {
                 // RichTextBox may alter text on assignment (for example, line endings). The
                 // context is updated with what the control actually holds, so later comparisons
@@ -201,14 +196,14 @@ namespace IN4Converter
             }
 
             // ----- Відображення карти ----- //
-            if ((_currentContext.In4Status != DocumentStatus.Empty) || (_currentContext.XmlStatus != DocumentStatus.Empty))
+            if ((_currentContext.In4Status != DocumentStatus.None) || (_currentContext.XmlStatus != DocumentStatus.None))
             {
                 // Either document alone is enough to draw the map.
                 ShowMap();
             }
 
             // ----- Відображення XML ----- //
-            if (_currentContext.XmlStatus != DocumentStatus.Empty)
+            if (_currentContext.XmlStatus != DocumentStatus.None)
             {
                 LoadXmlDocument();
                 ShowXmlErrors(); //  Відображення похибок валідації
@@ -264,7 +259,7 @@ namespace IN4Converter
             TreeNode treeNode = null;
             
             // Додаємо IN4
-            if (_currentContext.In4Status != DocumentStatus.Empty)
+            if (_currentContext.In4Status != DocumentStatus.None)
             {
                 // Child nodes are looked up by their Name ("IN4" or "XML"), so each root holds at
                 // most one child of each kind.
@@ -292,7 +287,7 @@ namespace IN4Converter
             }
 
             // Додаємо XML
-            if (_currentContext.XmlStatus != DocumentStatus.Empty)
+            if (_currentContext.XmlStatus != DocumentStatus.None)
             {
                 if (!rootTreeNode.Nodes.ContainsKey("XML"))
                 {
@@ -332,7 +327,7 @@ namespace IN4Converter
         /// </summary>
         private void SetButtonEnebles()
         {
-            if (_currentContext != null && _currentContext.Operation != OperationWithContext.Empty)
+            if (_currentContext != null && _currentContext.Operation != ContextOperation.None)
             {
                 checkToolStripButton.Enabled = false;
                 convertAllToolStripButton.Enabled = false;
@@ -384,7 +379,7 @@ namespace IN4Converter
                 Context context = tn.Tag as Context;
                 if (context != null)
                 {
-                    if (context.In4Status != DocumentStatus.Empty)
+                    if (context.In4Status != DocumentStatus.None)
                     {
                         if (context.In4Status != DocumentStatus.Edited || (context.In4Status == DocumentStatus.Edited && context.IsIn4Checked))
                         {
@@ -410,7 +405,7 @@ namespace IN4Converter
                     Context context = tn.Tag as Context;
                     if (context != null)
                     {
-                        if (context.Operation != OperationWithContext.Empty)
+                        if (context.Operation != ContextOperation.None)
                         {
                             canConvertAll = false;
                         }
@@ -425,11 +420,11 @@ namespace IN4Converter
             // This branch covers: no context; XML only; or IN4 edited but not yet checked. Here
             // conversion is allowed only for XML-only contexts, and only when the XML-to-IN4
             // option is on. The IN4 text box stays editable only while IN4 is in the Edited state.
-            if (_currentContext == null || (_currentContext != null && ((_currentContext.In4Status == DocumentStatus.Empty && _currentContext.XmlStatus != DocumentStatus.Empty)
+            if (_currentContext == null || (_currentContext != null && ((_currentContext.In4Status == DocumentStatus.None && _currentContext.XmlStatus != DocumentStatus.None)
                                             || (_currentContext.In4Status == DocumentStatus.Edited && !_currentContext.IsIn4Checked)
                                            )))
             {
-                if (_currentContext != null && _currentContext.In4Status == DocumentStatus.Empty
+                if (_currentContext != null && _currentContext.In4Status == DocumentStatus.None
                     && OptionsForm.IsConvertFromXmlToIn4
                     )
                 {
@@ -454,7 +449,7 @@ namespace IN4Converter
             {
                 // Otherwise conversion is allowed, unless an IN4 document exists that failed to
                 // load its data.
-                if (_currentContext != null && _currentContext.In4Status != DocumentStatus.Empty && _currentContext.In4Document != null && !_currentContext.In4Document.IsIn4DataLoaded)
+                if (_currentContext != null && _currentContext.In4Status != DocumentStatus.None && _currentContext.In4Document != null && !_currentContext.In4Document.IsIn4DataLoaded)
                 {
                     canConvert = false;
                 }
@@ -474,9 +469,9 @@ namespace IN4Converter
             // Any other tab allows checking when a context exists.
             if (_currentContext == null || 
                 (_currentContext != null &&
-                ((tabControl.SelectedIndex == 0 && _currentContext.In4Status == DocumentStatus.Empty)
-                || (tabControl.SelectedIndex == 2 && _currentContext.In4Status == DocumentStatus.Empty)
-                || (tabControl.SelectedIndex == 1 && _currentContext.XmlStatus == DocumentStatus.Empty)
+                ((tabControl.SelectedIndex == 0 && _currentContext.In4Status == DocumentStatus.None)
+                || (tabControl.SelectedIndex == 2 && _currentContext.In4Status == DocumentStatus.None)
+                || (tabControl.SelectedIndex == 1 && _currentContext.XmlStatus == DocumentStatus.None)
                  ))
                )
             {
@@ -519,15 +514,15 @@ namespace IN4Converter
 
             closeAllToolStripMenuItem.Enabled = closeToolStripMenuItem.Enabled;
 
-            if(_currentContext != null && (_currentContext.In4Status != DocumentStatus.Empty || _currentContext.XmlStatus != DocumentStatus.Empty))
+            if(_currentContext != null && (_currentContext.In4Status != DocumentStatus.None || _currentContext.XmlStatus != DocumentStatus.None))
             {
-                if (_currentContext.In4Status != DocumentStatus.Empty)
+                if (_currentContext.In4Status != DocumentStatus.None)
                 {
                     toolStripGISButtonIn4Map.Enabled = true;
                     // Read as (neither map chosen) OR (no XML). This runs before the XML branch,
                     // so when both documents exist and no source is chosen, the IN4 map wins.
                     // IsIn4Map is then true, and the XML test below fails.
-                    if (!_currentContext.IsXmlMap && !_currentContext.IsIn4Map || _currentContext.XmlStatus == DocumentStatus.Empty)
+                    if (!_currentContext.IsXmlMap && !_currentContext.IsIn4Map || _currentContext.XmlStatus == DocumentStatus.None)
                         _currentContext.IsIn4Map = true;
                 }
                 else
@@ -536,12 +531,12 @@ namespace IN4Converter
                     _currentContext.IsIn4Map = false;
                 }
 
-                if (_currentContext.XmlStatus != DocumentStatus.Empty)
+                if (_currentContext.XmlStatus != DocumentStatus.None)
                 {
                     toolStripGISButtonXmlMap.Enabled = true;
                     // XML becomes the map source by default only when no source is chosen yet, or
                     // when there is no IN4.
-                    if (!_currentContext.IsXmlMap && !_currentContext.IsIn4Map || _currentContext.In4Status == DocumentStatus.Empty)
+                    if (!_currentContext.IsXmlMap && !_currentContext.IsIn4Map || _currentContext.In4Status == DocumentStatus.None)
                         _currentContext.IsXmlMap = true;
                 }
                 else
@@ -622,9 +617,9 @@ namespace IN4Converter
             // оновлення доступності кнопкок
             SetButtonEnebles();
 
-            // Tab 3 holds the map. IsNewElementEdit is a one-shot flag that is cleared on the
+            // Tab index 2 holds the map. IsNewElementEdit is a one-shot flag that is cleared on the
             // first switch to it.
-            if (tabControl.SelectedIndex == 3) // якщо mapControl
+            if (tabControl.SelectedIndex == 2) // якщо mapControl
             {
                 if (_currentContext != null)
                 {

@@ -9,6 +9,7 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Xml.Schema;
 using XmlProcessing;
+using XmlDictionary = XmlProcessing.XmlDictionary;
 
 namespace IN4Converter
 {
@@ -124,7 +125,7 @@ namespace IN4Converter
 
         /// <summary>
         /// Rebuilds the tree from the context's document only when a context exists, its XML status
-        /// is not XML_STATUS_NA, and both the document and its processing data are present;
+        /// is not None, and both the document and its processing data are present;
         /// otherwise the tree is left as it is.
         /// </summary>
         void LoadXmlDocument()
@@ -132,7 +133,7 @@ namespace IN4Converter
             // BeginUpdate and EndUpdate stay outside the condition so they always come in pairs.
             treeViewXml.BeginUpdate();
             // перезагружаем данные в на странице редактирования XML
-            if (_currentContext != null && _currentContext.XmlStatus != Context.XML_STATUS.XML_STATUS_NA 
+            if (_currentContext != null && _currentContext.XmlStatus != DocumentStatus.None 
                 && _currentContext.XmlDocument != null && _currentContext.XmlProcessingData != null)
             {
                 XDocument document = _currentContext.XmlDocument;

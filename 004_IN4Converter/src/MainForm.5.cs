@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using IN4Converter.DataProcessing;
 using System.Xml.Linq;
 using System.Linq;
 using System.Xml;
@@ -10,6 +9,7 @@ using System.Xml.XPath;
 using System.Globalization;
 using RALTAZO.DataProcessing;
 using XmlProcessing;
+using XmlDictionary = XmlProcessing.XmlDictionary;
 
 namespace IN4Converter
 {
@@ -84,7 +84,7 @@ namespace IN4Converter
                 labelControl.Name = "lblElementName" + numberControl.ToString();
                 labelControl.Size = new System.Drawing.Size(145, 28);
 
-                labelControl.Text = GetLabelForTreeNodeFromXObject(xmlObject);
+                labelControl.Text = GetLabelForTreeNodeFromXObject(xmlObject, null);
 
                 labelControl.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                 labelControl.Visible = true;
@@ -324,7 +324,7 @@ namespace IN4Converter
                                 // When IsTitleViewOnly is set, the title itself becomes the stored
                                 // value. Otherwise the key is stored and the title is shown as its
                                 // description.
-                                xmlItem = new XmlElementValue(xmlDict.Items[i].Title);
+                                xmlItem = new XmlElementValue(xmlDict.Items[i].Title, null);
                             }
                             else
                             {
@@ -495,7 +495,7 @@ namespace IN4Converter
                         {
                             type = "Попередження: ";
                         }
-                        if (error.Type == ErrorType.CriticalError)
+                        if (error.Type == ErrorType.Critical)
                         {
                             type = "Критична помилка: ";
                         }

@@ -8,7 +8,7 @@ using System.Xml.XPath;
 using RALTAZO;
 using RALTAZO.DataProcessing;
 using IN4Processing;
-using IN4Processing.In4Model;
+using static IN4Processing.In4Model;
 using In4ToXmlProcessing;
 using log4net;
 using GIS;
@@ -35,13 +35,13 @@ namespace IN4Converter
             List<XmlSchemaObject> addedXmlObject = null;
             bool getSchemaOnly = true;
             bool getAttributesOnly = !IsXmlSchemaChoice();
-            GetListXObjectForAdded(out addedXObject, out addedXmlObject, getSchemaOnly, getAttributesOnly);
+            GetListXObjectForAdded(ref addedXObject, ref addedXmlObject, getSchemaOnly, getAttributesOnly);
             XElement xEl = GetCurrentXElement();
             XmlSchemaElement xmlEl = GetCurrentXmlSchemaElement();
             if (xEl != null && xmlEl != null && addedXObject != null && addedXObject.Count > 0 && addedXmlObject != null && addedXmlObject.Count > 0)
             {
                 // Инициализируем форму
-                SelectElementForm form = new SelectElementForm(xEl, addedXObject, addedXmlObject);
+                SelectElementForm form = new SelectElementForm(xEl, addedXObject, addedXmlObject, false);
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     // Repaint before the wait cursor, so the closed dialog leaves no trace while
@@ -94,7 +94,7 @@ namespace IN4Converter
                         List<XmlSchemaObject> objListSchem = null;
                         // The schema's child list, in schema order, fixes where the new element
                         // may go relative to existing siblings.
-                        GetListSchemaAllChildObjects(out objListSchem);
+                        GetListSchemaAllChildObjects(ref objListSchem);
                         if (objListSchem != null)
                         {
                             // Holds the last schema-listed child that already exists in xEl; it
@@ -385,7 +385,7 @@ namespace IN4Converter
                         if (xAtt != null)
                         {
                             string annot = XmlProcessing.XmlProcessing.GetXAttributeAnnotation(xAtt);
-                            string name = GetLabelForTreeNodeFromXObject(xOb);
+                            string name = GetLabelForTreeNodeFromXObject(xOb, null);
                             // The schema annotation, when present, is added to the prompt so the
                             // user sees what the attribute means.
                             quest = "Ви впевнені, що хочете видалити атрибут '" + name + "'" + ((annot.Length > 0) ? ("\n(" + annot + ")?") : ("?"));
@@ -395,7 +395,7 @@ namespace IN4Converter
                         if (xEl != null)
                         {
                             string annot = XmlProcessing.XmlProcessing.GetXElementAnnotation(xEl);
-                            string name = GetLabelForTreeNodeFromXObject(xOb);
+                            string name = GetLabelForTreeNodeFromXObject(xOb, null);
                             quest = "Ви впевнені, що хочете видалити елемент '" + name + "'\n" + ((annot.Length > 0) ? ("(" + annot + ")\n") : (""))
                                 + "з усіма його атрибутами?";
                         }
@@ -462,7 +462,7 @@ namespace IN4Converter
             // When the parent's schema node is a choice, the element itself is swapped for a
             // sibling option; otherwise its child elements are replaced.
             bool parentXmlSchemaChoice = IsParentXmlSchemaChoice();
-            GetListXObjectForAdded(out addedXObject, out addedXmlObject, getSchemaOnly, getElementsOnly, parentXmlSchemaChoice);
+            GetListXObjectForAdded(ref addedXObject, ref addedXmlObject, getSchemaOnly, getElementsOnly, parentXmlSchemaChoice);
 
             XElement xEl = GetCurrentXElement();
             XmlSchemaElement xmlEl = GetCurrentXmlSchemaElement();
@@ -711,7 +711,7 @@ namespace IN4Converter
                     // objects.
                     if (OL_GP != null)
                     {
-                        ShpPolygon OL_ShpPol = OL_GP.ToShape();
+                        ShpPolygon OL_ShpPol = Convertor.ToShape(OL_GP);
                         foreach (GeoObject IL in InnerLayer.Objects)
                         {
                             // Containment is only checked between objects linked by Parent/Child,
@@ -755,21 +755,21 @@ namespace IN4Converter
                                     //перевіряємо перетин границь BoundingBox, якщо немає - то помилка
                                     if (IL_GP.BoundingBox.IsIntersect(OL_GP.BoundingBox))
                                     {
-                                        ShpPolygon IL_ShpPol = IL_GP.ToShape();
+                                        ShpPolygon IL_ShpPol = Convertor.ToShape(IL_GP);
                                         VectorOperation.VectorOperation op = new VectorOperation.VectorOperation();
 
                                         ShpObject res = null;
                                         //віднімаємо зовнішній полігон від внутрішнього
-                                        if (op.DoOperation(OperationType.Difference, IL_ShpPol, OL_ShpPol, out res))
+                                        if (op.DoOperation(OperationType.Subtraction, IL_ShpPol, OL_ShpPol, out res))
                                         {
                                             // The result is expected to be a ShpPolygon; any other
                                             // shape gives a null reference here.
-                                            GeoPolygon geoPol = (res as ShpPolygon).FromShape() as GeoPolygon;
+                                            GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon) as GeoPolygon;
                                             if (geoPol != null)
                                             {
                                                 geometryErrorsLayer.Objects.Add(geoPol);
                                                 geometryErrors.Add(new GeometryError(ErrorType.Warning,
-                                                    InnerLayerPartObjectName + " '" + ILcode + "' знаходиться за межами " + OuterLayerFullObjectName + " '" + OLcode + "'", ErrorCategory.GLConflict, geoPol));
+                                                    InnerLayerPartObjectName + " '" + ILcode + "' знаходиться за межами " + OuterLayerFullObjectName + " '" + OLcode + "'", ErrorCategory.GeometryError, geoPol));
                                             }
                                         }
                                         else if (res != null)
@@ -782,7 +782,7 @@ namespace IN4Converter
                                         GeoPolygon geoPol = IL_GP as GeoPolygon;
                                         geometryErrorsLayer.Objects.Add(geoPol);
                                         geometryErrors.Add(new GeometryError(ErrorType.Warning,
-                                                    InnerLayerObjectName + " '" + ILcode + "' знаходиться за межами " + OuterLayerFullObjectName + " '" + OLcode + "'", ErrorCategory.GLConflict, geoPol));
+                                                    InnerLayerObjectName + " '" + ILcode + "' знаходиться за межами " + OuterLayerFullObjectName + " '" + OLcode + "'", ErrorCategory.GeometryError, geoPol));
                                     }
                                 }
                             }
@@ -919,7 +919,7 @@ namespace IN4Converter
                     }
 
                     //форматуємо перший полігон
-                    ShpPolygon IL1_ShpPol = IL1_GP.ToShape();
+                    ShpPolygon IL1_ShpPol = Convertor.ToShape(IL1_GP);
 
                     for (int k = i + 1; k < Layer.Objects.Count; k++)
                     {
@@ -957,19 +957,19 @@ namespace IN4Converter
                             if (IL1_GP.BoundingBox.IsIntersect(IL2_GP.BoundingBox))
                             {
                                 //форматуємо другий полігон
-                                ShpPolygon IL2_ShpPol = IL2_GP.ToShape();
+                                ShpPolygon IL2_ShpPol = Convertor.ToShape(IL2_GP);
                                 VectorOperation.VectorOperation op = new VectorOperation.VectorOperation();
 
                                 ShpObject res = null;
                                 //перетинаємо полігони
                                 if (op.DoOperation(OperationType.Intersection, IL1_ShpPol, IL2_ShpPol, out res))
                                 {
-                                    GeoPolygon geoPol = (res as ShpPolygon).FromShape() as GeoPolygon;
+                                    GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon) as GeoPolygon;
                                     if (geoPol != null)
                                     {
                                         geometryErrorsLayer.Objects.Add(geoPol);
                                         geometryErrors.Add(new GeometryError(ErrorType.Warning,
-                                            OuterLayerObjectName + " '" + IL1code + "' і '" + IL2_code + "' перетинаються", ErrorCategory.GLConflict, geoPol));
+                                            OuterLayerObjectName + " '" + IL1code + "' і '" + IL2_code + "' перетинаються", ErrorCategory.GeometryError, geoPol));
                                     }
                                 }
                             }

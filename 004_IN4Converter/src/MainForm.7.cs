@@ -11,7 +11,6 @@ using GIS;
 using Geometries;
 using Geometries.Visualization;
 using XmlProcessing;
-using XMLProcessing.DataModel;
 using RALTAZO.DataProcessing;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
@@ -56,7 +55,7 @@ namespace IN4Converter
             layers = _currentContext.Layers;
             if (_currentContext.GeometryErrorsLayer == null)
             {
-                _currentContext.GeometryErrorsLayer = new GeoLayer(Geometries.GeoTypes.ptClass_Polygon);
+                _currentContext.GeometryErrorsLayer = new GeoLayer(Geometries.GeoTypes.Polygon);
             }
             errorsLayer = _currentContext.GeometryErrorsLayer;
 
@@ -141,7 +140,7 @@ namespace IN4Converter
                         errorsLayer.Objects.Add(errorPolygon);
                         string header = alias + " \"" + code + "\" має помилку геометрії";
                         string description = "";
-                        ErrorCategory errorCategory = ErrorCategory.Debug;
+                        ErrorCategory errorCategory = ErrorCategory.ProgramExeption;
                         if (listErrors != null && listErrors.Errors != null && listErrors.Errors.Count > 0)
                         {
                             // One grid row is added per reported error. A FullDescription moves
@@ -160,14 +159,14 @@ namespace IN4Converter
                                     header = alias + " \"" + code + "\" має помилку геометрії";
                                     description = listErrors.Errors[j].Description;
                                 }
-                                errors.Add(new GeometryError(ErrorType.Geometry, header, description, errorCategory, errorPolygon));
+                                errors.Add(new GeometryError(ErrorType.Error, header, description, errorCategory, errorPolygon));
                             }
                         }
                         else
                         {
                             // A failed check with no detailed errors still gets one generic row,
-                            // with category Debug and no description.
-                            errors.Add(new GeometryError(ErrorType.Geometry, header, description, errorCategory, errorPolygon));
+                            // with category ProgramExeption and no description.
+                            errors.Add(new GeometryError(ErrorType.Error, header, description, errorCategory, errorPolygon));
                         }
                     }
                 }
@@ -188,7 +187,7 @@ namespace IN4Converter
             // that first run.
             if (_currentContext.GeometryErrorsLayer == null)
             {
-                _currentContext.GeometryErrorsLayer = new GeoLayer(Geometries.GeoTypes.ptClass_Polygon);
+                _currentContext.GeometryErrorsLayer = new GeoLayer(Geometries.GeoTypes.Polygon);
                 isCreateErrorLayerAndLegendElement = true;
             }
             GeoLayer errorsLayer = _currentContext.GeometryErrorsLayer;
@@ -307,7 +306,7 @@ namespace IN4Converter
         /// </summary>
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (OptionsForm.IsAboutBoxWithUSAID)
+            if (OptionsForm.IsAboutBoxWithRENMEVIO)
             {
                 AboutBoxWithUSAID ab = new AboutBoxWithUSAID();
                 ab.ShowDialog();

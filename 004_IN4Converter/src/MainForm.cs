@@ -17,7 +17,6 @@ using RALTAZO.DataProcessing;
 using In4ToXmlProcessing;
 using IN4Processing;
 
-using XMLProcessing;
 
 using log4net;
 
@@ -28,7 +27,6 @@ using log4net.Layout;
 
 using GIS;
 
-using Geometries.Entities;
 using Geometries.Visualization;
 
 
@@ -657,7 +655,7 @@ namespace IN4Converter
     {
       // An empty XML document is never marked as edited. Otherwise the tree node gets a '*' and
       // IsNewElementEdit is set.
-      if (_currentContext != null && _currentContext.XmlStatus != DocumentStatus.Empty)
+      if (_currentContext != null && _currentContext.XmlStatus != DocumentStatus.None)
       {
         _currentContext.XmlStatus = DocumentStatus.Edited;
         if (_currentContext.XmlTag is TreeNode)
@@ -691,7 +689,7 @@ namespace IN4Converter
       int errorsCount = 0;
       string message = "";
 
-      if (tabControl.SelectedIndex == 0 && current.In4Status != DocumentStatus.Empty)
+      if (tabControl.SelectedIndex == 0 && current.In4Status != DocumentStatus.None)
       {
         CheckOnEditsIn4Page(true);
 
@@ -750,7 +748,7 @@ namespace IN4Converter
         }
       }
 
-      if (tabControl.SelectedIndex == 1 && current.XmlStatus != DocumentStatus.Empty)
+      if (tabControl.SelectedIndex == 1 && current.XmlStatus != DocumentStatus.None)
       {
         ProgressBar progress = null;
         bool isDetailProcessing = false;

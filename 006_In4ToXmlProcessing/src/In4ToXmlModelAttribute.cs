@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using XmlProcessing;
 
 using IN4Processing;
-using GeometryProcessing;
 
 namespace In4ToXmlProcessing
 {
@@ -270,7 +269,7 @@ namespace In4ToXmlProcessing
 						(in4DataAttribute.ListFieldData == null || (in4DataAttribute.ListFieldData != null && in4DataAttribute.ListFieldData.Count == 0)))
 				{
 					//И тип атрибута НЕ "зависимое поле"
-					if (in4DataAttribute.AttributeModel.Type != In4AttributeType.DependentFields)
+					if (in4DataAttribute.AttributeModel.Type != In4AttributeType.Dependent)
 					{
 						//То выполняем непосредственную запись значения атрибута в Xml формат и завершаем обработку
 						Object value = in4DataAttribute.In4Data.Value;
@@ -483,7 +482,7 @@ namespace In4ToXmlProcessing
 							}
 						}
 						//Если тип атрибута - зависимое поле, то выполняем обработку такого поля.
-						else if (((In4ModelComplexEntity)in4DataAttribute.AttributeModel).Type == In4AttributeType.DependentFields)
+						else if (((In4ModelComplexEntity)in4DataAttribute.AttributeModel).Type == In4AttributeType.Dependent)
 						{
 							// A dependent field without a Number, or without a matching model, is
 							// silently skipped.

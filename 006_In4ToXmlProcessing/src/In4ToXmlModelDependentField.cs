@@ -271,7 +271,7 @@ namespace In4ToXmlProcessing
 							}
 						}
 						//Иначе если тип атрибута - зависимое поле, то выполняем обработку такого поля.
-						else if (((In4ModelComplexEntity)in4DataDependentField.DependentFieldModel).Type == In4AttributeType.DependentFields)
+						else if (((In4ModelComplexEntity)in4DataDependentField.DependentFieldModel).Type == In4AttributeType.Dependent)
 						{
 							if ((currentDependentFieldData != null) && (currentDependentFieldData.Number != null))
 							{

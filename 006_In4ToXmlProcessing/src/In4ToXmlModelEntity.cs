@@ -9,6 +9,7 @@ using System.Xml.Schema;
 using System.Xml;
 using XmlProcessing;
 using System.Xml.XPath;
+using RALTAZO.DataProcessing;
 
 namespace In4ToXmlProcessing
 {
@@ -1163,7 +1164,7 @@ namespace In4ToXmlProcessing
         }
         else if (in4DataValue is DateTime)
         {
-          attributeType = In4AttributeType.DateTime;
+          attributeType = In4AttributeType.Date;
         }
         else if (in4DataValue is double)
         {
@@ -1171,7 +1172,7 @@ namespace In4ToXmlProcessing
         }
         else if (in4DataValue is int)
         {
-          attributeType = In4AttributeType.Int;
+          attributeType = In4AttributeType.Integer;
         }
         else if (in4DataValue is long)
         {
@@ -1187,7 +1188,7 @@ namespace In4ToXmlProcessing
         }
         else if (in4DataValue is In4ModelEnumValue)
         {
-          attributeType = In4AttributeType.Enumeration;
+          attributeType = In4AttributeType.Enum;
         }
       }
       return attributeType;

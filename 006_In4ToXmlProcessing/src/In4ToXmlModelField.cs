@@ -7,7 +7,7 @@ using System.Xml.Schema;
 
 using IN4Processing;
 
-using XMLProcessing;
+using XmlProcessing;
 
 namespace In4ToXmlProcessing
 {

@@ -10,11 +10,9 @@ namespace In4ToXmlProcessing
 
   using System.Xml.Linq;
 
-  using XmlProcessing;
 
   using RALTAZO.DataProcessing;
   using IN4Processing;
-  using GeometryProcessing;
 
   /// <summary>
   /// Клас, що описує модель об'єкту при перетворенні моделі IN4 в XML-схему
@@ -523,7 +521,7 @@ namespace In4ToXmlProcessing
       if ((in4Data != null) && (in4Data.Polylines != null) &&
         (objectModelPolygon != null) && (objectModelPolygon.In4ModelEntity is In4ModelObject) &&
         (countObjectsPolygons > 2) && (xmlPathForLoadPolygon != null) &&
-        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Boundary))
+        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon))
       {
         //Передавать в данном случае обязательно MODEL!!!
         In4ToXmlModelAttribute attributeModelBoundary = objectModelPolygon.GetAttribute("Boundary");
@@ -907,8 +905,8 @@ namespace In4ToXmlProcessing
         // Only Polygon, Boundary or Line data objects are written as an outline here; other
         // geometry types return false.
         if ((in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polygon) ||
-        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Boundary) ||
-        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Line))
+        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon) ||
+        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polyline))
         {
           //Передавать в данном случае обязательно MODEL!!!
           In4ToXmlModelAttribute attributeModelClosed = objectModelBoundary.GetAttribute("Closed");
@@ -935,7 +933,7 @@ namespace In4ToXmlProcessing
               In4DataObject in4DataObjectBoundary = new In4DataObject((In4ModelObject)objectModelBoundary.In4ModelEntity);
               In4DataAttribute in4DataAttributeClosed = new In4DataAttribute((In4ModelAttribute)attributeModelClosed.In4ModelEntity);
               // Boundary and Polygon data give a closed outline; Line data gives an open one.
-              if ((in4DataObject.ObjectModel.GeometryType == In4GeometryType.Boundary) ||
+              if ((in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon) ||
                 (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polygon))
               {
                 in4DataAttributeClosed.In4Data.Value = true;
@@ -956,18 +954,27 @@ namespace In4ToXmlProcessing
               // Consecutive Point children form the segments: each pair (previous, current) gives
               // one segment from their UIDP ids. Non-point children in between are skipped without
               // breaking the chain.
-              for (int indChildBoundary = 0; indChildBoundary < in4DataObject.ChildObjects.Count; indChildBoundary++)
+              // A closed outline whose point list does not repeat the first point at the end gets it
+              // appended, so the segment back to the first point is matched as well.
+              List<In4DataObject> listChildBoundary = new List<In4DataObject>(in4DataObject.ChildObjects);
+              In4DataObject firstPointBoundary = listChildBoundary.Find(child => child.ObjectModel != null && child.ObjectModel.GeometryType == In4GeometryType.Point);
+              if (true.Equals(in4DataAttributeClosed.In4Data.Value) &&
+                firstPointBoundary != listChildBoundary.FindLast(child => child.ObjectModel != null && child.ObjectModel.GeometryType == In4GeometryType.Point))
               {
-                if ((in4DataObject.ChildObjects[indChildBoundary].ObjectModel != null) &&
-                  (in4DataObject.ChildObjects[indChildBoundary].ObjectModel.GeometryType == In4GeometryType.Point))
+                listChildBoundary.Add(firstPointBoundary);
+              }
+              for (int indChildBoundary = 0; indChildBoundary < listChildBoundary.Count; indChildBoundary++)
+              {
+                if ((listChildBoundary[indChildBoundary].ObjectModel != null) &&
+                  (listChildBoundary[indChildBoundary].ObjectModel.GeometryType == In4GeometryType.Point))
                 {
                   if (prevChildBoundary == null)
                   {
-                    prevChildBoundary = in4DataObject.ChildObjects[indChildBoundary];
+                    prevChildBoundary = listChildBoundary[indChildBoundary];
                   }
                   else
                   {
-                    currentChildBoundary = in4DataObject.ChildObjects[indChildBoundary];
+                    currentChildBoundary = listChildBoundary[indChildBoundary];
 
                     object uidPStartPoint = prevChildBoundary.GetAttributeValue("UIDP");
                     object uidPEndPoint = currentChildBoundary.GetAttributeValue("UIDP");
@@ -1227,8 +1234,8 @@ namespace In4ToXmlProcessing
                 // Only Boundary, Line and Polygon children are written recursively with their own
                 // models, and each of them moves the progress bar by one step. Point children are
                 // not written here; they feed the outline rebuilding below.
-                if (in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Boundary ||
-                  in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Line ||
+                if (in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.SimplePolygon ||
+                  in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Polyline ||
                   in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Polygon)
                 {
                   //Передавать в данном случае обязательно MODEL!!!

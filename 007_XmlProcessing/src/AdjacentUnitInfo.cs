@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using GeometryProcessing;
 using RALTAZO.DataProcessing;
 
 

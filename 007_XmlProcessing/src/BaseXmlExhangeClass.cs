@@ -6,7 +6,6 @@ using System.Xml;
 using System.Reflection;
 using System.Collections;
 using System.Xml.Serialization;
-using GeometryProcessing;
 using RALTAZO.DataProcessing;
 
 namespace XmlProcessing

@@ -23,6 +23,7 @@ namespace XmlProcessing
         /// When false, ConverToIn4 leaves out the final point if it repeats the contour's first
         /// point. A closed ring is then written without its repeated closing vertex.
         /// </summary>
+        [XmlIgnore]
         public bool IsConvertLastPoint = true;
         
         /// <summary>
@@ -50,7 +51,9 @@ namespace XmlProcessing
         /// Both fields are set as a side effect of ConverToIn4. FirstPoint is the first point of
         /// the first line. LastPoint is set only when the contour ends on its starting point.
         /// </summary>
+        [XmlIgnore]
         public Point FirstPoint;
+        [XmlIgnore]
         public Point LastPoint;
 
         /// <summary>

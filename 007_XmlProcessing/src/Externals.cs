@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 using RALTAZO.DataProcessing;
-using Geometry;
 
 namespace XmlProcessing
 {

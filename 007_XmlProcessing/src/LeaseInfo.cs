@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using GeometryProcessing.NatsBuilder;
 using RALTAZO.DataProcessing;
 
 using System.Globalization;

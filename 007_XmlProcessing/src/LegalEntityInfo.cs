@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using GeometryProcessing;
 using System.Collections.Generic;
 
 namespace XmlProcessing
@@ -7,7 +6,7 @@ namespace XmlProcessing
     /// <summary>
     /// Информация о юридическом лице.
     /// </summary>
-    public class LegalEntityInfo : Person, GeometryProcessing.ILegalPerson
+    public class LegalEntityInfo : Person, ILegalPerson
     {
         #region Private Data
 

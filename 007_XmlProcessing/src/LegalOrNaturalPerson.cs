@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Xml.Serialization;
-using GeometryProcessing.NatsBuilder;
 using RALTAZO.DataProcessing;
 
 

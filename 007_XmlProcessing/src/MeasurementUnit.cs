@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Xml.Serialization;
-using GeometryProcessing.NatsBuilder;
 
 /// <summary>
 /// Этот файл предназначен для обработки SI_LandParcelInfo_v1.01.xml 

@@ -2,7 +2,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Text;
-using GeometryProcessing.NatsBuilder;
 using RALTAZO.DataProcessing;
 
 

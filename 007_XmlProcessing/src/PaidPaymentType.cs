@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using RALTAZO.DataProcessing;
-using GeometryProcessing.NatsBuilder;
 
 namespace XmlProcessing
 {

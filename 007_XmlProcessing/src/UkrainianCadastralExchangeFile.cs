@@ -281,7 +281,7 @@ namespace XmlProcessing
         /// </summary>
         public RALTAZO.DataProcessing.CoordinateSystemType GetCoordinateSystemType(ref string projParam)
         {
-            RALTAZO.DataProcessing.CoordinateSystemType retType = RALTAZO.DataProcessing.CoordinateSystemType.undefined;
+            RALTAZO.DataProcessing.CoordinateSystemType retType = RALTAZO.DataProcessing.CoordinateSystemType.None;
             if (this.InfoPart != null && this.InfoPart.MetricInfo != null && this.InfoPart.MetricInfo.PointInfo != null && 
                 this.InfoPart.MetricInfo.PointInfo.Count > 0 && this.InfoPart.MetricInfo.CoordinateSystem != null)
             {
@@ -293,19 +293,19 @@ namespace XmlProcessing
                     // An unrecognised region leaves plain SC63.
                     if (((CoordinateSystemSC63)this.InfoPart.MetricInfo.CoordinateSystem.CoordinateSystemType).RegionXCPT is RegionX)
                     {
-                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63X;
+                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63_X;
                     }
                     if (((CoordinateSystemSC63)this.InfoPart.MetricInfo.CoordinateSystem.CoordinateSystemType).RegionXCPT is RegionC)
                     {
-                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63C;
+                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63_C;
                     }
                     if (((CoordinateSystemSC63)this.InfoPart.MetricInfo.CoordinateSystem.CoordinateSystemType).RegionXCPT is RegionP)
                     {
-                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63P;
+                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63_P;
                     }
                     if (((CoordinateSystemSC63)this.InfoPart.MetricInfo.CoordinateSystem.CoordinateSystemType).RegionXCPT is RegionT)
                     {
-                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63T;
+                        retType = RALTAZO.DataProcessing.CoordinateSystemType.SC63_T;
                     }
                 }
                 else if (this.InfoPart.MetricInfo.CoordinateSystem.CoordinateSystemType is CoordinateSystemSC42)
@@ -368,7 +368,7 @@ namespace XmlProcessing
             string projParam = "";
             DataProjection retProjection = null;
             RALTAZO.DataProcessing.CoordinateSystemType csType = GetCoordinateSystemType(ref projParam);
-            if (csType != RALTAZO.DataProcessing.CoordinateSystemType.undefined && this.InfoPart != null && 
+            if (csType != RALTAZO.DataProcessing.CoordinateSystemType.None && this.InfoPart != null && 
                 this.InfoPart.MetricInfo != null && this.InfoPart.MetricInfo.PointInfo != null &&
                 this.InfoPart.MetricInfo.PointInfo.Count > 0)
             {
@@ -376,8 +376,8 @@ namespace XmlProcessing
                 if (point != null)
                 {
                     int projectionZoneNumber = -1;
-                    if (csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63X || csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63C ||
-                        csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63P || csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63T)
+                    if (csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_X || csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_C ||
+                        csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_P || csType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_T)
                     {
                         // An SC63 zone outside 1 to 6 does not return early here. It then falls
                         // through to the general DataProjection below, where ZoneNumber stays -1.
@@ -444,7 +444,7 @@ namespace XmlProcessing
                     }
                     // csType was already checked against undefined above, so this branch cannot
                     // run.
-                    if (csType == RALTAZO.DataProcessing.CoordinateSystemType.undefined)
+                    if (csType == RALTAZO.DataProcessing.CoordinateSystemType.None)
                     {
                         csType = RALTAZO.DataProcessing.CoordinateSystemType.Local;
                         projectionZoneNumber = 0;
@@ -524,7 +524,7 @@ namespace XmlProcessing
             }
             string projParam = "";
             RALTAZO.DataProcessing.CoordinateSystemType projType = this.GetCoordinateSystemType(ref projParam);
-            if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63X)
+            if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_X)
             {
                 // Only SC63 region X is checked point by point. Inside each object, the first bad
                 // point is reported and checking of that object stops.
@@ -593,7 +593,7 @@ namespace XmlProcessing
                                 // loop breaks, so each object produces at most one point error.
                                 if (isNeedAddErrorObj)
                                 {
-                                    listError.AddError(new XmlError(ErrorType.ERROR, errorStr, errorDescriptionStr, ErrorCategory.PARCEL_COORDINATE));
+                                    listError.AddError(new XmlError(ErrorType.Error, errorStr, errorDescriptionStr, ErrorCategory.CoordinateError));
                                     checkReport = errorStr;
                                     hasError = isNeedAddErrorObj;
                                     break;
@@ -612,7 +612,7 @@ namespace XmlProcessing
                                 {
                                     if (isNeedAddError)
                                     {
-                                        listError.AddError(new XmlError(ErrorType.DESCRIPTION, "Координати об'єктів належать до різних зон проекції СК63."));
+                                        listError.AddError(new XmlError(ErrorType.Info, "Координати об'єктів належать до різних зон проекції СК63."));
                                         isNeedAddError = false;
                                     }
                                 }
@@ -625,7 +625,7 @@ namespace XmlProcessing
             {
                 string errorStr = "";
                 string errorDescriptionStr = "";
-                if (projType == RALTAZO.DataProcessing.CoordinateSystemType.undefined)
+                if (projType == RALTAZO.DataProcessing.CoordinateSystemType.None)
                 {
                     errorStr = "Система координат не визначена.";
                     hasError = true;
@@ -637,8 +637,8 @@ namespace XmlProcessing
                     errorStr = "Визначена місцева система координат. Параметри переходу в СК63 не відомі.";
                     definedCoordinateSystem = false;
                 }
-                else if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63 || projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63C ||
-                    projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63P || projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63T)
+                else if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63 || projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_C ||
+                    projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_P || projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_T)
                 {
                     hasError = true;
                     if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63)
@@ -648,15 +648,15 @@ namespace XmlProcessing
                     else
                     {
                         errorStr = "Для системи координат СК63 вказано район ";
-                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63C)
+                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_C)
                         {
                             errorStr += "\"C\"";
                         }
-                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63P)
+                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_P)
                         {
                             errorStr += "\"P\"";
                         }
-                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63T)
+                        if (projType == RALTAZO.DataProcessing.CoordinateSystemType.SC63_T)
                         {
                             errorStr += "\"T\"";
                         }
@@ -697,7 +697,7 @@ namespace XmlProcessing
                 }
                 // In this branch, an entry is always added as an ERROR, even when hasError stays
                 // false, for example for a local system or a valid SC42.
-                listError.AddError(new XmlError(ErrorType.ERROR, errorStr, errorDescriptionStr, ErrorCategory.PARCEL_COORDINATE));
+                listError.AddError(new XmlError(ErrorType.Error, errorStr, errorDescriptionStr, ErrorCategory.CoordinateError));
                 checkReport = errorStr;
             }
             if (hasError)

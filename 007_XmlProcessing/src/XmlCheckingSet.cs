@@ -226,7 +226,7 @@ namespace XmlProcessing
                 // The resource name is the default namespace plus the file name, so moving or
                 // renaming XmlCheckingSet.xml in the project changes it and loading then fails
                 // with "not found".
-                string[] rnames = Assembly.GetAssembly(typeof(XmlProcessing.XmlCheckingSet)).GetManifestResourceNames();
+                string[] rnames = Assembly.GetAssembly(typeof(XmlCheckingSet)).GetManifestResourceNames();
                 if (rnames.GetLength(0) > 0)
                 {
                     string xmlResourceFileName = @"XmlProcessing.XmlCheckingSet.xml";
@@ -239,7 +239,7 @@ namespace XmlProcessing
                             // The stream is disposed when the using block ends, and the reader
                             // built over it is closed in finally, so both are released even when
                             // deserialization throws.
-                            using (Stream file = Assembly.GetAssembly(typeof(XmlProcessing.XmlCheckingSet)).GetManifestResourceStream(rnames[resourceIndex]))
+                            using (Stream file = Assembly.GetAssembly(typeof(XmlCheckingSet)).GetManifestResourceStream(rnames[resourceIndex]))
                             {
                                 xr = XmlReader.Create(file);
                                 XmlSerializer xs = new XmlSerializer(typeof(XmlCheckingSet));

@@ -69,14 +69,14 @@ namespace XmlProcessing
     /// </summary>    
     /// <param name="projParam">параметри проекції</param>
     /// <returns></returns>
-    public CoordinateSystemType GetCoordinateSystemType(ref string projParam)
+    public RALTAZO.DataProcessing.CoordinateSystemType GetCoordinateSystemType(ref string projParam)
     {
       if (_exchangeFileData != null)
       {               
         return _exchangeFileData.GetCoordinateSystemType(ref projParam);
       }
 
-      return CoordinateSystemType.unknown;
+      return RALTAZO.DataProcessing.CoordinateSystemType.Unknown;
     }
 
     /// <summary>
@@ -127,7 +127,7 @@ namespace XmlProcessing
         listError = new ListError();
       }
 
-      listError.AddError(new XmlError(ErrorType.critical, checkReport, "Порушена структура обмінного файлу. XML дані не завантажені у відповідному форматі.", ErrorCategory.instructionRule));
+      listError.AddError(new XmlError(ErrorType.Critical, checkReport, "Порушена структура обмінного файлу. XML дані не завантажені у відповідному форматі.", ErrorCategory.None));
 
       return false;
     }       
@@ -364,7 +364,7 @@ namespace XmlProcessing
         }
         else
         {
-          listError.AddError(new XmlError(ErrorType.critical, "Об'єкт обмінного файлу не сформовано.", "Порушена структура обмінного файлу. XML дані не завантажені у відповідному форматі.", ErrorCategory.instructionRule));
+          listError.AddError(new XmlError(ErrorType.Critical, "Об'єкт обмінного файлу не сформовано.", "Порушена структура обмінного файлу. XML дані не завантажені у відповідному форматі.", ErrorCategory.None));
         }
       }
 

@@ -59,7 +59,7 @@ namespace XmlProcessing
     /// <param name="type"></param>
     /// <param name="message"></param>
     public XmlError(object sender, XmlSeverityType type, string message)
-        : base(type == XmlSeverityType.Error ? ErrorType.error : ErrorType.warning, message)
+        : base(type == XmlSeverityType.Error ? ErrorType.Error : ErrorType.Warning, message)
     {
         _sender = sender;
         _xmlType = type;       
@@ -129,7 +129,7 @@ namespace XmlProcessing
     [PropertyDescription("", "Джерело", "Джерело помилки", VisibleInTable = false)]
     public override ErrorSource Source 
     {   
-        get { return ErrorSource.xmlValidator; }
+        get { return ErrorSource.XmlError; }
         set { 
             //Do nothing
         }

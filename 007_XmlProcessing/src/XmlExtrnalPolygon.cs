@@ -226,7 +226,7 @@ namespace XmlProcessing
 							{
 								string error = "Внутрішній полігон площадного об'єкту виходить за межі зовнішнього.";
 								string warning = null;
-								XmlProcessing.AddError(geometryElement, RALTAZO.DataProcessing.ErrorType.GEOMETRY, error, warning, RALTAZO.DataProcessing.ErrorCategory.COMMON, listXmlErrors);
+								XmlProcessing.AddError(geometryElement, RALTAZO.DataProcessing.ErrorType.Error, error, warning, RALTAZO.DataProcessing.ErrorCategory.None, listXmlErrors);
 							}
 						}
 					}

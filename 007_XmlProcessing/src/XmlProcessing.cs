@@ -533,7 +533,7 @@ namespace XmlProcessing
 
                 report.Append(reportException.ToString());
 
-                listXmlErrors.Add(new XmlError(ErrorType.Error, "Порушена структура обмінного файлу. Хмл дані не завантажені у відповідному форматі.", reportException.ToString(), ErrorCategory.BrokenStructure));
+                listXmlErrors.Add(new XmlError(ErrorType.Error, "Порушена структура обмінного файлу. Хмл дані не завантажені у відповідному форматі.", reportException.ToString(), ErrorCategory.FileStructureError));
             }
             finally
             {
@@ -639,11 +639,11 @@ namespace XmlProcessing
                     xmlDocument.Validate(SchemaSet,
                         (o, vea) =>
                         {
-                            ErrorCategory category = ErrorCategory.Custom;
+                            ErrorCategory category = ErrorCategory.None;
 
                             string message = TranslateXmlMessage(vea.Message, ref category);
 
-                            XmlError error = new XmlError(o, ErrorType.Danger, message, category);
+                            XmlError error = new XmlError(o, ErrorType.Error, message, category);
 
                             if (createListError)
                             {
@@ -776,7 +776,7 @@ namespace XmlProcessing
 
                                             if (xmlDictionaryItem == null)
                                             {
-                                                XmlError error = new XmlError(xmlElement, ErrorType.Danger, string.Format(Resource.Element_value_0_1_not_correspond_classificator_2_3, xmlElement.Name, xmlElement.Value, xmlDictionary.Name, xmlDictionary.Description), ErrorCategory.ClassificatorError);
+                                                XmlError error = new XmlError(xmlElement, ErrorType.Error, string.Format(Resource.Element_value_0_1_not_correspond_classificator_2_3, xmlElement.Name, xmlElement.Value, xmlDictionary.Name, xmlDictionary.Description), ErrorCategory.AttributeError);
 
                                                 if (createListError)
                                                 {
@@ -1053,7 +1053,7 @@ namespace XmlProcessing
                                         {
                                             if (xelPrev.Name == xelParent.Name && !isFoundError && xelPrev.Element(xmlElement.Name) != null && xmlElement.Value == xelPrev.Element(xmlElement.Name).Value)
                                             {
-                                                XmlError error = new XmlError(xmlElement, ErrorType.Danger, string.Format(Resource.Element_0_with_unique_number_1_2_already_exist, xelParent.Name, xmlElement.Name, xmlElement.Value), ErrorCategory.ClassificatorError);
+                                                XmlError error = new XmlError(xmlElement, ErrorType.Error, string.Format(Resource.Element_0_with_unique_number_1_2_already_exist, xelParent.Name, xmlElement.Name, xmlElement.Value), ErrorCategory.AttributeError);
 
                                                 if (createListError)
                                                 {
@@ -1123,9 +1123,9 @@ namespace XmlProcessing
                                 List<XmlError> localListError = new List<XmlError>();
                                 xmlAttribute.Validate(xmlSchemaInfoAttr.SchemaAttribute, SchemaSet, (o, vea) =>
                                     {
-                                        ErrorCategory category = ErrorCategory.Custom;
+                                        ErrorCategory category = ErrorCategory.None;
                                         string message = TranslateXmlMessage(vea.Message, ref category);
-                                        XmlError error = new XmlError(o, ErrorType.Danger, message, category);
+                                        XmlError error = new XmlError(o, ErrorType.Error, message, category);
                                         if (o is XObject)
                                         {
                                             localListError.Add(error);
@@ -1166,9 +1166,9 @@ namespace XmlProcessing
                                 List<XmlError> localListError = new List<XmlError>();
                                 xmlElement.Validate(xmlSchemaInfoEl.SchemaElement, SchemaSet, (o, vea) =>
                                     {
-                                        ErrorCategory category = ErrorCategory.Custom;
+                                        ErrorCategory category = ErrorCategory.None;
                                         string message = TranslateXmlMessage(vea.Message, ref category);
-                                        XmlError error = new XmlError(o, ErrorType.Danger, message, category);
+                                        XmlError error = new XmlError(o, ErrorType.Error, message, category);
                                         if (o is XObject)
                                         {
                                             localListError.Add(error);
@@ -1214,7 +1214,7 @@ namespace XmlProcessing
 
                                             if (xmlDictionaryItem == null)
                                             {
-                                                XmlError error = new XmlError(xel, ErrorType.Danger, string.Format(Resource.Element_value_0_1_not_correspond_classificator_2_3, xel.Name, xel.Value, xmlDictionary.Name, xmlDictionary.Description), ErrorCategory.ClassificatorError);
+                                                XmlError error = new XmlError(xel, ErrorType.Error, string.Format(Resource.Element_value_0_1_not_correspond_classificator_2_3, xel.Name, xel.Value, xmlDictionary.Name, xmlDictionary.Description), ErrorCategory.AttributeError);
 
                                                 xel.AddAnnotation(error);
 
@@ -1302,7 +1302,7 @@ namespace XmlProcessing
                                         {
                                             if (xelPrev.Name == xelParent.Name && !isFoundError && xelPrev.Element(xel.Name) != null && xel.Value == xelPrev.Element(xel.Name).Value)
                                             {
-                                                XmlError error = new XmlError(xel, ErrorType.Danger, string.Format(Resource.Element_0_with_unique_number_1_2_already_exist, xelParent.Name, xel.Name, xel.Value), ErrorCategory.ClassificatorError);
+                                                XmlError error = new XmlError(xel, ErrorType.Error, string.Format(Resource.Element_0_with_unique_number_1_2_already_exist, xelParent.Name, xel.Name, xel.Value), ErrorCategory.AttributeError);
 
                                                 xel.AddAnnotation(error);
 
@@ -1455,38 +1455,38 @@ namespace XmlProcessing
         // переклади повідомлень перевірки за схемою
         public static MessageTranslator[] messageTranslations = new MessageTranslator[]
         {
-            new MessageTranslator(ErrorCategory.StructureError, new string[] { "The element ", "Елемент ", " has invalid child element ", " має неприпустимий дочірній елемент ", ". List of possible elements expected: ", ". Очікується один із можливих елементів: ", ".", "." }),
-            new MessageTranslator(ErrorCategory.SchemaError, new string[] { "The ", "Атрибут ", " attribute is not declared.", " не є допустимим." }),
-            new MessageTranslator(ErrorCategory.SchemaError, new string[] { "The value of the ", "Значення елементу ", " element does not equal its fixed value.", " не відповідає зафіксованому значенню." }),
-            new MessageTranslator(ErrorCategory.SchemaError, new string[] { "The element ", "Елемент ", " cannot contain text.", "не може містити текст." }),
-            new MessageTranslator(ErrorCategory.SchemaError, new string[] { "The element ", "Елемент ", " cannot contain text. List of possible elements expected: ", "не може містити текст. Очікується один із можливих елементів: ", ".", "." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Enumeration constraint failed.", " - Не відповідає жодному значенню заданому у переліку." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Pattern constraint failed.", " - Не відповідає заданому формату." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinExclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinInclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxExclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxInclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Length constraint failed.", " - Не відповідає заданій довжині." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinLength constraint failed.", " - Довжина менше мінімально допустимої." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The actual length is less than the MinLength value.", " - Довжина менше мінімально допустимої." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxLength constraint failed.", " - Перевищує максимально допустиму довжину." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The actual length is greater than the MaxLength value.", " - Перевищує максимально допустиму довжину." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The TotalDigits constraint failed.", " - Перевищує кількість допустимих цифр." }),
-            new MessageTranslator(ErrorCategory.StructureError, new string[] { "The element ", "Елемент ", " has invalid child element ", " має неприпустимий дочірній елемент ", ".", "." }),
-            new MessageTranslator(ErrorCategory.MissingElement, new string[] { "The required attribute ", "Відсутній обов'язковий атрибут ", " is missing.", "." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The string ", " - Значення ", " is not a valid ", " не є допустимим ", " value.", " значенням." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The string ", " - Значення ", " is not a valid ", " не є допустимим ", " value.", " значенням." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Enumeration constraint failed.", " - Не відповідає жодному значенню заданому у переліку." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Pattern constraint failed.", " - Не відповідає заданому формату." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinExclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinInclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxExclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxInclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Length constraint failed.", " - Не відповідає заданій довжині." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinLength constraint failed.", " - Довжина менше мінімально допустимої." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxLength constraint failed.", " - Перевищує максимально допустиму довжину." }),
-            new MessageTranslator(ErrorCategory.ClassificatorError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The TotalDigits constraint failed.", " - Перевищує кількість допустимих цифр." }),
-            new MessageTranslator(ErrorCategory.MissingElement, new string[] { "The element ", "Елемент ", " has incomplete content. List of possible elements expected: ", " має неповний зміст. Очікується один із можливих елементів: ", ".", "." })
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The element ", "Елемент ", " has invalid child element ", " має неприпустимий дочірній елемент ", ". List of possible elements expected: ", ". Очікується один із можливих елементів: ", ".", "." }),
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The ", "Атрибут ", " attribute is not declared.", " не є допустимим." }),
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The value of the ", "Значення елементу ", " element does not equal its fixed value.", " не відповідає зафіксованому значенню." }),
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The element ", "Елемент ", " cannot contain text.", "не може містити текст." }),
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The element ", "Елемент ", " cannot contain text. List of possible elements expected: ", "не може містити текст. Очікується один із можливих елементів: ", ".", "." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Enumeration constraint failed.", " - Не відповідає жодному значенню заданому у переліку." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Pattern constraint failed.", " - Не відповідає заданому формату." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinExclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinInclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxExclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxInclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Length constraint failed.", " - Не відповідає заданій довжині." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinLength constraint failed.", " - Довжина менше мінімально допустимої." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The actual length is less than the MinLength value.", " - Довжина менше мінімально допустимої." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxLength constraint failed.", " - Перевищує максимально допустиму довжину." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The actual length is greater than the MaxLength value.", " - Перевищує максимально допустиму довжину." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The TotalDigits constraint failed.", " - Перевищує кількість допустимих цифр." }),
+            new MessageTranslator(ErrorCategory.FileStructureError, new string[] { "The element ", "Елемент ", " has invalid child element ", " має неприпустимий дочірній елемент ", ".", "." }),
+            new MessageTranslator(ErrorCategory.MissingObject, new string[] { "The required attribute ", "Відсутній обов'язковий атрибут ", " is missing.", "." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Елемент ", " element is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The string ", " - Значення ", " is not a valid ", " не є допустимим ", " value.", " значенням." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The string ", " - Значення ", " is not a valid ", " не є допустимим ", " value.", " значенням." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Enumeration constraint failed.", " - Не відповідає жодному значенню заданому у переліку." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Pattern constraint failed.", " - Не відповідає заданому формату." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinExclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinInclusive constraint failed.", " - Менше за мінімально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxExclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxInclusive constraint failed.", " - Перевищує максимально допустиме значення." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The Length constraint failed.", " - Не відповідає заданій довжині." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MinLength constraint failed.", " - Довжина менше мінімально допустимої." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The MaxLength constraint failed.", " - Перевищує максимально допустиму довжину." }),
+            new MessageTranslator(ErrorCategory.AttributeError, "http://www.w3.org/2001/", "", 0, new string[] { "The ", "Атрибут ", " attribute is invalid - The value ", " - значення ", " is invalid according to its datatype ", " не відповідає типу даних ", " - The TotalDigits constraint failed.", " - Перевищує кількість допустимих цифр." }),
+            new MessageTranslator(ErrorCategory.MissingObject, new string[] { "The element ", "Елемент ", " has incomplete content. List of possible elements expected: ", " має неповний зміст. Очікується один із можливих елементів: ", ".", "." })
         };
 
         static XmlProcessing()
@@ -2013,7 +2013,7 @@ namespace XmlProcessing
                                                 string message = pointInformation + "Вузол з UIDP = " + id.Value.ToString() + " уже існує.";
                                                 string fullDescription = "UIDP вузла повинен бути унікальним.";
 
-                                                AddError(pointXel, ErrorType.Danger, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                                AddError(pointXel, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                             }
                                         }
                                         else if ((~indexValue) <= listXmlPoint.Count)
@@ -2349,7 +2349,7 @@ namespace XmlProcessing
                                                         string message = polylineInformation + "Вузол з UIDP = " + attachedPoint.Id.ToString() + " дублюється.";
                                                         string fullDescription = "Вузли полілінії не повинні дублюватися.";
 
-                                                        AddError(xelPoint, ErrorType.Danger, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                                        AddError(xelPoint, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                                     }
                                                 }
                                                 else if (prevPoint.X == attachedPoint.X && prevPoint.Y == attachedPoint.Y)
@@ -2361,7 +2361,7 @@ namespace XmlProcessing
                                                     {
                                                         string message = polylineInformation + "Координати вузлів з UIDP = " + attachedPoint.Id.ToString() + " та з UIDP = " + prevPoint.Id.ToString() + " дублюються.";
                                                         string fullDescription = "Координати вузлів полілінії не повинні дублюватися.";
-                                                        AddError(xelPoint, ErrorType.Danger, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                                        AddError(xelPoint, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                                     }
 
                                                     if (listXmlPointAttaches.Count > 1)
@@ -2383,7 +2383,7 @@ namespace XmlProcessing
                                                                 string message = polylineInformation + "Відрізок полілінії з вузлами UIDP = " + attachedPoint.Id.ToString() + " та UIDP = " + prevPoint.Id.ToString() + " дублюється.";
                                                                 string fullDescription = "Відрізки полілінії не повинні дублюватися.";
 
-                                                                AddError(xelPoint, ErrorType.Danger, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                                                AddError(xelPoint, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                                             }
                                                         }
 
@@ -2443,7 +2443,7 @@ namespace XmlProcessing
                                                 string message = polylineInformation + "Полілінія з ULID = " + myULID.ToString() + " уже існує.";
                                                 string fullDescription = "ULID полілінії повинен бути унікальним.";
 
-                                                AddError(xelPolyline, ErrorType.Danger, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                                AddError(xelPolyline, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                             }
                                         }
                                     }
@@ -3337,6 +3337,14 @@ namespace XmlProcessing
         #region Область поиска элемента схемы соответствующего заданному элементу XML
 
         /// <summary>
+        /// Annotation of an attribute from the schema info the validation attached to it.
+        /// </summary>
+        public static string GetXAttributeAnnotation(XAttribute xmlAttribute)
+        {
+            return GetXAttributeAnnotation(xmlAttribute, null);
+        }
+
+        /// <summary>
         /// работа с аннотациями - получение значений нативных значений
         /// </summary>
         /// <param name="xmlAttribute">XMLатрибут, для которого находится значение атрибута</param>
@@ -3387,6 +3395,14 @@ namespace XmlProcessing
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Annotation of an element from the schema info the validation attached to it.
+        /// </summary>
+        public static string GetXElementAnnotation(XElement xmlElement)
+        {
+            return GetXElementAnnotation(xmlElement, null);
         }
 
         /// <summary>
@@ -3561,6 +3577,14 @@ namespace XmlProcessing
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// AppInfo of an element from the schema info the validation attached to it.
+        /// </summary>
+        public static string GetXElementAppInfo(XElement xmlElement)
+        {
+            return GetXElementAppInfo(xmlElement, null);
         }
 
         /// <summary>
@@ -3990,6 +4014,14 @@ namespace XmlProcessing
             }
 
             return defValue;
+        }
+
+        /// <summary>
+        /// Creates a new XML element by the schema with its required content only.
+        /// </summary>
+        public static XElement CreateXElementByXmlSchemaElement(XmlSchemaElement elementSchema)
+        {
+            return CreateXElementByXmlSchemaElement(elementSchema, false);
         }
 
         /// <summary>

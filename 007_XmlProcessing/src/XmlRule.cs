@@ -43,8 +43,8 @@ namespace XmlProcessing
         /// </summary>
         public XmlRule()
         {
-            this.ErrType = ErrorType.Undefined;
-            this.ErrCategory = ErrorCategory.Undefined;
+            this.ErrType = ErrorType.None;
+            this.ErrCategory = ErrorCategory.None;
             this.ErrorDescription = null;
         }
 
@@ -183,7 +183,7 @@ namespace XmlProcessing
             bool result = false;
             if (xmlElement != null && ObjectXmlPath != null)
             {
-                string xmlPath = xmlElement.GetXElementPath();
+                string xmlPath = XmlProcessing.GetXElementPath(xmlElement);
                 if (xmlPath == ObjectXmlPath)
                 {
                     result = true;
@@ -253,7 +253,7 @@ namespace XmlProcessing
             bool result = false;
             if (xmlElement != null && (ObjectXmlPath != null || IsOnlyAttributePath && (ListPossibleAttributeXmlPath != null && ListPossibleAttributeXmlPath.Count > 0 || AttributeXmlPath != null && AttributeXmlPath.Length > 0)))
             {
-                string xmlPath = xmlElement.GetXElementPath();
+                string xmlPath = XmlProcessing.GetXElementPath(xmlElement);
                 if (IsOnlyAttributePath)
                 {
                     if (ListPossibleAttributeXmlPath != null && ListPossibleAttributeXmlPath.Count > 0)
@@ -380,7 +380,7 @@ namespace XmlProcessing
                     // the number of matches.
                     foreach (XElement xmlElement in xmlDocument.Descendants())
                     {
-                        string xmlPath = xmlElement.GetXElementPath();
+                        string xmlPath = XmlProcessing.GetXElementPath(xmlElement);
                         if (xmlPath != null && xmlPath.Length > 0)
                         {
                             if (ListPossibleAttributeXmlPath != null && ListPossibleAttributeXmlPath.Count > 0)
@@ -641,7 +641,7 @@ namespace XmlProcessing
             //В случае, если тип ошибки не определен, то установить его равным "Ошибка"
             ErrorType _errorType = ErrType;
             // Only the error being built gets the Error type. The rule's ErrType stays Undefined.
-            if (_errorType == ErrorType.Undefined)
+            if (_errorType == ErrorType.None)
                 _errorType = ErrorType.Error;
             XmlError xmlError = new XmlError(element, _errorType, description, fullDescription, ErrCategory);
             //Установка примеру заполнения

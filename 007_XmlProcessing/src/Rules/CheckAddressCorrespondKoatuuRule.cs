@@ -27,8 +27,8 @@ namespace XmlProcessing.Rules
         public CheckAddressCorrespondKoatuuRule()
         {
             //устанавливаем параметры правила по умолчанию
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.IncorrectAttributeValue;
-            ErrType     = RALTAZO.DataProcessing.ErrorType.semantic;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.AttributeError;
+            ErrType     = RALTAZO.DataProcessing.ErrorType.Error;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace XmlProcessing.Rules
         {
             // The option flags below are set explicitly; WithKoma and WithSignNumber are not
             // assigned here and keep the bool default of false.
-            this.ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Warning;
+            this.ErrCategory = RALTAZO.DataProcessing.ErrorCategory.None;
 
             // дозволяти крапку "." (без додаткових умов)
             this.WithPoint = false;
@@ -148,7 +148,7 @@ namespace XmlProcessing.Rules
 
             if (xmlDocument != null)
             {
-                List<System.Xml.Linq.XElement> listElements = GetAllPossibleElements(xmlDocument);
+                List<System.Xml.Linq.XElement> listElements = new List<System.Xml.Linq.XElement>(GetAllPossibleElements(xmlDocument));
 
                 // перебираємо рядки і шукаємо можливий неприпустимий розділовий знак і неприпустимий символ
                 foreach (System.Xml.Linq.XElement element in listElements)
@@ -310,7 +310,7 @@ namespace XmlProcessing.Rules
 
             if (xmlData != null && xmlData.XmlDoc != null)
             {
-                List<System.Xml.Linq.XElement> listElements = GetAllPossibleElements(xmlData.XmlDoc);
+                List<System.Xml.Linq.XElement> listElements = new List<System.Xml.Linq.XElement>(GetAllPossibleElements(xmlData.XmlDoc));
 
                 // перебираємо рядки і міняємо можливий латинський символ на український
                 foreach (System.Xml.Linq.XElement element in listElements)

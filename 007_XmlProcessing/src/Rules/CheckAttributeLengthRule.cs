@@ -25,7 +25,7 @@ namespace XmlProcessing.Rules
         public CheckAttributeLengthRule()
             : base()
         {
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Warning;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.None;
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace XmlProcessing.Rules
             // the method returns true without looking at any element.
             if (xmlDocument != null && ObjectXmlPath != null && AttributeXmlPath != null)
             {
-                List<System.Xml.Linq.XElement> listElements = GetAllPossibleElements(xmlDocument);
+                List<System.Xml.Linq.XElement> listElements = new List<System.Xml.Linq.XElement>(GetAllPossibleElements(xmlDocument));
 
                 // перебираємо рядки і перевіряємо значення
                 foreach (System.Xml.Linq.XElement element in listElements)

@@ -24,8 +24,8 @@ namespace XmlProcessing.Rules
             IsPolygonGeometry = true;
             IsPolylineGeometry = false;
             Required           = false;
-            ErrCategory        = RALTAZO.DataProcessing.ErrorCategory.IncorrectFormatData;
-            ErrType            = RALTAZO.DataProcessing.ErrorType.logical;
+            ErrCategory        = RALTAZO.DataProcessing.ErrorCategory.FormatError;
+            ErrType            = RALTAZO.DataProcessing.ErrorType.Error;
             CheckOnMoreSegment = false;
             MaxSegmentValue    = 0;
         }

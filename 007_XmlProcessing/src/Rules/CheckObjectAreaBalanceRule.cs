@@ -29,7 +29,7 @@ namespace XmlProcessing.Rules
             this.ErrorMoreDescription = "";
             this.CheckOnLess = false;
             this.ErrorLessDescription = "";
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Balance;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.AreaError;
             this.CheckOnlySum = false;
             this.AreaError = 1.0f;
         }

@@ -25,7 +25,7 @@ namespace XmlProcessing.Rules
             this.CheckOnMore = false;
             this.CheckOnMoreValue = false;
             this.CheckValue = 0.0f;
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Balance;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.AreaError;
         }
 
         /// <summary>

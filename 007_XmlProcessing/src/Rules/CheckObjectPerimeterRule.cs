@@ -27,7 +27,7 @@ namespace XmlProcessing.Rules
         {
             // Defaults: polygon perimeter is compared, boundary perimeter is not, and a difference
             // of up to 0.01 is tolerated.
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Attribute;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.AttributeError;
             IsPolygonGeometry = true;
             IsBoundaryGeometry = false;
             PerimeterError = 0.01;

@@ -90,7 +90,7 @@ namespace XmlProcessing.Rules
             MinObjectCount = 1;
             NotEmptyValue = false;
             
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Structure;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.FileStructureError;
         }
 
         /// <summary>

@@ -20,8 +20,8 @@ namespace XmlProcessing.Rules
             // straight to the caller's list.
             CheckPolylineGeometry = true;
             CheckPointGeometry    = true;
-            ErrCategory           = RALTAZO.DataProcessing.ErrorCategory.IncorrectFormatData;
-            ErrType               = RALTAZO.DataProcessing.ErrorType.logical;
+            ErrCategory           = RALTAZO.DataProcessing.ErrorCategory.FormatError;
+            ErrType               = RALTAZO.DataProcessing.ErrorType.Error;
         }
 
 

@@ -174,7 +174,7 @@ namespace XmlProcessing.Rules
         public CheckProprietorPartRule()
         {
             //устанавливаем параметры правила по умолчанию
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.IncorrectAttributeValue;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.AttributeError;
         }
 
 

@@ -5,11 +5,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using RALTAZO.DataProcessing;
-using RALTAZO.DataProcessing.Common;
-using RALTAZO.GeometryProcessing;
-using RALTAZO.DataProcessing.Arrays;
-using RALTAZO.Common;
-using XmlGeometryProcessing;
 
 namespace XmlProcessing.Rules
 {
@@ -44,7 +39,7 @@ namespace XmlProcessing.Rules
             ConditionForRuleApply = null;
             CheckCondition = null;
             ElementError = null;
-            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.Error;
+            ErrCategory = RALTAZO.DataProcessing.ErrorCategory.None;
             // By default every failing sub-element is collected and reported, not just the checked
             // element.
             GetAllErrorElements = true;

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using GeometryProcessing;
 using System.Text;
 
 namespace XmlProcessing.XmlDictionaries

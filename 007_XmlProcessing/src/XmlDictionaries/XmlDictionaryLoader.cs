@@ -4,9 +4,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using GeometryProcessing;
 using System.Text;
-using RALTAZO.DataProcessing.Common.Dictionary;
 
 namespace XmlProcessing.XmlDictionaries
 {
