@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace IN4Converter.Tests
+{
+    /// <summary>
+    /// Runs the real MainForm on its own STA thread, as Program.Main does, and answers the dialogs
+    /// it opens: each one is recorded in Dialogs, handed to Answer if set, and otherwise closed with
+    /// Reply.
+    /// </summary>
+    internal sealed class MainFormDriver
+    {
+        public MainForm Form { get; private set; }
+        public List<string> Dialogs { get; } = new List<string>();
+        public Func<Form, bool> Answer { get; set; }
+        public DialogResult Reply { get; set; } = DialogResult.OK;
+
+        public static void Run(Action<MainFormDriver> body)
+        {
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                var driver = new MainFormDriver();
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) => driver.HandleDialogs();
+                try
+                {
+                    driver.Form = new MainForm();
+                    timer.Start();
+                    driver.Form.Show();
+                    Application.DoEvents();
+                    body(driver);
+                    driver.Form.Close();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                finally
+                {
+                    timer.Stop();
+                    driver.Form?.Dispose();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromMinutes(3)))
+                throw new TimeoutException("the main window did not finish");
+            if (error != null)
+                throw new Exception("MainForm run failed: " + error.Message, error);
+        }
+
+        /// <summary>Calls a handler of the form, e.g. "checkToolStripButton_Click".</summary>
+        public void Click(string handler, object sender = null)
+        {
+            MethodInfo method = typeof(MainForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            object[] args = method.GetParameters().Length == 0 ? new object[0] : new object[] { sender ?? Form, EventArgs.Empty };
+            method.Invoke(Form, args);
+            Application.DoEvents();
+        }
+
+        public T Get<T>(string field)
+        {
+            return (T)typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+        }
+
+        /// <summary>Every text shown by a control and its children, for assertions on dialogs.</summary>
+        public static string AllText(Control control)
+        {
+            return control.Text + " " + string.Join(" ", control.Controls.Cast<Control>().Select(AllText));
+        }
+
+        private void HandleDialogs()
+        {
+            foreach (Form dialog in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (dialog == Form || !dialog.Visible || !dialog.Modal)
+                    continue;
+                Dialogs.Add(AllText(dialog));
+                if (Answer == null || !Answer(dialog))
+                    dialog.DialogResult = Reply;
+            }
+        }
+    }
+}
