@@ -223,7 +223,80 @@ namespace XmlProcessing
         public bool CheckGeometryRelation(XmlPolygon polygon, GeometryRelationType relation)
         {
             bool result = false;
+            if (polygon == null || _listExtrnalPolygons == null || _listExtrnalPolygons.Count == 0 ||
+                polygon._listExtrnalPolygons == null || polygon._listExtrnalPolygons.Count == 0)
+                return result;
+
+            // Inside: every part lies within a part of the other polygon without touching its border.
+            bool isInside = true;
+            bool isIntersect = false;
+            bool hasCommonPoint = false;
+            bool hasCommonLine = false;
+            foreach (XmlExtrnalPolygon own in _listExtrnalPolygons)
+            {
+                bool isOwnInside = false;
+                foreach (XmlExtrnalPolygon other in polygon._listExtrnalPolygons)
+                {
+                    bool isOnBorder = false, isSameBorder = false, isIntersectBorder = false;
+                    if (other.IsInside(own, ref isOnBorder, ref isSameBorder, ref isIntersectBorder) && !isOnBorder)
+                        isOwnInside = true;
+                    hasCommonPoint |= isOnBorder;
+                    if (other.IsIntersect(own, ref isOnBorder, ref isSameBorder, ref isIntersectBorder) ||
+                        own.IsIntersect(other, ref isOnBorder, ref isSameBorder, ref isIntersectBorder))
+                        isIntersect = true;
+                    hasCommonPoint |= isOnBorder;
+                    if (HasCommonSide(own.ExternalBoundary, other.ExternalBoundary))
+                    {
+                        hasCommonLine = true;
+                        hasCommonPoint = true;
+                    }
+                }
+                isInside &= isOwnInside;
+            }
+
+            switch (relation)
+            {
+                case GeometryRelationType.Inside:
+                    result = isInside;
+                    break;
+                case GeometryRelationType.Outside:
+                    result = !isIntersect;
+                    break;
+                case GeometryRelationType.Intersect:
+                    result = isIntersect;
+                    break;
+                case GeometryRelationType.HasCommonLine:
+                    result = hasCommonLine;
+                    break;
+                case GeometryRelationType.HasCommonPoint:
+                    result = hasCommonPoint;
+                    break;
+            }
             return result;
+        }
+
+        /// <summary>
+        /// A side of the first ring runs along the border of the second: both its ends and its middle lie on it.
+        /// </summary>
+        private static bool HasCommonSide(XmlBoundary boundary, XmlBoundary testBoundary)
+        {
+            if (boundary == null || testBoundary == null || boundary.ListPoints == null)
+                return false;
+            XmlPoint[] points = boundary.ListPoints;
+            // the ring's sides, the closing one included
+            for (int i = 0, prev = points.Length - 1; i < points.Length; prev = i++)
+            {
+                if (points[prev].Coincide(points[i]))
+                    continue;
+                bool isOnBorder1 = false, isOnBorder2 = false, isOnBorderMiddle = false;
+                XmlPoint middle = new XmlPoint((points[prev].X + points[i].X) / 2, (points[prev].Y + points[i].Y) / 2);
+                testBoundary.IsInside(points[prev], ref isOnBorder1);
+                testBoundary.IsInside(points[i], ref isOnBorder2);
+                testBoundary.IsInside(middle, ref isOnBorderMiddle);
+                if (isOnBorder1 && isOnBorder2 && isOnBorderMiddle)
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>

@@ -4145,7 +4145,11 @@ namespace XmlProcessing
                     {
                         XmlSchemaGroupBase schemaGroupBase = schemaElement as XmlSchemaGroupBase;
 
-                        CreateXElementByXmlSchemaElement(retXElement, schemaGroupBase, elementNameForChoice, isCreateOptionalElements);
+                        // An optional group (e.g. an optional choice) is part of the required content only when asked for.
+                        if (isCreateOptionalElements || schemaGroupBase.MinOccurs > 0 || (elementNameForChoice != null && elementNameForChoice.Length > 0))
+                        {
+                            CreateXElementByXmlSchemaElement(retXElement, schemaGroupBase, elementNameForChoice, isCreateOptionalElements);
+                        }
                     }
 
                     // элемент

@@ -85,5 +85,25 @@ namespace IN4Converter.Tests
                     dialog.DialogResult = Reply;
             }
         }
+
+        /// <summary>Opens files through File > Open, typing their full paths into Mono's file dialog.</summary>
+        public void OpenFiles(params string[] paths)
+        {
+            Func<Form, bool> previous = Answer;
+            Answer = dialog =>
+            {
+                if (dialog.Text != "Open")
+                    return previous != null && previous(dialog);
+                List<Control> all = new List<Control>();
+                for (int i = -1; i < all.Count; i++)
+                    all.AddRange((i < 0 ? dialog : all[i]).Controls.Cast<Control>());
+                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text =
+                    paths.Length == 1 ? paths[0] : string.Join(" ", paths.Select(p => "\"" + p + "\""));
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                return true;
+            };
+            try { Click("openToolStripMenuItem_Click"); }
+            finally { Answer = previous; }
+        }
     }
 }

@@ -169,5 +169,23 @@ namespace IN4Converter.Tests
                 Assert.Equal(i == expectedPolygon ? 1 : 0, polygon.ListExtrnalPolygons[i].ListInternalBoundaries.Count);
             }
         }
+
+        [Theory]
+        [InlineData(2d, 2d, 3d, GeometryRelationType.Inside, true)]
+        [InlineData(0d, 0d, 3d, GeometryRelationType.Inside, false)]
+        [InlineData(8d, 8d, 5d, GeometryRelationType.Intersect, true)]
+        [InlineData(20d, 0d, 5d, GeometryRelationType.Outside, true)]
+        [InlineData(10d, 0d, 5d, GeometryRelationType.Outside, true)]
+        [InlineData(10d, 0d, 5d, GeometryRelationType.HasCommonLine, true)]
+        [InlineData(10d, 10d, 5d, GeometryRelationType.HasCommonLine, false)]
+        [InlineData(10d, 10d, 5d, GeometryRelationType.HasCommonPoint, true)]
+        [InlineData(20d, 0d, 5d, GeometryRelationType.HasCommonPoint, false)]
+        public void CheckGeometryRelation_OfSquareToTenSquare(double x, double y, double size, GeometryRelationType relation, bool expected)
+        {
+            var square = new XmlPolygon(Square(x, y, size));
+            var tenSquare = new XmlPolygon(Square(0, 0, 10, true));
+
+            Assert.Equal(expected, square.CheckGeometryRelation(tenSquare, relation));
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -79,7 +78,7 @@ namespace IN4Converter.Tests
             ListError errors = Check(document);
 
             Assert.True(errors.Errors.Count == 4, Describe(errors));
-            Assert.Single(errors.Errors, e => e.Category == ErrorCategory.FileStructureError && e.Location.StartsWith(Parcel + "/ParcelLocationInfo"));
+            Assert.Single(errors.Errors, e => e.Category == ErrorCategory.FileStructureError && e.Location == Parcel + "/ParcelLocationInfo/Area");
             Assert.Single(errors.Errors, e => e.Category == ErrorCategory.GeometryError && e.Location.EndsWith("/MetricInfo/ControlPoint/P") && e.Description.Contains("99"));
             Assert.Single(errors.Errors, e => e.Location == Parcel + "/CategoryPurposeInfo/Purpose" && e.Description.Contains("PurposeDictionary"));
             Assert.Single(errors.Errors, e => e.Category == ErrorCategory.CadastralNumberError && e.Location.EndsWith("/CadastralQuarterNumber"));
@@ -103,6 +102,7 @@ namespace IN4Converter.Tests
         [InlineData("ConditionOr")]
         [InlineData("ConditionAnd")]
         [InlineData("ConditionEqualElements")]
+        [InlineData("ConditionGeometry")]
         public void Rule_ReportsItsFault(string rule)
         {
             XDocument document = XDocument.Load(ValidPath);
@@ -180,6 +180,13 @@ namespace IN4Converter.Tests
                     At(document, Parcel + "/LandsParcel/LandParcelInfo/MetricInfo/Area/MeasurementUnit").Value = "кв.м";
                     location = Parcel + "/LandsParcel/LandParcelInfo";
                     text = "Одиниці виміру площі угіддя";
+                    break;
+                case "ConditionGeometry":
+                    // the quarter's corner 7 moved onto the parcel: the parcel now crosses its border
+                    At(document, "//Point[UIDP='7']/X").Value = "5455020.00";
+                    At(document, "//Point[UIDP='7']/Y").Value = "4312025.00";
+                    location = Parcel;
+                    text = "виходить за межі кадастрового кварталу";
                     break;
                 default:
                     throw new ArgumentException(rule);
