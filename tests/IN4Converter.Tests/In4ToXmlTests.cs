@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using System.Xml.XPath;
+using In4ToXmlProcessing;
+using IN4Processing;
+using RALTAZO.DataProcessing;
+using Xunit;
+using XmlProcessing;
+
+namespace IN4Converter.Tests
+{
+    /// <summary>
+    /// 006 In4ToXmlProcessing: IN4 to XML through In4ToXmlModel.BaseIn4ToXmlModel.LoadIn4DataToXmlDocument
+    /// (as Element.ConvertIn4ToXml does it), XML to IN4 through UkrainianCadastralExchangeFile.ConverToIn4
+    /// and In4Data.LoadData (as Element.ConvertXmlToIn4 does it), on Data/In4/sample.in4 and
+    /// Data/Xml/valid_exchange.xml, then the branches of the embedded In4ToXmlModel.xml mapping.
+    /// </summary>
+    public class In4ToXmlTests
+    {
+        const string Parcel = "//UkrainianCadastralExchangeFile/InfoPart/CadastralZoneInfo/CadastralQuarters/CadastralQuarterInfo/Parcels/ParcelInfo";
+
+        static string In4SampleText
+        {
+            get { return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "In4", "sample.in4"), Encoding.GetEncoding(1251)); }
+        }
+
+        static string XmlSamplePath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Xml", "valid_exchange.xml"); }
+        }
+
+        // Element.ConvertIn4ToXml: a loaded In4Data, 007's CreateNewXML(false), then LoadIn4DataToXmlDocument.
+        static XDocument ConvertIn4(string in4Text)
+        {
+            In4Data in4Data = new In4Data();
+            Assert.True(in4Data.LoadData(in4Text, false, null), in4Data.ReportIn4DataLoading);
+            Assert.True(In4ToXmlModel.IsIn4ToXmlModelLoaded, In4ToXmlModel.ReportIn4ToXmlModelLoading.ToString());
+
+            XmlProcessing.XmlProcessing xmlProcessing = new XmlProcessing.XmlProcessing();
+            xmlProcessing.SetCurrentSchemaSets((XSDItem)null);
+            XDocument xmlDocument = xmlProcessing.CreateNewXML(false);
+            Assert.NotNull(xmlDocument);
+            string report = "";
+            Assert.True(In4ToXmlModel.BaseIn4ToXmlModel.LoadIn4DataToXmlDocument(in4Data, xmlDocument, xmlProcessing.SchemaSet, ref report, null), report);
+            return xmlDocument;
+        }
+
+        static XElement At(XContainer container, string xpath)
+        {
+            XElement element = container.XPathSelectElement(xpath);
+            Assert.True(element != null, xpath);
+            return element;
+        }
+
+        // The point ids a Boundary walks through its Lines (PL points, reversed when FP/TP say so).
+        static List<int> WalkBoundary(XDocument xml, XElement boundary)
+        {
+            List<int> walk = new List<int>();
+            foreach (XElement line in boundary.XPathSelectElements("Lines/Line"))
+            {
+                XElement pl = xml.XPathSelectElements("//MetricInfo/Polyline/PL").Single(p => p.Element("ULID").Value == line.Element("ULID").Value);
+                List<int> points = pl.XPathSelectElements("Points/P").Select(p => int.Parse(p.Value)).ToList();
+                if (line.Element("FP") != null && int.Parse(line.Element("FP").Value) == points.Last())
+                {
+                    points.Reverse();
+                }
+                if (walk.Count > 0)
+                {
+                    Assert.Equal(walk.Last(), points[0]);
+                    points.RemoveAt(0);
+                }
+                walk.AddRange(points);
+            }
+            return walk;
+        }
+
+        static List<string> PointNames(XDocument xml, IEnumerable<int> uidps)
+        {
+            return uidps.Select(id => At(xml, "//MetricInfo/PointInfo/Point[UIDP='" + id + "']/PN").Value).ToList();
+        }
+
+        [Fact]
+        public void In4Sample_ConvertsToXmlThatChecksCleanAndHoldsTheParcel()
+        {
+            XDocument xml = ConvertIn4(In4SampleText);
+
+            XmlData data = new XmlData();
+            using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(xml.ToString()))))
+            {
+                Assert.True(data.LoadData(reader, null), data.ReportDataLoading);
+            }
+            ListError errors = data.CheckData(null);
+            Assert.True(errors.Errors.Count == 0, string.Join("\n", errors.Errors.Select(e => e.Category + " " + e.Location + ": " + e.Description)));
+
+            Assert.Equal("0045", At(xml, Parcel + "/ParcelMetricInfo/ParcelID").Value);
+            Assert.Equal("0.2", At(xml, Parcel + "/ParcelMetricInfo/Area/Size").Value);
+            XElement boundary = At(xml, Parcel + "/ParcelMetricInfo/Externals/Boundary");
+            Assert.Equal("true", At(boundary, "Closed").Value);
+            Assert.Equal(new[] { "1", "2", "5", "3", "4", "6", "1" }, PointNames(xml, WalkBoundary(xml, boundary)));
+            Assert.Equal(10, xml.XPathSelectElements("//MetricInfo/PointInfo/Point").Count());
+        }
+
+        [Fact]
+        public void XmlSample_ConvertsToIn4ThatLoadsWithTheSamePoints()
+        {
+            XDocument xml = XDocument.Load(XmlSamplePath);
+            XmlSerializer serializer = new XmlSerializer(typeof(UkrainianCadastralExchangeFile));
+            UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)serializer.Deserialize(xml.CreateReader());
+            StringBuilder xmlReport = new StringBuilder();
+            Assert.True(exchangeFile.PostLoading(ref xmlReport), xmlReport.ToString());
+            StringBuilder in4Report = new StringBuilder();
+            string in4Text = exchangeFile.ConverToIn4(null, ref in4Report);
+            Assert.True(in4Report.Length == 0, in4Report.ToString());
+
+            In4Data in4Data = new In4Data();
+            Assert.True(in4Data.LoadData(in4Text, false, null), in4Data.ReportIn4DataLoading);
+
+            var xmlPoints = xml.XPathSelectElements("//MetricInfo/PointInfo/Point")
+                .Select(p => p.Element("PN").Value + " " + double.Parse(p.Element("X").Value, System.Globalization.CultureInfo.InvariantCulture) + " " + double.Parse(p.Element("Y").Value, System.Globalization.CultureInfo.InvariantCulture))
+                .OrderBy(s => s).ToList();
+            var in4Points = in4Data.ListPoints
+                .Select(p => p.GetAttributeValue("NP") + " " + p.GetAttributeValue("X") + " " + p.GetAttributeValue("Y"))
+                .OrderBy(s => s).ToList();
+            Assert.Equal(xmlPoints, in4Points);
+            Assert.Single(in4Data.GetListAllObjectsByName("SR"));
+        }
+
+        [Fact]
+        public void ClosedRing_GetsItsLines_WhetherOrNotTheFirstPointIsRepeated()
+        {
+            // the parcel ring of the sample does not repeat its first point; here it does
+            string repeated = In4SampleText.Replace("N=6,NP=\"6\",X=5557000.00,Y=4312020.00,\r\nCL,", "N=6,NP=\"6\",X=5557000.00,Y=4312020.00,\r\nN=7,NP=\"1\",X=5557000.00,Y=4312000.00,\r\nCL,")
+                .Replace("N=6,NP=\"6\",X=5557000.00,Y=4312020.00,\nCL,", "N=6,NP=\"6\",X=5557000.00,Y=4312020.00,\nN=7,NP=\"1\",X=5557000.00,Y=4312000.00,\nCL,");
+            Assert.NotEqual(In4SampleText, repeated);
+
+            foreach (string text in new[] { In4SampleText, repeated })
+            {
+                XDocument xml = ConvertIn4(text);
+                List<string> walk = PointNames(xml, WalkBoundary(xml, At(xml, Parcel + "/ParcelMetricInfo/Externals/Boundary")));
+                Assert.Equal(new[] { "1", "2", "5", "3", "4", "6", "1" }, walk);
+                // the zone ring (4 points, not repeated) is one line around
+                walk = PointNames(xml, WalkBoundary(xml, At(xml, "//CadastralZoneInfo/Externals/Boundary")));
+                Assert.Equal(new[] { "7", "8", "9", "10", "7" }, walk);
+            }
+        }
+
+        [Fact]
+        public void MappingBranches_WriteTheMappedValues()
+        {
+            XDocument xml = ConvertIn4(In4SampleText);
+
+            // IfCondition: "Земельна ділянка <number>" goes to CadastralNumber (then-entity, cut by its
+            // SubString), any other description to AdditionalInfo (else-entity); the purpose section gives the category
+            XElement[] adjacent = xml.XPathSelectElements(Parcel + "/AdjacentUnits/AdjacentUnitInfo").ToArray();
+            Assert.Equal(2, adjacent.Length);
+            Assert.Null(adjacent[0].Element("CadastralNumber"));
+            Assert.Equal("Землі загального користування (вулиця Садова)", At(adjacent[0], "AdditionalInfoBlock/AdditionalInfo").Value);
+            Assert.Equal("8000000000:79:123:0044", At(adjacent[1], "CadastralNumber").Value);
+            Assert.Null(adjacent[1].Element("AdditionalInfoBlock"));
+            Assert.Equal("Землі житлової та громадської забудови", At(xml, Parcel + "/CategoryPurposeInfo/Category").Value);
+
+            // SubString: SC "1230045" keeps its last 4 characters
+            Assert.Equal("0045", At(xml, Parcel + "/ParcelMetricInfo/ParcelID").Value);
+
+            // predefined value from the parent object: the quarter's SZ is the area unit of the parcel and of each land
+            Assert.Equal("га", At(xml, Parcel + "/ParcelMetricInfo/Area/MeasurementUnit").Value);
+            Assert.Equal(new[] { "га", "га" }, xml.XPathSelectElements(Parcel + "/LandsParcel/LandParcelInfo/MetricInfo/Area/MeasurementUnit").Select(e => e.Value));
+
+            // dictionary value: the key as Purpose, the title (IsTitleViewOnly) as Use; enum values pick the elements
+            Assert.Equal("02.01", At(xml, Parcel + "/CategoryPurposeInfo/Purpose").Value);
+            Assert.Equal("Для будівництва і обслуговування житлового будинку, господарських будівель і споруд", At(xml, Parcel + "/CategoryPurposeInfo/Use").Value);
+            Assert.NotNull(At(xml, "//MetricInfo/CoordinateSystem/SC63/X"));
+            Assert.Single(At(xml, "//MetricInfo/CoordinateSystem").Elements());
+
+            // multiple values: one ProprietorInfo per owner, each with its own share
+            XElement[] owners = xml.XPathSelectElements(Parcel + "/Proprietors/ProprietorInfo").ToArray();
+            Assert.Equal(2, owners.Length);
+            Assert.Equal(In4SampleText.Split('\n').Single(l => l.StartsWith("VL=")).Split('"')[1].Split('|'),
+                owners.Select(o => At(o, "Authentication/NaturalPerson/FullName/LastName").Value));
+            Assert.All(owners, o => Assert.Equal("1/2", At(o, "ParcelPart/Part/Numerator").Value + "/" + At(o, "ParcelPart/Part/Denominator").Value));
+        }
+    }
+}
