@@ -68,13 +68,16 @@ namespace IN4Converter
 
         /// <summary>
         /// Reads every setting once when the type is first used and saves the configuration, so any
-        /// keys added with default values are written to the config file straight away.
+        /// keys added with default values are written to the config file straight away. It saves only
+        /// then: Mono's Save drops an unchanged appSettings section from the file.
         /// </summary>
         static OptionsForm()
         {
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            int count = config.AppSettings.Settings.Count;
             ReloadSettings(config);
-            config.Save();
+            if (config.AppSettings.Settings.Count != count)
+                config.Save();
         }
 
         public static void ReloadSettings(Configuration config)

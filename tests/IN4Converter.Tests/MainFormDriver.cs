@@ -89,11 +89,16 @@ namespace IN4Converter.Tests
         /// <summary>Opens files through File > Open, typing their full paths into Mono's file dialog.</summary>
         public void OpenFiles(params string[] paths)
         {
+            // Mono's file dialog reads and rewrites this history file; test runs in parallel can leave
+            // it malformed, and then the dialog throws on every Open.
+            System.IO.File.Delete(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"));
             Func<Form, bool> previous = Answer;
+            bool answered = false;
             Answer = dialog =>
             {
-                if (dialog.Text != "Open")
+                if (dialog.Text != "Open" || answered)
                     return previous != null && previous(dialog);
+                answered = true;
                 List<Control> all = new List<Control>();
                 for (int i = -1; i < all.Count; i++)
                     all.AddRange((i < 0 ? dialog : all[i]).Controls.Cast<Control>());
