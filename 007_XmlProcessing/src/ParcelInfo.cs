@@ -1193,7 +1193,11 @@ namespace XmlProcessing
                 if (this.TechnicalDocumentationInfo.DraftingDateIn4String != null && this.TechnicalDocumentationInfo.DraftingDateIn4String.Length > 0)
                 {
                     TD_value += this.TechnicalDocumentationInfo.DraftingDateIn4String;
-                }                
+                }
+                else
+                {
+                    TD_value += "-";
+                }
 
                 //«Наименование юр.лица, выполнившего работу»+«ФИО должностного лица»
                 UkrainianCadastralExchangeFile root = this.GetRootXmlExhangeClass() as UkrainianCadastralExchangeFile;

@@ -85,10 +85,10 @@ namespace IN4Converter.Tests
         }
 
         [Theory]
-        [InlineData("bad value", "PL=0.2000,", "PL=x0.2000,", 17, 16, ErrorCategory.AttributeError, "Очікується число.")]
-        [InlineData("unknown code", "CC=\"02.01\",", "QQ=\"02.01\",", 17, 33, ErrorCategory.FormatError, "Невідомий код об'єкту або атрибуту.")]
-        [InlineData("bad delimiter", "PM=180.00,", "PM=180.00;", 17, 32, ErrorCategory.FormatError, "Очікується розмежовувач ','.")]
-        [InlineData("duplicate point", "N=1,NP=\"6\",X=5557000.00", "N=1,NP=\"6\",X=5557001.00", 33, 0, ErrorCategory.GeometryError, "Точка з іменем \"6\" уже задана в файлі з другими координатами.")]
+        [InlineData("bad value", "AS=0.2000,", "AS=x0.2000,", 24, 10, ErrorCategory.AttributeError, "Очікується число.")]
+        [InlineData("unknown code", "TD=\"002,", "QQ=\"002,", 22, 11, ErrorCategory.FormatError, "Невідомий код об'єкту або атрибуту.")]
+        [InlineData("bad delimiter", "MS=0.10,", "MS=0.10;", 24, 24, ErrorCategory.FormatError, "Очікується розмежовувач ','.")]
+        [InlineData("duplicate point", "N=1,NP=\"6\",X=5557000.00", "N=1,NP=\"6\",X=5557001.00", 39, 0, ErrorCategory.GeometryError, "Точка з іменем \"6\" уже задана в файлі з другими координатами.")]
         public void Parser_ReportsFormatErrorsAtTheirPlace(string name, string oldValue, string newValue, int line, int position, ErrorCategory category, string description)
         {
             ListError errors;
@@ -106,17 +106,17 @@ namespace IN4Converter.Tests
         [InlineData("CheckAttributeRequiredRule", "SC=\"1230045\",", "", ErrorCategory.MissingAttribute, "відсутній обов'язковий атрибут \"SC\"")]
         [InlineData("CheckAttributeLengthRule", "SC=\"1230045\"", "SC=\"123045\"", ErrorCategory.CadastralNumberError, "должна быть 7")]
         [InlineData("CheckAttributeSubstringRule", "SC=\"1230045\"", "SC=\"1240045\"", ErrorCategory.CadastralNumberError, "значення повинно починатися з \"123\"")]
-        [InlineData("CheckOneOfAttributeRequiredRule", "VL=\"Петренко Петро Петрович|Петренко Марія Іванівна\",VP=\"1/2|1/2\",", "", ErrorCategory.MissingAttribute, "не має жодного з обов'язкових атрибутів \"VL\" або \"YL\"")]
+        [InlineData("CheckOneOfAttributeRequiredRule", "KF=\"1234567890|2345678901\",KU=\"-|-\",", "", ErrorCategory.MissingAttribute, "не має жодного з обов'язкових атрибутів \"KF\" або \"KU\"")]
         [InlineData("CheckFIORule", "Петренко Петро Петрович|", "Петренко П. П.|", ErrorCategory.AttributeError, "повинні записуватись повністю без скорочень")]
         [InlineData("CheckAlphabetRule", "Петренко Петро Петрович|", "Пeтренко Петро Петрович|", ErrorCategory.AttributeError, "Символ \"e\" не є допустимим")]
         [InlineData("CheckMultipleCountRule", "VP=\"1/2|1/2\"", "VP=\"1/1\"", ErrorCategory.AttributeError, "відрізняється від кількості значень")]
         [InlineData("CheckVPRule", "VP=\"1/2|1/2\"", "VP=\"1/2|1/3\"", ErrorCategory.AttributeError, "Сума часток співвласників у частках не дорівнює одиниці")]
-        [InlineData("CheckObjectAreaRule", "PL=0.2000", "PL=0.3000", ErrorCategory.AreaError, "дорівнює 0.2000га, що відрізняється від площі")]
-        [InlineData("CheckObjectPerimeterRule", "PM=180.00", "PM=190.00", ErrorCategory.PerimeterError, "дорівнює 180.0м, що відрізняється від периметру")]
-        [InlineData("CheckObjectAreaBalanceRule", "CI=\"010.02\",PL=0.1000,\r\n", "CI=\"010.02\",PL=0.1000,\r\nN=1,NP=\"11\",X=5557010.00,Y=4312030.00,\r\n", ErrorCategory.AreaError, "Сумма площ об'єктів \"CL\"")]
+        [InlineData("CheckObjectAreaRule", "AS=0.2000", "AS=0.3000", ErrorCategory.AreaError, "дорівнює 0.2000га, що відрізняється від площі")]
+        [InlineData("CheckObjectPerimeterRule", "PL=140.00", "PL=150.00", ErrorCategory.PerimeterError, "дорівнює 140.0м, що відрізняється від периметру")]
+        [InlineData("CheckObjectAreaBalanceRule", "CN=\"010.02\",AL=0.1000,PL=140.00,\r\n", "CN=\"010.02\",AL=0.1000,PL=140.00,\r\nN=1,NP=\"11\",X=5557010.00,Y=4312030.00,\r\n", ErrorCategory.AreaError, "Сумма площ об'єктів \"CL\"")]
         [InlineData("CheckObjectBourderRule", "NP=\"2\",X=5557050.00", "NP=\"2\",X=5558050.00", ErrorCategory.GeometryError, "перевищує максимально допустиму 1000.0м")]
         [InlineData("CheckObjectRequiredRule", "SR,\r\n", "# SR,\r\n", ErrorCategory.MissingObject, "В об'єкті \"BL\" об'єкт \"SR\" відсутній")]
-        [InlineData("dictionary", "CI=\"010.01\"", "CI=\"999.99\"", ErrorCategory.ProgramExeption, "не відповідає класифікатору LandDictionary")]
+        [InlineData("dictionary", "CN=\"010.01\"", "CN=\"999.99\"", ErrorCategory.ProgramExeption, "не відповідає класифікатору LandDictionary")]
         [InlineData("enumeration", "SZ=\"га\"", "SZ=\"ар\"", ErrorCategory.ProgramExeption, "може приймати одне із значень : кв.м., га")]
         [InlineData("date", "DT=\"15.03.2021\"", "DT=\"31.02.2021\"", ErrorCategory.ProgramExeption, "не відповідає формату дати")]
         public void Rules_ReportTheBrokenRule(string rule, string oldValue, string newValue, ErrorCategory category, string description)
@@ -130,7 +130,7 @@ namespace IN4Converter.Tests
         [Fact]
         public void ZeroCoordinatesRule_ReportsParcelWithAllPointsAtZero()
         {
-            string text = "BL,\r\nBC=\"123\",SD=\"79\",DS=\"8000000000\",\r\nCS=\"3\",\r\nSR,\r\nSC=\"1230001\",PL=1,VL=\"Петренко Петро Петрович\",\r\n" +
+            string text = "BL,\r\nBC=\"123\",SD=\"79\",DS=\"8000000000\",\r\nCS=\"3\",\r\nSR,\r\nSC=\"1230001\",AS=1,NM=\"Петренко Петро Петрович\",KF=\"1234567890\",\r\n" +
                 "N=1,NP=\"1\",X=0.00,Y=0.00,\r\nN=2,NP=\"2\",X=0.00,Y=0.00,\r\nN=3,NP=\"3\",X=0.00,Y=0.00,\r\n";
             ListError errors;
             Load(text, out errors);
@@ -148,7 +148,7 @@ namespace IN4Converter.Tests
         [InlineData("", "Y=431", CoordinateSystemType.None, CoordinateSystemType.Local, 0, true)]
         public void CoordinateSystem_IsReadFromCsAndZoneOfY(string cs, string y, CoordinateSystemType type, CoordinateSystemType? projectionType, int zone, bool reported)
         {
-            string text = Change(Change(SampleText, "CS=\"2,X\"", cs), "Y=431", y);
+            string text = Change(Change(SampleText, "CS=\"2,Х\"", cs), "Y=431", y);
             ListError errors;
             In4Data data = Load(text, out errors);
 

@@ -39,6 +39,8 @@ namespace IN4Converter.Tests
         {
             In4Data in4Data = new In4Data();
             Assert.True(in4Data.LoadData(in4Text, false, null), in4Data.ReportIn4DataLoading);
+            ListError errors = in4Data.CheckData(null);
+            Assert.True(errors.Errors.Count == 0, in4Text + "\n" + string.Join("\n", errors.Errors.Cast<In4Error>().Select(e => e.Type + " " + e.Category + " L" + e.LineNumber + ":" + e.Position + " " + e.Description)));
             Assert.True(In4ToXmlModel.IsIn4ToXmlModelLoaded, In4ToXmlModel.ReportIn4ToXmlModelLoading.ToString());
 
             XmlProcessing.XmlProcessing xmlProcessing = new XmlProcessing.XmlProcessing();
@@ -106,7 +108,7 @@ namespace IN4Converter.Tests
         }
 
         [Fact]
-        public void XmlSample_ConvertsToIn4ThatLoadsWithTheSamePoints()
+        public void XmlSample_ConvertsToIn4ThatLoadsAndChecksWithTheSamePoints()
         {
             XDocument xml = XDocument.Load(XmlSamplePath);
             XmlSerializer serializer = new XmlSerializer(typeof(UkrainianCadastralExchangeFile));
@@ -127,7 +129,13 @@ namespace IN4Converter.Tests
                 .Select(p => p.GetAttributeValue("NP") + " " + p.GetAttributeValue("X") + " " + p.GetAttributeValue("Y"))
                 .OrderBy(s => s).ToList();
             Assert.Equal(xmlPoints, in4Points);
-            Assert.Single(in4Data.GetListAllObjectsByName("SR"));
+            In4DataObject parcel = in4Data.GetListAllObjectsByName("SR").Single();
+            Assert.Equal(new[] { "8000000000:79:001:0012" }, in4Data.GetListCadastralNumbers());
+            Assert.Equal(0.2, (double)parcel.GetAttributeValue("AS"), 6);
+            Assert.Equal(2000.0, parcel.GetArea(), 6);
+            Assert.Equal("Шевченко Тарас Григорович|Шевченко Ганна Петрівна", parcel.GetAttribute("NM").In4Data.GetStringValue());
+            Assert.Equal("02.01", ((In4DictionaryItem)parcel.GetAttributeValue("CV")).Key);
+            Assert.Equal("002.01", ((In4DictionaryItem)in4Data.GetListAllObjectsByName("CL").Single().GetAttributeValue("CN")).Key);
         }
 
         [Fact]
@@ -173,15 +181,18 @@ namespace IN4Converter.Tests
 
             // dictionary value: the key as Purpose, the title (IsTitleViewOnly) as Use; enum values pick the elements
             Assert.Equal("02.01", At(xml, Parcel + "/CategoryPurposeInfo/Purpose").Value);
-            Assert.Equal("Для будівництва і обслуговування житлового будинку, господарських будівель і споруд", At(xml, Parcel + "/CategoryPurposeInfo/Use").Value);
+            Assert.Equal("Для будівництва і обслуговування житлового будинку, господарських будівель і споруд (присадибна ділянка)", At(xml, Parcel + "/CategoryPurposeInfo/Use").Value);
             Assert.NotNull(At(xml, "//MetricInfo/CoordinateSystem/SC63/X"));
             Assert.Single(At(xml, "//MetricInfo/CoordinateSystem").Elements());
 
             // multiple values: one ProprietorInfo per owner, each with its own share
             XElement[] owners = xml.XPathSelectElements(Parcel + "/Proprietors/ProprietorInfo").ToArray();
             Assert.Equal(2, owners.Length);
-            Assert.Equal(In4SampleText.Split('\n').Single(l => l.StartsWith("VL=")).Split('"')[1].Split('|'),
+            Assert.Equal(In4SampleText.Split('\n').Single(l => l.StartsWith("NM=\"Петренко")).Split('"')[1].Split('|'),
                 owners.Select(o => At(o, "Authentication/NaturalPerson/FullName/LastName").Value));
+            Assert.Equal("100", At(xml, Parcel + "/OwnershipInfo/Code").Value);
+            Assert.Equal("79", At(xml, "//CadastralZoneInfo/CadastralUnit/CadastralZone").Value);
+            Assert.NotNull(At(xml, "//MetricInfo/HeightSystem/Baltic"));
             Assert.All(owners, o => Assert.Equal("1/2", At(o, "ParcelPart/Part/Numerator").Value + "/" + At(o, "ParcelPart/Part/Denominator").Value));
         }
     }
