@@ -392,6 +392,7 @@ namespace IN4Converter
                 this.currentConvertingIn4FileName = "";
                 this.convertedIn4FileCount = 0;
                 int lastConvertedFileCount = 0;
+                List<ConvertIn4ToXmlTaskArgument> arguments = new List<ConvertIn4ToXmlTaskArgument>();
 
                 //create WorkflowTaskQueue
                 int threadCount = Environment.ProcessorCount + 2;
@@ -406,6 +407,7 @@ namespace IN4Converter
                             ConvertIn4ToXmlTaskArgument argument = new ConvertIn4ToXmlTaskArgument(context);
                             WorkflowTask wTask = new WorkflowTask(this, ConvertIn4ToXmlTaskHandler, argument);
                             taskQueue.AddTask(wTask);
+                            arguments.Add(argument);
                         }
                     }
                     if (progressBar != null)
@@ -415,7 +417,7 @@ namespace IN4Converter
                         // count into the progress bar under convertedLock. The handle is never
                         // signalled, so WaitOne always times out and acts as a sleep.
                         EventWaitHandle handleDoEvent = new EventWaitHandle(false, EventResetMode.ManualReset);
-                        while (taskQueue.IsThreadInWork)
+                        while (this.convertedIn4FileCount < arguments.Count)
                         {
                             lock (convertedLock)
                             {
@@ -438,6 +440,13 @@ namespace IN4Converter
                         }
                     }
                 }
+                // The queue's Dispose has joined every worker, so the reports are complete.
+                foreach (ConvertIn4ToXmlTaskArgument argument in arguments)
+                    if (argument.IndicatorError)
+                    {
+                        errorBuilder.Append(argument.ReportConvertation.ToString());
+                        indicatorError = true;
+                    }
 
                 #endregion ConvertIn4ToXml_multithreading
             }
@@ -829,6 +838,10 @@ namespace IN4Converter
                             _currentContext = tv.Nodes[index].Tag as Context;
                         else
                             _currentContext = null;
+                        // The new current file's node is selected, so ShowContext reuses it
+                        // rather than adding it again (Mono drops the selection on removal).
+                        if (_currentContext != null)
+                            tv.SelectedNode = tv.Nodes[index];
 
                         ShowContext();
                         SetButtonEnebles();
