@@ -1360,11 +1360,10 @@ namespace IN4Converter
                         if(In4ToXmlModel.BaseIn4ToXmlModel.LoadIn4DataToXmlDocument(_in4Document, XmlDocument, XmlProcessingData.SchemaSet, ref strReport, progressBar))
                         {
                             isSuccessfully = true;
-                            // Layers are collected before the status becomes Converted.
-                            // CollectXmlLayers skips any document whose status is None, so this
-                            // order assumes the status was already valid from an earlier state.
-                            CollectXmlLayers();
+                            // The status becomes Converted first: CollectXmlLayers skips a
+                            // document whose status is None.
                             _xmlStatus = DocumentStatus.Converted;
+                            CollectXmlLayers();
                             SetDefaultElementsValue(this.XmlDocument);
                         }
                         else

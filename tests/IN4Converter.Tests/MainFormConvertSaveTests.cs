@@ -112,6 +112,10 @@ namespace IN4Converter.Tests
                 Assert.Equal("0045", context.XmlDocument.Descendants("ParcelID").Single().Value);
                 Assert.Equal("UkrainianCadastralExchangeFile", driver.Get<TreeView>("treeViewXml").Nodes[0].Name);
                 Assert.Empty(driver.Dialogs.Where(d => d.Contains("Помилка")));
+                // the converted document's map layers are there without a refresh
+                context.IsIn4Map = false;
+                context.IsXmlMap = true;
+                Assert.NotEmpty(context.Layers.Layers.Where(layer => layer.Objects.Count > 0));
             });
         }
 
