@@ -42,29 +42,6 @@ namespace IN4Converter.Tests
             finally { info.SetValue(null, old); }
         }
 
-        /// <summary>Runs a handler that opens a Save dialog, typing the full path into Mono's dialog.</summary>
-        static void ClickSavingAs(MainFormDriver driver, string handler, string path)
-        {
-            // As in MainFormDriver.OpenFiles: Mono's dialog rewrites this history file, which parallel runs can break.
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"));
-            Func<Form, bool> previous = driver.Answer;
-            bool answered = false;
-            driver.Answer = dialog =>
-            {
-                if (!dialog.Text.StartsWith("Save") || answered)
-                    return previous != null && previous(dialog);
-                answered = true;
-                List<Control> all = new List<Control>();
-                for (int i = -1; i < all.Count; i++)
-                    all.AddRange((i < 0 ? dialog : all[i]).Controls.Cast<Control>());
-                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
-                return true;
-            };
-            try { driver.Click(handler); }
-            finally { driver.Answer = previous; }
-        }
-
         /// <summary>Adds to driver.Dialogs the text of each MessageBox, which Mono draws rather than holding in a control.</summary>
         static void RecordMessageBoxTexts(MainFormDriver driver)
         {
@@ -213,7 +190,7 @@ namespace IN4Converter.Tests
                 WithOption("_isConvertFromXmlToIn4", true, () => driver.Click("convertToolStripButton_Click"));
                 SelectTab(driver, 0);
                 Assert.Equal("exchange: XML IN4*", Tree(driver)[1]);
-                ClickSavingAs(driver, "saveAsToolStripMenuItem_Click", in4Copy);
+                driver.SaveAs("saveAsToolStripMenuItem_Click", in4Copy);
 
                 Assert.Contains("0012", File.ReadAllText(in4Copy));
                 Assert.True(File.Exists(in4Copy + "log"));
@@ -257,7 +234,7 @@ namespace IN4Converter.Tests
                 Assert.Equal("UkrainianCadastralExchangeFile", driver.Get<TreeView>("treeViewXml").Nodes[0].Name);
 
                 SelectTab(driver, 1);
-                ClickSavingAs(driver, "saveToolStripMenuItem_Click", target);
+                driver.SaveAs("saveToolStripMenuItem_Click", target);
 
                 Assert.Equal("UkrainianCadastralExchangeFile", XDocument.Load(target).Root.Name.LocalName);
                 Assert.Equal(new[] { "NewXmlDocument1: XML" }, Tree(driver));

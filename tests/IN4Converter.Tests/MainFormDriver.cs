@@ -89,6 +89,19 @@ namespace IN4Converter.Tests
         /// <summary>Opens files through File > Open, typing their full paths into Mono's file dialog.</summary>
         public void OpenFiles(params string[] paths)
         {
+            ClickAnsweringFileDialog("openToolStripMenuItem_Click", "Open",
+                paths.Length == 1 ? paths[0] : string.Join(" ", paths.Select(p => "\"" + p + "\"")));
+        }
+
+        /// <summary>Runs a handler that opens a Save dialog, typing the full path into Mono's dialog.</summary>
+        public void SaveAs(string handler, string path)
+        {
+            ClickAnsweringFileDialog(handler, "Save", path);
+        }
+
+        /// <summary>Runs the handler and answers the first file dialog it opens (titled after its button).</summary>
+        private void ClickAnsweringFileDialog(string handler, string button, string fileNameText)
+        {
             // Mono's file dialog reads and rewrites this history file; test runs in parallel can leave
             // it malformed, and then the dialog throws on every Open.
             System.IO.File.Delete(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used"));
@@ -96,19 +109,34 @@ namespace IN4Converter.Tests
             bool answered = false;
             Answer = dialog =>
             {
-                if (dialog.Text != "Open" || answered)
+                if (!dialog.Text.StartsWith(button) || answered)
                     return previous != null && previous(dialog);
                 answered = true;
                 List<Control> all = new List<Control>();
                 for (int i = -1; i < all.Count; i++)
                     all.AddRange((i < 0 ? dialog : all[i]).Controls.Cast<Control>());
-                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text =
-                    paths.Length == 1 ? paths[0] : string.Join(" ", paths.Select(p => "\"" + p + "\""));
-                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileNameText;
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
                 return true;
             };
-            try { Click("openToolStripMenuItem_Click"); }
+            try { Click(handler); }
             finally { Answer = previous; }
+        }
+
+        /// <summary>The text of a message box: Mono's MessageBox draws it, so it is no control's Text.</summary>
+        public static string MessageText(Form dialog)
+        {
+            FieldInfo field = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            return field != null ? (string)field.GetValue(dialog) : AllText(dialog);
+        }
+
+        /// <summary>Focuses a row of an error grid and double-clicks the grid, as the user does.</summary>
+        public void DoubleClickRow(string grid, int index)
+        {
+            DataGridView inner = Get<DevExpress.XtraGrid.GridControl>(grid).Controls.OfType<DataGridView>().Single();
+            inner.CurrentCell = inner.Rows[index].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inner, new object[] { EventArgs.Empty });
+            Application.DoEvents();
         }
     }
 }

@@ -49,26 +49,9 @@ namespace IN4Converter.Tests
             return TempCopy("In4", "sample.in4", Cp1251, BadX.Replace("x", ""), BadX);
         }
 
-        /// <summary>The text of a message box: Mono's MessageBox draws it, so it is no control's Text.</summary>
-        private static string MessageText(Form dialog)
-        {
-            FieldInfo field = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-            return field != null ? (string)field.GetValue(dialog) : MainFormDriver.AllText(dialog);
-        }
-
         private static IList Rows(MainFormDriver driver, string grid)
         {
             return (IList)driver.Get<GridControl>(grid).DataSource;
-        }
-
-        /// <summary>Focuses a row of an error grid and double-clicks the grid, as the user does.</summary>
-        private static void DoubleClickRow(MainFormDriver driver, string grid, object row)
-        {
-            DataGridView inner = driver.Get<GridControl>(grid).Controls.OfType<DataGridView>().Single();
-            int index = Rows(driver, grid).IndexOf(row);
-            inner.CurrentCell = inner.Rows[index].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inner, new object[] { EventArgs.Empty });
-            Application.DoEvents();
         }
 
         [Fact]
@@ -105,7 +88,7 @@ namespace IN4Converter.Tests
             MainFormDriver.Run(driver =>
             {
                 string message = null;
-                driver.Answer = d => { if (d.Text == "Інформація") message = MessageText(d); return false; };
+                driver.Answer = d => { if (d.Text == "Інформація") message = MainFormDriver.MessageText(d); return false; };
                 driver.OpenFiles(path);
                 Assert.Contains(Rows(driver, "gridControlIn4Errors").Cast<IN4Processing.In4Error>(), e => e.Description == "Очікується число.");
 
@@ -138,7 +121,7 @@ namespace IN4Converter.Tests
                 IN4Processing.In4Error number = Rows(driver, "gridControlIn4Errors").Cast<IN4Processing.In4Error>()
                     .Single(e => e.Description == "Очікується число.");
 
-                DoubleClickRow(driver, "gridControlIn4Errors", number);
+                driver.DoubleClickRow("gridControlIn4Errors", Rows(driver, "gridControlIn4Errors").IndexOf(number));
 
                 RichTextBox text = driver.Get<RichTextBox>("richTextBoxIn4");
                 int at = text.Text.IndexOf(BadX) + 2;
@@ -159,7 +142,7 @@ namespace IN4Converter.Tests
             MainFormDriver.Run(driver =>
             {
                 string message = null;
-                driver.Answer = d => { if (d.Text == "Інформація") message = MessageText(d); return false; };
+                driver.Answer = d => { if (d.Text == "Інформація") message = MainFormDriver.MessageText(d); return false; };
                 driver.OpenFiles(path);
                 driver.Get<TabControl>("tabControl").SelectedIndex = 1;
                 driver.Click("checkToolStripButton_Click");
@@ -171,7 +154,7 @@ namespace IN4Converter.Tests
                 TreeNode bogusNode = ((System.Xml.Linq.XElement)bogus.Sender).Annotation<TreeNode>();
                 Assert.Equal("Critical.bmp", bogusNode.ImageKey);
 
-                DoubleClickRow(driver, "gridControlXmlErrors", bogus);
+                driver.DoubleClickRow("gridControlXmlErrors", Rows(driver, "gridControlXmlErrors").IndexOf(bogus));
 
                 Assert.Same(bogusNode, driver.Get<TreeView>("treeViewXml").SelectedNode);
             });

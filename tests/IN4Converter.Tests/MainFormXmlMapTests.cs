@@ -95,7 +95,7 @@ namespace IN4Converter.Tests
                 Select(tree, address.Nodes[3]);
                 Assert.True(driver.Get<Button>("btnDeleteElement").Enabled);
                 string question = null;
-                driver.Answer = dialog => { question = MessageText(dialog); return false; };
+                driver.Answer = dialog => { question = MainFormDriver.MessageText(dialog); return false; };
                 driver.Reply = DialogResult.Yes;
                 driver.Click("btnDeleteElement_Click");
                 Assert.StartsWith("Ви впевнені, що хочете видалити елемент 'District'", question);
@@ -247,7 +247,7 @@ namespace IN4Converter.Tests
                 // A double click on the row zooms the map to the error polygon.
                 driver.Click("toolStripGISButtonFullExtent_Click");
                 error = (GeometryError)((IList)driver.Get<GridControl>("gridControlGeometryErrors").DataSource)[0];
-                DoubleClickRow(driver, "gridControlGeometryErrors", 0);
+                driver.DoubleClickRow("gridControlGeometryErrors", 0);
                 Assert.True(gis.BoundingBox.Width < 100);
                 Assert.InRange((gis.BoundingBox.Left + gis.BoundingBox.Right) / 2, 4312029, 4312031);
             });
@@ -273,22 +273,6 @@ namespace IN4Converter.Tests
             typeof(LegendControl).GetMethod("treeView_AfterCheck", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(legend, new object[] { tree, new TreeViewEventArgs(node, TreeViewAction.ByMouse) });
             Application.DoEvents();
-        }
-
-        /// <summary>Focuses a row of an error grid and double-clicks the grid, as the user does.</summary>
-        private static void DoubleClickRow(MainFormDriver driver, string grid, int index)
-        {
-            DataGridView inner = driver.Get<GridControl>(grid).Controls.OfType<DataGridView>().Single();
-            inner.CurrentCell = inner.Rows[index].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inner, new object[] { EventArgs.Empty });
-            Application.DoEvents();
-        }
-
-        /// <summary>The text of a MessageBox (Mono draws it, so it is no control's text).</summary>
-        private static string MessageText(Form dialog)
-        {
-            FieldInfo field = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-            return field != null ? (string)field.GetValue(dialog) : MainFormDriver.AllText(dialog);
         }
 
         /// <summary>Notes the items offered, picks the one that starts with the element name and presses OK.</summary>
