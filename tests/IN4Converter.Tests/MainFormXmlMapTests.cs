@@ -253,6 +253,33 @@ namespace IN4Converter.Tests
             });
         }
 
+        [Fact]
+        public void XmlMap_DrawsEachObjectAtItsOwnRing_SoCheckGeometryFindsTheLandOutsideItsParcel()
+        {
+            MainFormDriver.Run(driver =>
+            {
+                driver.OpenFiles(DataFile("In4", "land_outside.in4"));
+                driver.Get<TabControl>("tabControl").SelectedIndex = 2;
+                Context context = driver.Form.Context;
+                string[] in4Boxes = LegendLayers(driver.Get<GISControl>("gisControl")).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText).ToArray();
+                driver.Click("convertToolStripButton_Click");
+                driver.Click("toolStripGISButtonXmlMap_Click");
+
+                // Zone, quarter, the parcel and its two lands lie where the IN4 map draws them.
+                Assert.Equal(in4Boxes.Take(5), LegendLayers(driver.Get<GISControl>("gisControl")).Take(4).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText));
+                driver.Click("toolStripGISButtonCheckGeometry_Click");
+                GeometryError error = Assert.IsType<GeometryError>(Assert.Single(((IList)driver.Get<GridControl>("gridControlGeometryErrors").DataSource).Cast<object>()));
+                Assert.Equal("Частина угіддя земельної ділянки '002' знаходиться за межами земельної ділянки '0045'", error.Description);
+                Assert.Equal(200, Math.Abs(error.GeoObject.BoundingBox.Width * error.GeoObject.BoundingBox.Height), 3);
+            });
+        }
+
+        private static string BoxText(GeoObject geoObject)
+        {
+            GeoRectangle box = geoObject.BoundingBox;
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2} {1:F2} {2:F2} {3:F2}", box.Left, box.Top, box.Right, box.Bottom);
+        }
+
         private static List<LegendItem> LegendLayers(GISControl gis)
         {
             return ((GroupLegendItem)gis.Legend.Items[0]).Items.Cast<LegendItem>().Where(i => i.Name != "Помилки").ToList();
