@@ -120,6 +120,29 @@ namespace IN4Converter.Tests
         }
 
         [Fact]
+        public void XmlTree_APartReplacedWithPercentGetsATextBox_AndTheTypedValueIsSaved()
+        {
+            string saved = Path.Combine(Path.GetTempPath(), "in4conv_" + Guid.NewGuid().ToString("N") + ".xml");
+            MainFormDriver.Run(driver =>
+            {
+                driver.OpenFiles(DataFile("Xml", "valid_exchange.xml"));
+                driver.Get<TabControl>("tabControl").SelectedIndex = 1;
+                TreeView tree = driver.Get<TreeView>("treeViewXml");
+
+                Select(tree, Find(tree, "Part"));
+                driver.Answer = dialog => ChooseInSelectElementForm(dialog, "Percent", new List<string>());
+                driver.Click("btnReplaceElement_Click");
+                Assert.Equal("Percent", ((XElement)tree.SelectedNode.Tag).Name.LocalName);
+                TextBox box = Rows(driver).OfType<TextBox>().Single();
+                box.Text = "50";
+                driver.Click("ElementValue_Leave", box);
+                driver.Answer = null;
+                driver.SaveAs("saveAsToolStripMenuItem_Click", saved);
+            });
+            Assert.Equal("50", XDocument.Load(saved).Descendants("Percent").Single().Value);
+        }
+
+        [Fact]
         public void XmlTree_GoToElementListJumpsToTheNode_AndTheSchemaListOffersTheLoadedSchemas()
         {
             MainFormDriver.Run(driver =>
