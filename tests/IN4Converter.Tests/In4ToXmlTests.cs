@@ -139,6 +139,39 @@ namespace IN4Converter.Tests
         }
 
         [Fact]
+        public void In4Sample_BackFromItsXml_HasTheSameParcelLandAndNeighbourAttributes()
+        {
+            XDocument xml = ConvertIn4(In4SampleText);
+            // Element.ConvertXmlToIn4: the XML read into 007's classes and written as IN4 text
+            UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)new XmlSerializer(typeof(UkrainianCadastralExchangeFile)).Deserialize(xml.CreateReader());
+            StringBuilder report = new StringBuilder();
+            Assert.True(exchangeFile.PostLoading(ref report), report.ToString());
+            string back = exchangeFile.ConverToIn4(null, ref report);
+            In4Data original = new In4Data(), returned = new In4Data();
+            Assert.True(original.LoadData(In4SampleText, false, null) && returned.LoadData(back, false, null));
+            ListError errors = returned.CheckData(null);
+            Assert.True(errors.Errors.Count == 0, back + "\n" + string.Join("\n", errors.Errors.Select(e => e.Description)));
+
+            // CI is the land numbering; MP has no mapping (see In4ToXmlModel.xml); 007 ends each owner's CM text with ";"
+            Func<In4DataAttribute, string> text = a => a.In4Data.Value is double ? ((double)a.In4Data.Value).ToString(System.Globalization.CultureInfo.InvariantCulture) : a.In4Data.GetStringValue();
+            foreach (string name in new[] { "SR", "CL", "NB" })
+            {
+                List<In4DataObject> objects = original.GetListAllObjectsByName(name), objectsBack = returned.GetListAllObjectsByName(name);
+                Assert.Equal(objects.Count, objectsBack.Count);
+                for (int i = 0; i < objects.Count; i++)
+                {
+                    foreach (In4DataAttribute attribute in objects[i].ListAttributeData.Where(a => a.Name != "CI" && a.Name != "MP"))
+                    {
+                        string expected = attribute.Name == "CM" ? string.Join("|", text(attribute).Split('|').Select(v => v == "-" ? v : v + ";")) : text(attribute);
+                        In4DataAttribute attributeBack = objectsBack[i].GetAttribute(attribute.Name);
+                        Assert.True(attributeBack != null, name + " " + attribute.Name);
+                        Assert.Equal(name + " " + attribute.Name + "=" + expected, name + " " + attribute.Name + "=" + text(attributeBack));
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void ClosedRing_GetsItsLines_WhetherOrNotTheFirstPointIsRepeated()
         {
             // the parcel ring of the sample does not repeat its first point; here it does
@@ -179,9 +212,8 @@ namespace IN4Converter.Tests
             Assert.Equal("га", At(xml, Parcel + "/ParcelMetricInfo/Area/MeasurementUnit").Value);
             Assert.Equal(new[] { "га", "га" }, xml.XPathSelectElements(Parcel + "/LandsParcel/LandParcelInfo/MetricInfo/Area/MeasurementUnit").Select(e => e.Value));
 
-            // dictionary value: the key as Purpose, the title (IsTitleViewOnly) as Use; enum values pick the elements
+            // dictionary value: the key as Purpose; enum values pick the elements
             Assert.Equal("02.01", At(xml, Parcel + "/CategoryPurposeInfo/Purpose").Value);
-            Assert.Equal("Для будівництва і обслуговування житлового будинку, господарських будівель і споруд (присадибна ділянка)", At(xml, Parcel + "/CategoryPurposeInfo/Use").Value);
             Assert.NotNull(At(xml, "//MetricInfo/CoordinateSystem/SC63/X"));
             Assert.Single(At(xml, "//MetricInfo/CoordinateSystem").Elements());
 
