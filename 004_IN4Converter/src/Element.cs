@@ -702,14 +702,7 @@ namespace IN4Converter
                 List<List<In4Point>> holeListOfPoints = new List<List<In4Point>>();
 
                 string pathXmlPolygon = baseInxToInModelObject.XmlPathForPolygon;
-                if ((pathXmlPolygon == null || pathXmlPolygon.Length == 0) &&
-                    baseInxToInModelObject.XmlPathForBoundary != null && baseInxToInModelObject.XmlPathForBoundary.Length > 0)
-                {
-                    // Without a polygon path the conversion writes the object's rings through
-                    // XmlPathForBoundary, so the contour is the element that holds that boundary.
-                    pathXmlPolygon = baseInxToInModelObject.XmlPathForBoundary + "/..";
-                }
-                else if (contourInxToInModelObject.FullXmlPath != null && contourInxToInModelObject.FullXmlPath.Length > 0)
+                if (contourInxToInModelObject.FullXmlPath != null && contourInxToInModelObject.FullXmlPath.Length > 0)
                 {
                     if (pathXmlPolygon != null && pathXmlPolygon.Length > 0)
                     {

@@ -521,7 +521,7 @@ namespace In4ToXmlProcessing
       if ((in4Data != null) && (in4Data.Polylines != null) &&
         (objectModelPolygon != null) && (objectModelPolygon.In4ModelEntity is In4ModelObject) &&
         (countObjectsPolygons > 2) && (xmlPathForLoadPolygon != null) &&
-        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon))
+        (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polygon))
       {
         //Передавать в данном случае обязательно MODEL!!!
         In4ToXmlModelAttribute attributeModelBoundary = objectModelPolygon.GetAttribute("Boundary");
