@@ -516,7 +516,7 @@ namespace In4ToXmlProcessing
       In4ToXmlModelObject objectModelPolygon = GetChildObject("Polygon");
 
       // Polygon output needs the current In4 data with stored polylines, a "Polygon" child model,
-      // and a data object of Boundary geometry. If any is missing the method returns false and
+      // and a data object of Polygon geometry. If any is missing the method returns false and
       // writes nothing.
       if ((in4Data != null) && (in4Data.Polylines != null) &&
         (objectModelPolygon != null) && (objectModelPolygon.In4ModelEntity is In4ModelObject) &&
