@@ -1489,9 +1489,9 @@ namespace IN4Converter
                 if (_in4Status == DocumentStatus.Edited && _in4Text != null)
                 {
                     Encoding wic = Encoding.GetEncoding("utf-8");
-                    // Bare "\n" is turned into "\r\n". Text that already has "\r\n" becomes
-                    // "\r\r\n", since every "\n" is replaced.
-                    string textContent = _in4Text.Replace("\n", "\r\n");
+                    // Every line ends in "\r\n", whether the text box handed back "\n" (Windows)
+                    // or "\r\n" (Mono).
+                    string textContent = _in4Text.Replace("\r\n", "\n").Replace("\n", "\r\n");
                     System.IO.File.WriteAllText(FileNameIN4, textContent, wic);
                     _in4Status = DocumentStatus.Saved;
                     if (OptionsForm.IsSaveListIn4Errors && _in4Document != null &&

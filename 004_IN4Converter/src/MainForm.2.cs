@@ -266,6 +266,7 @@ namespace IN4Converter
 
         private void saveAllToolStripButton_Click(object sender, EventArgs e)
         {
+            CheckOnEditsIn4Page(true);
             this.Update();
             Cursor cursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
@@ -615,6 +616,7 @@ namespace IN4Converter
         
         private void saveToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            CheckOnEditsIn4Page(true);
             if (_currentContext != null)
             {
                 if ((tabControl.SelectedIndex == 0 && _currentContext.In4Status == DocumentStatus.Edited) ||

@@ -933,6 +933,7 @@ namespace IN4Converter
 
         private void saveAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            CheckOnEditsIn4Page(true);
             if (_currentContext != null)
             {
                 // Tab 0 saves IN4 only when it was edited. Tab 1 saves XML when it was edited,

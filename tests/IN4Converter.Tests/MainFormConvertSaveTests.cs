@@ -202,6 +202,34 @@ namespace IN4Converter.Tests
         }
 
         [Fact]
+        public void Save_WithTheCaretStillInTheIn4Text_WritesTheTextAsShownWithOneCrLfPerLine_AndReopensWithTheSameLineNumbers()
+        {
+            string in4 = CopySamples("parcel.in4")[0];
+            MainFormDriver.Run(driver =>
+            {
+                driver.OpenFiles(in4);
+                // The user types a letter into the last point's X and presses Ctrl+S with the caret still in the text.
+                RichTextBox text = driver.Get<RichTextBox>("richTextBoxIn4");
+                int at = text.Text.LastIndexOf("X=5") + 2;
+                int line = text.Text.Substring(0, at).Count(c => c == '\n') + 1;
+                text.Select(at, 0);
+                text.SelectedText = "x";
+                text.Modified = true;
+                driver.Click("saveToolStripMenuItem_Click");
+
+                string saved = File.ReadAllText(in4);
+                Assert.Contains("X=x5557000.00", saved);
+                Assert.Equal(saved.Count(c => c == '\n'), saved.Count(c => c == '\r'));
+
+                driver.Click("closeToolStripMenuItem_Click");
+                driver.OpenFiles(in4);
+                driver.Click("checkToolStripButton_Click");
+                IN4Processing.In4Error error = Assert.Single(((System.Collections.IList)driver.Get<DevExpress.XtraGrid.GridControl>("gridControlIn4Errors").DataSource).Cast<IN4Processing.In4Error>(), e => e.Description == "Очікується число.");
+                Assert.Equal(line, error.LineNumber);
+            });
+        }
+
+        [Fact]
         public void SaveAll_WritesEveryUnsavedFile()
         {
             string[] files = CopySamples("a.in4", "b.in4");
