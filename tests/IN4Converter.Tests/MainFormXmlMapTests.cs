@@ -283,13 +283,13 @@ namespace IN4Converter.Tests
             {
                 driver.OpenFiles(DataFile("In4", "land_outside.in4"));
                 driver.Get<TabControl>("tabControl").SelectedIndex = 2;
-                Context context = driver.Form.Context;
-                string[] in4Boxes = LegendLayers(driver.Get<GISControl>("gisControl")).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText).ToArray();
+                GISControl gis = driver.Get<GISControl>("gisControl");
+                string[] in4Boxes = LegendLayers(gis).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText).ToArray();
                 driver.Click("convertToolStripButton_Click");
                 driver.Click("toolStripGISButtonXmlMap_Click");
 
                 // Zone, quarter, the parcel and its two lands lie where the IN4 map draws them.
-                Assert.Equal(in4Boxes.Take(5), LegendLayers(driver.Get<GISControl>("gisControl")).Take(4).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText));
+                Assert.Equal(in4Boxes.Take(5), LegendLayers(gis).Take(4).SelectMany(i => ((GeoLayer)i.Layer).Objects).Select(BoxText));
                 driver.Click("toolStripGISButtonCheckGeometry_Click");
                 GeometryError error = Assert.IsType<GeometryError>(Assert.Single(((IList)driver.Get<GridControl>("gridControlGeometryErrors").DataSource).Cast<object>()));
                 Assert.Equal("Частина угіддя земельної ділянки '002' знаходиться за межами земельної ділянки '0045'", error.Description);
