@@ -35,12 +35,12 @@ namespace IN4Converter.Tests
         }
 
         // Element.ConvertIn4ToXml: a loaded In4Data, 007's CreateNewXML(false), then LoadIn4DataToXmlDocument.
-        static XDocument ConvertIn4(string in4Text)
+        static XDocument ConvertIn4(string in4Text, string allowedErrorCategory = null)
         {
             In4Data in4Data = new In4Data();
             Assert.True(in4Data.LoadData(in4Text, false, null), in4Data.ReportIn4DataLoading);
-            ListError errors = in4Data.CheckData(null);
-            Assert.True(errors.Errors.Count == 0, in4Text + "\n" + string.Join("\n", errors.Errors.Cast<In4Error>().Select(e => e.Type + " " + e.Category + " L" + e.LineNumber + ":" + e.Position + " " + e.Description)));
+            List<In4Error> errors = in4Data.CheckData(null).Errors.Cast<In4Error>().Where(e => e.Category.ToString() != allowedErrorCategory).ToList();
+            Assert.True(errors.Count == 0, in4Text + "\n" + string.Join("\n", errors.Select(e => e.Type + " " + e.Category + " L" + e.LineNumber + ":" + e.Position + " " + e.Description)));
             Assert.True(In4ToXmlModel.IsIn4ToXmlModelLoaded, In4ToXmlModel.ReportIn4ToXmlModelLoading.ToString());
 
             XmlProcessing.XmlProcessing xmlProcessing = new XmlProcessing.XmlProcessing();
@@ -168,6 +168,31 @@ namespace IN4Converter.Tests
                         Assert.Equal(name + " " + attribute.Name + "=" + expected, name + " " + attribute.Name + "=" + text(attributeBack));
                     }
                 }
+            }
+        }
+
+        [Fact]
+        public void EachCoordinateSystem_GetsOneElementWithField2_ChecksClean_AndComesBackAsTheSameCS()
+        {
+            foreach (string[] cs in new[] { new[] { "0,21", "SC42", "21" }, new[] { "1,27", "SC42_3", "27" }, new[] { "2,Х", "SC63", "" }, new[] { "3,МСК-32", "Local", "МСК-32" } })
+            {
+                // the IN4 rules accept only СК-63 region X for processing; the conversion goes on (as Конвертувати does)
+                XDocument xml = ConvertIn4(In4SampleText.Replace("CS=\"2,Х\"", "CS=\"" + cs[0] + "\""), "CoordinateSystemError");
+                XElement system = At(xml, "//MetricInfo/CoordinateSystem").Elements().Single();
+                Assert.Equal(cs[1] + " " + cs[2], system.Name + " " + system.Value);
+                Assert.Equal(cs[1] == "SC63" ? "X" : null, system.Elements().Select(e => e.Name.LocalName).SingleOrDefault());
+
+                XmlData data = new XmlData();
+                using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(xml.ToString()))))
+                {
+                    Assert.True(data.LoadData(reader, null), data.ReportDataLoading);
+                }
+                Assert.DoesNotContain(data.CheckData(null).Errors, e => (e.Location + e.Description).Contains("CoordinateSystem"));
+
+                UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)new XmlSerializer(typeof(UkrainianCadastralExchangeFile)).Deserialize(xml.CreateReader());
+                StringBuilder report = new StringBuilder();
+                Assert.True(exchangeFile.PostLoading(ref report), report.ToString());
+                Assert.Contains("CS=\"" + cs[0] + "\"", exchangeFile.ConverToIn4(null, ref report));
             }
         }
 
