@@ -52,6 +52,16 @@ namespace IN4Converter.Tests
             return xmlDocument;
         }
 
+        // Element.ConvertXmlToIn4: the XML read into 007's classes and written as IN4 text; report holds what the writing reported.
+        static string ConvertXmlToIn4(XDocument xml, out StringBuilder report)
+        {
+            UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)new XmlSerializer(typeof(UkrainianCadastralExchangeFile)).Deserialize(xml.CreateReader());
+            StringBuilder xmlReport = new StringBuilder();
+            Assert.True(exchangeFile.PostLoading(ref xmlReport), xmlReport.ToString());
+            report = new StringBuilder();
+            return exchangeFile.ConverToIn4(null, ref report);
+        }
+
         static XElement At(XContainer container, string xpath)
         {
             XElement element = container.XPathSelectElement(xpath);
@@ -91,12 +101,7 @@ namespace IN4Converter.Tests
         {
             XDocument xml = ConvertIn4(In4SampleText);
 
-            XmlData data = new XmlData();
-            using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(xml.ToString()))))
-            {
-                Assert.True(data.LoadData(reader, null), data.ReportDataLoading);
-            }
-            ListError errors = data.CheckData(null);
+            ListError errors = XmlProcessingTests.Check(xml);
             Assert.True(errors.Errors.Count == 0, string.Join("\n", errors.Errors.Select(e => e.Category + " " + e.Location + ": " + e.Description)));
 
             Assert.Equal("0045", At(xml, Parcel + "/ParcelMetricInfo/ParcelID").Value);
@@ -111,12 +116,8 @@ namespace IN4Converter.Tests
         public void XmlSample_ConvertsToIn4ThatLoadsAndChecksWithTheSamePoints()
         {
             XDocument xml = XDocument.Load(XmlSamplePath);
-            XmlSerializer serializer = new XmlSerializer(typeof(UkrainianCadastralExchangeFile));
-            UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)serializer.Deserialize(xml.CreateReader());
-            StringBuilder xmlReport = new StringBuilder();
-            Assert.True(exchangeFile.PostLoading(ref xmlReport), xmlReport.ToString());
-            StringBuilder in4Report = new StringBuilder();
-            string in4Text = exchangeFile.ConverToIn4(null, ref in4Report);
+            StringBuilder in4Report;
+            string in4Text = ConvertXmlToIn4(xml, out in4Report);
             Assert.True(in4Report.Length == 0, in4Report.ToString());
 
             In4Data in4Data = new In4Data();
@@ -142,11 +143,7 @@ namespace IN4Converter.Tests
         public void In4Sample_BackFromItsXml_HasTheSameParcelLandAndNeighbourAttributes()
         {
             XDocument xml = ConvertIn4(In4SampleText);
-            // Element.ConvertXmlToIn4: the XML read into 007's classes and written as IN4 text
-            UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)new XmlSerializer(typeof(UkrainianCadastralExchangeFile)).Deserialize(xml.CreateReader());
-            StringBuilder report = new StringBuilder();
-            Assert.True(exchangeFile.PostLoading(ref report), report.ToString());
-            string back = exchangeFile.ConverToIn4(null, ref report);
+            string back = ConvertXmlToIn4(xml, out _);
             In4Data original = new In4Data(), returned = new In4Data();
             Assert.True(original.LoadData(In4SampleText, false, null) && returned.LoadData(back, false, null));
             ListError errors = returned.CheckData(null);
@@ -181,18 +178,8 @@ namespace IN4Converter.Tests
                 XElement system = At(xml, "//MetricInfo/CoordinateSystem").Elements().Single();
                 Assert.Equal(cs[1] + " " + cs[2], system.Name + " " + system.Value);
                 Assert.Equal(cs[1] == "SC63" ? "X" : null, system.Elements().Select(e => e.Name.LocalName).SingleOrDefault());
-
-                XmlData data = new XmlData();
-                using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(xml.ToString()))))
-                {
-                    Assert.True(data.LoadData(reader, null), data.ReportDataLoading);
-                }
-                Assert.DoesNotContain(data.CheckData(null).Errors, e => (e.Location + e.Description).Contains("CoordinateSystem"));
-
-                UkrainianCadastralExchangeFile exchangeFile = (UkrainianCadastralExchangeFile)new XmlSerializer(typeof(UkrainianCadastralExchangeFile)).Deserialize(xml.CreateReader());
-                StringBuilder report = new StringBuilder();
-                Assert.True(exchangeFile.PostLoading(ref report), report.ToString());
-                Assert.Contains("CS=\"" + cs[0] + "\"", exchangeFile.ConverToIn4(null, ref report));
+                Assert.DoesNotContain(XmlProcessingTests.Check(xml).Errors, e => (e.Location + e.Description).Contains("CoordinateSystem"));
+                Assert.Contains("CS=\"" + cs[0] + "\"", ConvertXmlToIn4(xml, out _));
             }
         }
 

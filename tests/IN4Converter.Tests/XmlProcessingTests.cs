@@ -26,7 +26,7 @@ namespace IN4Converter.Tests
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Xml", "valid_exchange.xml"); }
         }
 
-        static ListError Check(XDocument document)
+        internal static ListError Check(XDocument document)
         {
             XmlData data = new XmlData();
             using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(document.ToString()))))
