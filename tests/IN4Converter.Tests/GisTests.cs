@@ -37,6 +37,10 @@ namespace IN4Converter.Tests
                 Assert.True(CountColored(bitmap, 50, 100, 50) > 10, "polyline");
                 Assert.True(CountColored(bitmap, 50, 100, 0) > 10, "point");
                 Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(25, 75).ToArgb());
+
+                // a flat extent, such as a horizontal line's, is widened to the window's ratio
+                control.SetBoundingBox(new GeoRectangle(0, 50, 100, 0));
+                Assert.Equal(new[] { 0.0, 100.0 }, new[] { control.BoundingBox.Ymin, control.BoundingBox.Ymax });
             }
         }
 

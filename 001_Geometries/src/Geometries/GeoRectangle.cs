@@ -241,7 +241,7 @@ namespace Geometries
 			{
 				// Negative when the box is wider than the screen, so subtracting rr grows the
 				// height. For a 20x10 box and a 1:1 screen, rr is -5 and y grows to 20.
-				double rr = (1 - thisRatio / ratio) * Height / 2;
+				double rr = (Height - Width / ratio) / 2;
 
 				// Top keeps Ymin and moves only Ymax; Bottom keeps Ymax. With both flags set, Top
 				// wins.
@@ -261,7 +261,7 @@ namespace Geometries
 			}
 			else
 			{
-				double rr = (1 - ratio / thisRatio) * Width / 2;
+				double rr = (Width - ratio * Height) / 2;
 
 				if ((align & CorrectAlignment.Left) != 0)
 				{
