@@ -41,8 +41,8 @@ namespace VectorOperation
     public class VectorOperation
     {
         /// <summary>
-        /// At most one of these is in use; the 32-bit one is dropped after any exception so later
-        /// calls go to the 64-bit one.
+        /// At most one of these is in use; in a 64-bit process the 32-bit one is dropped after an
+        /// exception so later calls go to the 64-bit one.
         /// </summary>
         private VectorOperation_32 objVectorOperation_32 = null;
         private VectorOperation_64 objVectorOperation_64 = null;
@@ -81,9 +81,12 @@ namespace VectorOperation
             {
                 try
                 {
-                    // Once the 32-bit wrapper fails it is never recreated, so every later call
-                    // uses only the 64-bit library.
-                    objVectorOperation_32 = null;
+                    // In a 64-bit process, once the 32-bit wrapper fails it is never recreated, so
+                    // every later call uses only the 64-bit library.
+                    if (IntPtr.Size == 8)
+                    {
+                        objVectorOperation_32 = null;
+                    }
 
                     if (objVectorOperation_64 == null)
                     {
