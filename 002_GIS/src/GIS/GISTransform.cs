@@ -32,7 +32,7 @@ namespace GIS
                 return false;
             }
 
-            GeoRectangle r = boundingBox;
+            GeoRectangle r = new GeoRectangle(boundingBox);
             // The extent is adjusted to the window's aspect ratio so X and Y share one scale.
             r.CorrectRatio(windowSize);
 
