@@ -125,6 +125,10 @@ namespace Geometries.Visualization
                 brush = new System.Drawing.Drawing2D.HatchBrush(layerAppearance.FillHatchStyle, layerAppearance.LineColor, layerAppearance.FillColor);
 
             GeoLayer layer = Layer as GeoLayer;
+            if (layer == null)
+            {
+                return;
+            }
 
             // An undefined layer type falls back to the first object's type; an empty layer gives
             // no symbol.
@@ -168,21 +172,16 @@ namespace Geometries.Visualization
                         // otherwise the circle fills the rectangle.
                         if (layerAppearance.Radius < rectangle.Height / 2 && layerAppearance.Radius < rectangle.Width / 2)
                         {
-                            int d = 0;
-                            if (rectangle.Height < rectangle.Width)
-                            {
-                                // The inset is taken from the longer side. Example: a 16x16
-                                // rectangle with radius 5 gives d = 8 - 5 = 3, so the circle is
-                                // drawn in a 10x10 box offset by 3.
-                                d = rectangle.Width / 2 - layerAppearance.Radius;
-                            }
-                            else
-                                d = rectangle.Height / 2 - layerAppearance.Radius;
+                            // Each side gets its own inset. Example: a 16x16
+                            // rectangle with radius 5 gives 8 - 5 = 3, so the circle is
+                            // drawn in a 10x10 box offset by 3.
+                            int dx = rectangle.Width / 2 - layerAppearance.Radius;
+                            int dy = rectangle.Height / 2 - layerAppearance.Radius;
 
-                            ellipseRect.X += d;
-                            ellipseRect.Y += d;
-                            ellipseRect.Width -= d * 2;
-                            ellipseRect.Height -= d * 2;
+                            ellipseRect.X += dx;
+                            ellipseRect.Y += dy;
+                            ellipseRect.Width -= dx * 2;
+                            ellipseRect.Height -= dy * 2;
                         }
                         if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
