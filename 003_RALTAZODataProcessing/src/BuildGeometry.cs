@@ -190,12 +190,12 @@ namespace RALTAZO.DataProcessing
             GeomPoint p = this.IntersectLine(l);
             if (p != null)
             {
-                // Strict inequalities exclude endpoints, and also any segment whose extent on X or
-                // Y is zero, such as a vertical or horizontal one.
-                if ((p.X < fx && p.X > kx + fx) || (p.X > fx && p.X < kx + fx))
-                    if ((p.Y < fy && p.Y > ky + fy) || (p.Y > fy && p.Y < ky + fy))
-                        if ((p.X < l.fx && p.X > l.kx + l.fx) || (p.X > l.fx && p.X < l.kx + l.fx))
-                            if ((p.Y < l.fy && p.Y > l.ky + l.fy) || (p.Y > l.fy && p.Y < l.ky + l.fy))
+                // Strict inequalities exclude endpoints; an axis on which a segment has zero
+                // extent, such as a vertical or horizontal one, is not tested.
+                if (kx == 0 || (p.X < fx && p.X > kx + fx) || (p.X > fx && p.X < kx + fx))
+                    if (ky == 0 || (p.Y < fy && p.Y > ky + fy) || (p.Y > fy && p.Y < ky + fy))
+                        if (l.kx == 0 || (p.X < l.fx && p.X > l.kx + l.fx) || (p.X > l.fx && p.X < l.kx + l.fx))
+                            if (l.ky == 0 || (p.Y < l.fy && p.Y > l.ky + l.fy) || (p.Y > l.fy && p.Y < l.ky + l.fy))
                                 return p;
             }
             return null;
@@ -543,6 +543,8 @@ namespace RALTAZO.DataProcessing
                                         l6.PerpendicularLine(lBC4, base_point);
                                         pIsectClose = l6.IntersectLine(lBC4);
                                         pBegClose3 = l6.IntersectLine(lBC2);
+                                        if (pIsectClose == null || pBegClose3 == null)
+                                            return true;
                                         bIsFirstPointForClose = true;
                                         X1_close = pIsectClose.X;
                                         Y1_close = pIsectClose.Y;

@@ -115,6 +115,7 @@ namespace IN4Converter.Tests
         [InlineData("CheckObjectPerimeterRule", "PL=140.00", "PL=150.00", ErrorCategory.PerimeterError, "дорівнює 140.0м, що відрізняється від периметру")]
         [InlineData("CheckObjectAreaBalanceRule", "CN=\"010.02\",AL=0.1000,PL=140.00,\r\n", "CN=\"010.02\",AL=0.1000,PL=140.00,\r\nN=1,NP=\"11\",X=5557010.00,Y=4312030.00,\r\n", ErrorCategory.AreaError, "Сумма площ об'єктів \"CL\"")]
         [InlineData("CheckObjectBourderRule", "NP=\"2\",X=5557050.00", "NP=\"2\",X=5558050.00", ErrorCategory.GeometryError, "перевищує максимально допустиму 1000.0м")]
+        [InlineData("self-crossing ring", "N=4,NP=\"4\",X=5557000.00,Y=4312040.00,\r\nNB,", "N=4,NP=\"12\",X=5557025.00,Y=4312040.00,\r\nN=5,NP=\"13\",X=5557025.00,Y=4312010.00,\r\nNB,", ErrorCategory.GeometryError, "перетинається сама з собою")]
         [InlineData("CheckObjectRequiredRule", "SR,\r\n", "# SR,\r\n", ErrorCategory.MissingObject, "В об'єкті \"BL\" об'єкт \"SR\" відсутній")]
         [InlineData("dictionary", "CN=\"010.01\"", "CN=\"999.99\"", ErrorCategory.ProgramExeption, "не відповідає класифікатору LandDictionary")]
         [InlineData("enumeration", "SZ=\"га\"", "SZ=\"ар\"", ErrorCategory.ProgramExeption, "може приймати одне із значень : кв.м., га")]
