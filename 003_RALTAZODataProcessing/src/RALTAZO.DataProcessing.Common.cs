@@ -205,10 +205,8 @@ namespace RALTAZO.DataProcessing
                         if (list[i].PropertyInfo != null)
                         {
 							object objValue = list[i].Value;
-							// Value must be non-null here. A null Value throws on GetType and,
-							// like a failed conversion, is swallowed, so that member keeps its
-							// current value.
-							if (list[i].PropertyInfo.PropertyType != list[i].Value.GetType())
+							// A null Value is set as is, without any conversion.
+							if (objValue != null && list[i].PropertyInfo.PropertyType != list[i].Value.GetType())
 							{
 								// Convert.ChangeType handles IConvertible types only, for example
 								// double 3.0 to int 3. Enums and other non-convertible targets
@@ -220,7 +218,7 @@ namespace RALTAZO.DataProcessing
                         else if (list[i].FieldInfo != null)
                         {
 							object objValue = list[i].Value;
-							if (list[i].FieldInfo.FieldType != list[i].Value.GetType())
+							if (objValue != null && list[i].FieldInfo.FieldType != list[i].Value.GetType())
 							{
 								objValue = Convert.ChangeType(list[i].Value, list[i].FieldInfo.FieldType);
 							}
