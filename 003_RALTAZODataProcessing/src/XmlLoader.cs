@@ -67,6 +67,7 @@ namespace RALTAZO.DataProcessing
       catch (Exception e)
       {
         ExceptionHandler.processException(report, e);
+        obj = default(T);
       }
       return obj;
     }
