@@ -238,7 +238,8 @@ namespace IN4Converter
                             if (r[i] == 'Y')
                             {
                                 //nY
-                                iYears = Convert.ToInt32(r.Substring(i - n, n));
+                                if (!int.TryParse(r.Substring(i - n, n), out iYears))
+                                    isError = true;
                                 i++;
                                 if (i < len)
                                 {
@@ -268,7 +269,8 @@ namespace IN4Converter
                             if (i < len && r[i] == 'M' && !isError && !isContTimeElements)
                             {
                                 //nM
-                                iMonths = Convert.ToInt32(r.Substring(i - n, n));
+                                if (!int.TryParse(r.Substring(i - n, n), out iMonths))
+                                    isError = true;
                                 i++;
                                 if (i < len)
                                 {
@@ -294,7 +296,8 @@ namespace IN4Converter
                             if (i < len && r[i] == 'D' && !isError)
                             {
                                 //nD
-                                iDays = Convert.ToInt32(r.Substring(i - n, n));
+                                if (!int.TryParse(r.Substring(i - n, n), out iDays))
+                                    isError = true;
                                 i++;
                                 if (i < len)
                                 {
@@ -322,7 +325,8 @@ namespace IN4Converter
                             if (i < len && r[i] == 'H' && !isError)
                             {
                                 //nH
-                                n = Convert.ToInt32(r.Substring(i - n, n));
+                                if (!int.TryParse(r.Substring(i - n, n), out n))
+                                    isError = true;
                                 i++;
                                 if (i < len)
                                 {
@@ -339,7 +343,8 @@ namespace IN4Converter
                                 if (isContTimeElements)
                                 {
                                     //nM
-                                    n = Convert.ToInt32(r.Substring(i - n, n));
+                                    if (!int.TryParse(r.Substring(i - n, n), out n))
+                                        isError = true;
                                     i++;
                                     if (i < len)
                                     {

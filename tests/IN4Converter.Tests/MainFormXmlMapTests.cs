@@ -61,6 +61,12 @@ namespace IN4Converter.Tests
                 Assert.Equal("XML*", driver.Get<TreeView>("treeViewFiles").Nodes[0].Nodes[0].Text);
                 Select(tree, x.Parent);
                 Assert.Contains("{5455000,00}", x.Text);
+
+                // A duration row given a number too long for its field keeps its value.
+                DurationControl duration = new DurationControl { DurationInXml = "P2Y5D" };
+                duration.DurationInXml = "P99999999999Y";
+                duration.DurationInXml = "P1YT99999999999H";
+                Assert.Equal("P2Y5D", duration.DurationInXml);
             });
         }
 
