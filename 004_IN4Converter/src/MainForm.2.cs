@@ -443,11 +443,21 @@ namespace IN4Converter
                 }
                 // The queue's Dispose has joined every worker, so the reports are complete.
                 foreach (ConvertIn4ToXmlTaskArgument argument in arguments)
+                {
                     if (argument.IndicatorError)
                     {
                         errorBuilder.Append(argument.ReportConvertation.ToString());
                         indicatorError = true;
                     }
+                    // A task that threw has its failure recorded by the worker.
+                    if (!argument.IsSuccess)
+                    {
+                        errorBuilder.Append("Конвертація файлу '" + argument.CurrentContext.FileNameIN4 + "':");
+                        errorBuilder.AppendLine();
+                        errorBuilder.Append(argument.Report);
+                        indicatorError = true;
+                    }
+                }
 
                 #endregion ConvertIn4ToXml_multithreading
             }
@@ -600,16 +610,23 @@ namespace IN4Converter
                         lock (convertedLock) { ((MainForm)sender).currentConvertingIn4FileName = context.FileNameIN4; }
 
                     string strReport = "";
-                    if (!context.ConvertIn4ToXml(ref strReport, null))
+                    try
                     {
-                        convertationReport.Append("Конвертація файлу '" + context.FileNameIN4 + "':");
-                        convertationReport.AppendLine();
-                        convertationReport.Append(strReport);
-                        convertationReport.AppendLine();
-                        ((ConvertIn4ToXmlTaskArgument)argument).IndicatorError = true;
+                        if (!context.ConvertIn4ToXml(ref strReport, null))
+                        {
+                            convertationReport.Append("Конвертація файлу '" + context.FileNameIN4 + "':");
+                            convertationReport.AppendLine();
+                            convertationReport.Append(strReport);
+                            convertationReport.AppendLine();
+                            ((ConvertIn4ToXmlTaskArgument)argument).IndicatorError = true;
+                        }
                     }
-                    if (sender is MainForm)
-                        lock (convertedLock) { ((MainForm)sender).convertedIn4FileCount++; }
+                    finally
+                    {
+                        // Counted also when the conversion throws, so the progress loop ends.
+                        if (sender is MainForm)
+                            lock (convertedLock) { ((MainForm)sender).convertedIn4FileCount++; }
+                    }
                 }
             }
         }
