@@ -195,12 +195,15 @@ namespace IN4Converter
                     else if (xmlSchemaSimpleTypeRestriction != null && xmlSchemaSimpleTypeRestriction.Facets != null &&
                              xmlSchemaSimpleTypeRestriction.Facets.Count > 0 && xmlSchemaSimpleTypeRestriction.Facets[0] as XmlSchemaEnumerationFacet != null)
                     {                        
-                        // Every facet is cast to an enumeration facet, so this relies on the
-                        // restriction holding only enumeration facets. Only the first facet is
-                        // tested in the condition above.
+                        // Only enumeration facets become items, other facets are skipped. Only
+                        // the first facet is tested in the condition above.
                         foreach (XmlSchemaObject schemaEnum in xmlSchemaSimpleTypeRestriction.Facets)
                         {
-                            XmlSchemaEnumerationFacet enumeration = (XmlSchemaEnumerationFacet)schemaEnum;
+                            XmlSchemaEnumerationFacet enumeration = schemaEnum as XmlSchemaEnumerationFacet;
+                            if (enumeration == null)
+                            {
+                                continue;
+                            }
                             string annotation = "";
                             if (enumeration.Annotation != null && enumeration.Annotation.Items != null &&
                                 enumeration.Annotation.Items.Count > 0 &&
@@ -235,12 +238,15 @@ namespace IN4Converter
                                 ((xmlDictLink.XmlPathForParentDictionaryElement != null) &&
                                 xmlDictLink.XmlPathForParentDictionaryElement.Length == 0))
                             {
-                                // A cached combo box from an earlier build of a large dictionary
-                                // is reused as is, so its items are not rebuilt and only the
-                                // selection is set. The cache is used only when the dictionary has
-                                // no parent filter, since a filtered list depends on the parent
-                                // value.
-                                comboBox = xmlDict.Tag as ComboBox;
+                                // The items of a cached combo box from an earlier build of a large
+                                // dictionary are copied into the new one, so they are not rebuilt
+                                // and only the selection is set. The cache is used only when the
+                                // dictionary has no parent filter, since a filtered list depends
+                                // on the parent value.
+                                ComboBox cachedComboBox = xmlDict.Tag as ComboBox;
+                                object[] cachedItems = new object[cachedComboBox.Items.Count];
+                                cachedComboBox.Items.CopyTo(cachedItems, 0);
+                                comboBox.Items.AddRange(cachedItems);
                                 int index = -1;
                                 if (xmlDictLink.IsTitleViewOnly)
                                 {
@@ -278,7 +284,8 @@ namespace IN4Converter
                         XmlDictionaryItem itemParent = null;
                         if (xmlDictLink.XmlPathForParentDictionaryElement != null && xmlDictLink.XmlPathForParentDictionaryElement.Length > 0)
                         {
-                            XElement parentElement = xElement.XPathSelectElement(xmlDictLink.XmlPathForParentDictionaryElement);
+                            XElement contextElement = xElement != null ? xElement : (xAttr != null ? xAttr.Parent : null);
+                            XElement parentElement = contextElement != null ? contextElement.XPathSelectElement(xmlDictLink.XmlPathForParentDictionaryElement) : null;
                             if (parentElement != null)
                             {
                                 string pathParent = XmlProcessing.XmlProcessing.GetXElementPath(parentElement);
