@@ -1610,7 +1610,7 @@ namespace IN4Converter
                             // Only element nodes are removed from the tree; attribute and text
                             // nodes stay. If the first visible node is removed, the scroll
                             // position is not restored.
-                            foreach (TreeNode antreeNode in replacedElementTN.Nodes)
+                            foreach (TreeNode antreeNode in replacedElementTN.Nodes.Cast<TreeNode>().ToList())
                             {
                                 if (antreeNode.Tag is XElement)
                                 {
