@@ -169,20 +169,36 @@ namespace IN4Converter
 
         public void WaitWhileTasksFinished()
         {
-            // Reads the queue and counter without a lock; it returns at once when nothing is
+            // Reads the queue and counter under the lock; it returns at once when nothing is
             // queued or running.
-            if (workflowTasks.Count > 0 || countTasksInWork > 0)
+            bool mustWait = false;
+            lock (locker)
             {
-                isWaitStarted = true;
+                if (workflowTasks.Count > 0 || countTasksInWork > 0)
+                {
+                    isWaitStarted = true;
+                    mustWait = true;
+                }
+            }
+            if (mustWait)
+            {
                 mainWH.WaitOne();
             }
         }
 
         public void WaitWhileTasksFinished(TimeSpan timeout)
         {
-            if (workflowTasks.Count > 0 || countTasksInWork > 0)
+            bool mustWait = false;
+            lock (locker)
             {
-                isWaitStarted = true;
+                if (workflowTasks.Count > 0 || countTasksInWork > 0)
+                {
+                    isWaitStarted = true;
+                    mustWait = true;
+                }
+            }
+            if (mustWait)
+            {
                 mainWH.WaitOne(timeout);
             }
         }
@@ -209,6 +225,10 @@ namespace IN4Converter
                         {
                             break;
                         }
+                        lock (countTasksLocker)
+                        {
+                            countTasksInWork++;
+                        }
                     }
                     else
                     {
@@ -218,15 +238,11 @@ namespace IN4Converter
 
                 if (workflowTask != null)
                 {
-                    lock (countTasksLocker)
-                    {
-                        countTasksInWork++;
-                    }
                     try
                     {
                         workflowTask.Run();
                     }
-                    catch (ThreadAbortException e)
+                    catch (Exception e)
                     {
                         if (workflowTask.Argument != null)
                         {
@@ -235,7 +251,10 @@ namespace IN4Converter
                             workflowTask.Argument.Report = report.ToString();
                             workflowTask.Argument.IsSuccess = false;
                         }
-                        throw;
+                        if (e is ThreadAbortException)
+                        {
+                            throw;
+                        }
                     }
                     finally
                     {
@@ -247,16 +266,19 @@ namespace IN4Converter
                 }
                 else
                 {
-                    // The last idle worker releases a waiting caller; a wait that starts after
-                    // this check may miss the signal.
-                    if (countTasksInWork == 0)
+                    // The last idle worker releases a waiting caller; this check runs under the
+                    // same lock as the wait's check, so the signal is not missed.
+                    lock (locker)
                     {
-                        if (isWaitStarted)
+                        if (countTasksInWork == 0 && workflowTasks.Count == 0)
                         {
-                            isWaitStarted = false;
-                            mainWH.Set();
+                            if (isWaitStarted)
+                            {
+                                isWaitStarted = false;
+                                mainWH.Set();
+                            }
+                            isThreadInWork = false;
                         }
-                        isThreadInWork = false;
                     }
                     wh.WaitOne();
                 }
