@@ -721,7 +721,7 @@ namespace IN4Converter
         /// The _ is dictionary.
         /// </param>
         public clsGridColumn(string _Name, string _FieldName, string _Caption, int _VisibleIndex, int _VisibleWidth, int _GroupIndex, int _SortIndex, DevExpress.Data.ColumnSortOrder _SortOrder, bool _IsDictionary, string _Category)
-            : this(_Name, _FieldName, _Caption, _VisibleIndex, _VisibleWidth, _GroupIndex, _SortIndex, _SortOrder, false, "", true)
+            : this(_Name, _FieldName, _Caption, _VisibleIndex, _VisibleWidth, _GroupIndex, _SortIndex, _SortOrder, _IsDictionary, _Category, true)
         {
         }
 
@@ -738,7 +738,7 @@ namespace IN4Converter
         /// <param name="_SortIndex"></param>
         /// <param name="_SortOrder"></param>
         public clsGridColumn(string _Name, string _FieldName, string _Caption, int _VisibleIndex, int _VisibleWidth, int _GroupIndex, int _SortIndex, DevExpress.Data.ColumnSortOrder _SortOrder, bool _IsDictionary, string _Category, bool _ReadOnly)
-            : this(_Name, _FieldName, _Caption, _VisibleIndex, _VisibleWidth, _GroupIndex, _SortIndex, _SortOrder, false, "", true, "")
+            : this(_Name, _FieldName, _Caption, _VisibleIndex, _VisibleWidth, _GroupIndex, _SortIndex, _SortOrder, _IsDictionary, _Category, _ReadOnly, "")
         {
         }
 
