@@ -141,7 +141,7 @@ namespace IN4Processing
         /// <summary>
         /// Collects fields with this number from this node and, recursively, from its dependent
         /// fields, in item order. With a repeated value, ListMultipleDependentFieldData is indexed
-        /// by every item number, so it must hold an entry for each item once it exists.
+        /// by item number, and items beyond its length are skipped.
         /// </summary>
         public List<In4DataField> GetAllFieldByNumber(int number)
         {
@@ -156,7 +156,7 @@ namespace IN4Processing
             {
                 if (this.In4Data.Multiple)
                 {
-                    if (this.ListMultipleDependentFieldData != null)
+                    if (this.ListMultipleDependentFieldData != null && multiple < this.ListMultipleDependentFieldData.Count)
                     {
                         allFieldData.AddRange(this.ListMultipleDependentFieldData[multiple].GetAllFieldByNumber(number));
                     }
