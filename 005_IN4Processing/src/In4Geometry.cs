@@ -138,9 +138,8 @@ namespace IN4Processing
         {
             get
             {
-                // Only null is guarded. An empty list gets past this check, and [0] then throws
-                // ArgumentOutOfRangeException.
-                if(_listExtrnalPolygons == null || _listExtrnalPolygons[0] == null)
+                // A null or empty list, or a null first entry, gives null.
+                if(_listExtrnalPolygons == null || _listExtrnalPolygons.Count == 0 || _listExtrnalPolygons[0] == null)
                 {
                     return null;
                 }
