@@ -209,10 +209,9 @@ namespace IN4Processing
                             // in4Point.X against that range.
                             double x = (double)valueY;
                             double y = (double)valueX;
-                            // The bounds are seeded only when the first point has numeric values.
-                            // If point 0 lacks them, no later point can set _isMinMaxSet, and the
-                            // min/max checks run against the zero reset values.
-                            if (count == 0)
+                            // The bounds are seeded by the first point that has numeric values;
+                            // later points widen them.
+                            if (!_isMinMaxSet)
                             {
                                 _minX = x;
                                 _maxX = x;
