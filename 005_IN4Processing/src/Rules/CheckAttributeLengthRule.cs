@@ -161,7 +161,7 @@ namespace IN4Processing.Rules
 
                                         // The Regex is built for every value. An invalid pattern
                                         // throws ArgumentException here.
-                                        Regex r1 = new Regex(patternEnd2 + Pattern + patternEnd1);
+                                        Regex r1 = new Regex(patternEnd2 + "(?:" + Pattern + ")" + patternEnd1);
                                         if (!r1.IsMatch(sVal))
                                         {
                                             if (firstMessage)
@@ -192,7 +192,7 @@ namespace IN4Processing.Rules
                                                 if (PossiblePatterns[j][PossiblePatterns[j].Length - 1] != '^')
                                                     patternEnd2 = "^";
 
-                                                Regex r1 = new Regex(patternEnd2 + PossiblePatterns[j] + patternEnd1);
+                                                Regex r1 = new Regex(patternEnd2 + "(?:" + PossiblePatterns[j] + ")" + patternEnd1);
                                                 if (r1.IsMatch(sVal))
                                                     break;
                                                 else
