@@ -162,9 +162,7 @@ namespace IN4Processing.Rules
                             // Формируем вторую часть для сообщения об ошибке - описание того, чего в значении не хватает.
                             // Формируем строку с данными об объекте и атрибуте, содержащих требуемую подстроку
                             string substringPosition = "";
-                            // The location text takes its field part when this rule's FieldNumber
-                            // is set, not when SubstringFieldNumber is.
-                            if (FieldNumber >= 0)
+                            if (SubstringFieldNumber >= 0)
                                 substringPosition = "об'єкт \"" + SubstringObjectName + "\" атрибут \"" + SubstringAttributeName + "\" поле №" + SubstringFieldNumber;
                             else
                                 substringPosition = "об'єкт \"" + SubstringObjectName + "\" атрибут \"" + SubstringAttributeName + "\"";
@@ -372,9 +370,8 @@ namespace IN4Processing.Rules
                         In4ModelAttribute substrAttrModel = substrObjectModel.GetAttribute(SubstringAttributeName);
                         if (substrAttrModel != null)
                         {
-                            // The field is looked up only when this rule's FieldNumber is set, so
-                            // SubstringFieldNumber is not validated for attribute-level rules.
-                            if (FieldNumber >= 0)
+                            // The field is looked up only when SubstringFieldNumber is set.
+                            if (SubstringFieldNumber >= 0)
                             {
                                 In4ModelField substrFieldModel = substrAttrModel.GetField(SubstringFieldNumber);
                                 if (substrFieldModel == null)
