@@ -328,7 +328,7 @@ namespace In4ToXmlProcessing
 					// Count comes from the multiple values of the field whose Number equals
 					// _creatingPolygonFieldNumber; with 3 such values, 3 target elements are
 					// prepared. If that field is single-valued or empty, the count stays 1.
-					if (_creatingPolygonFieldNumber >= 0 && currentListFieldData != null && _creatingPolygonFieldNumber < currentListFieldData.Count)
+					if (_creatingPolygonFieldNumber >= 0 && currentListFieldData != null)
 					{
 						for (int m = 0; m < currentListFieldData.Count; m++)
 						{

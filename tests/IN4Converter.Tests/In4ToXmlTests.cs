@@ -238,6 +238,12 @@ namespace IN4Converter.Tests
             Assert.Equal("79", At(xml, "//CadastralZoneInfo/CadastralUnit/CadastralZone").Value);
             Assert.NotNull(At(xml, "//MetricInfo/HeightSystem/Baltic"));
             Assert.All(owners, o => Assert.Equal("1/2", At(o, "ParcelPart/Part/Numerator").Value + "/" + At(o, "ParcelPart/Part/Denominator").Value));
+
+            // the field that creates a polygon: one RestrictionInfo per LM code, also when LM holds that field alone
+            string lm = "LM=\"08.01|07.02,П|С,5|6,15.06.2015|16.06.2015,77|80,1234567890|-,-|100 грн\"";
+            Assert.Contains(lm, In4SampleText);
+            XDocument shortLm = ConvertIn4(In4SampleText.Replace(lm, "LM=\"08.01|07.02\""));
+            Assert.Equal(new[] { "08.01", "07.02", "05.01", "05.02" }, shortLm.XPathSelectElements(Parcel + "/Restrictions/RestrictionInfo/RestrictionCode").Select(e => e.Value));
         }
     }
 }
