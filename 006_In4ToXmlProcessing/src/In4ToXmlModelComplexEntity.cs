@@ -386,9 +386,9 @@ namespace In4ToXmlProcessing
             // обработка определителей зависимого поля по умолчанию
             if (DefaultDependentField != null)
             {
-                // A failed binding of the default determiner is reported but does not change the
-                // result.
-                DefaultDependentField.ConnectIn4ModelWithXmlSchema(xmlSchema, BaseXmlSchemaElement, ref report);
+                // A failed binding of the default determiner is reported and fails the result.
+                if (!DefaultDependentField.ConnectIn4ModelWithXmlSchema(xmlSchema, BaseXmlSchemaElement, ref report))
+                    result = false;
             }
 
             // обработка определителей зависимого поля
