@@ -1123,7 +1123,8 @@ namespace In4ToXmlProcessing
           {
             // Slot 2 holds the alternative only when slot 1 already holds the Type2 path; all
             // later slots are multiple paths, kept in the same order as MultipleXmlPaths.
-            if (index == 2 && (XmlPathAlternative != null && XmlPathAlternative.Length > 0))
+            if (index == 2 && (XmlPathAlternative != null && XmlPathAlternative.Length > 0) &&
+              (Type2 != In4AttributeType.None && XmlPathForType2 != null && XmlPathForType2.Length > 0))
             {
               _baseXmlSchemaElementAlternative = outputXmlSchemaElement;
               _startXmlSchemaElementAlternative = startElement;
