@@ -425,8 +425,7 @@ namespace XmlProcessing
                 {
                     reportBuilder.Append("Процес було зупинено.");
                     // On cancel, this node's text is returned without its children. Parent nodes
-                    // keep looping over their remaining children, and each of those reports the
-                    // cancel message again.
+                    // stop looping over their remaining children.
                     return reaultConvertString.ToString();
                 }
             }
@@ -437,6 +436,13 @@ namespace XmlProcessing
                 {
                     reaultConvertString.Append(
                         xmlObject.ConverToIn4(progressBar, ref reportBuilder));
+                    if (progressBar != null && progressBar.IsCancelProcessing)
+                    {
+                        // A cancel that came after the child's own check is reported here.
+                        if (reportBuilder.Length == 0)
+                            reportBuilder.Append("Процес було зупинено.");
+                        break;
+                    }
                 }
             }
             return reaultConvertString.ToString();
