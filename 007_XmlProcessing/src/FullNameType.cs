@@ -147,6 +147,11 @@ namespace XmlProcessing
                     {
                         words[words.Length - 1] = words1[words.Length - 1];
                     }
+                    // Spaces and dots left around the third part are removed as well.
+                    if (words.Length == 3)
+                    {
+                        words[2] = words[2].Trim(" .".ToCharArray());
+                    }
                     if (words.Length > 0 )
                     {
                         // A single word becomes the last name only.
