@@ -1558,6 +1558,7 @@ namespace XmlProcessing
                         if (this.Leases[i].Externals != null && this.Leases[i].Externals.IsEquals(this.ParcelMetricInfo.Externals))
                         {
                             List<LegalOrNaturalPerson> tempLeasees = null;
+                            bool leaseesSwapped = false;
 
                             // Only the first lease agreement is affected, and only when the first
                             // legal mode has key "2" or "3".
@@ -1572,6 +1573,7 @@ namespace XmlProcessing
                                     // read it.
                                     tempLeasees = this.Leases[i].LeaseAgreement[0].Leasees;
                                     this.Leases[i].LeaseAgreement[0].Leasees = this.LegalModeInfo[0].Grantee;
+                                    leaseesSwapped = true;
                                 }
 
                             }
@@ -1579,7 +1581,7 @@ namespace XmlProcessing
                             // The original leasees are restored right after output, so the swap
                             // never outlives this call. If GetIn4 throws, the restore is skipped
                             // and the lease keeps the grantee list.
-                            if (tempLeasees != null)
+                            if (leaseesSwapped)
                             {
                                 this.Leases[i].LeaseAgreement[0].Leasees = tempLeasees;
                             }
