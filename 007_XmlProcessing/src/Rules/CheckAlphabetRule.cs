@@ -142,8 +142,8 @@ namespace XmlProcessing.Rules
         /// <returns>True - перевірку успішно закінчено, False - виникли помилки при виконанні перевірки або список параметрів неповний.</returns>
         public override bool CheckXmlData(System.Xml.Linq.XDocument xmlDocument, List<XmlError> listXmlErrors)
         {
-            // Starts true and becomes false as soon as any element's CheckXmlValue returns true,
-            // following that method's return value as it stands.
+            // Starts true and becomes false as soon as any element with a non-empty value other
+            // than "-" fails CheckXmlValue.
             bool res = true;
 
             if (xmlDocument != null)
@@ -153,7 +153,7 @@ namespace XmlProcessing.Rules
                 // перебираємо рядки і шукаємо можливий неприпустимий розділовий знак і неприпустимий символ
                 foreach (System.Xml.Linq.XElement element in listElements)
                 {
-                    if (CheckXmlValue(element, listXmlErrors))
+                    if (!CheckXmlValue(element, listXmlErrors) && element != null && element.Value.Length > 0 && element.Value != "-")
                     {
                         res = false;
                     }
