@@ -107,7 +107,7 @@ namespace XmlProcessing.Rules
                 // перебираємо рядки і перевіряємо значення
                 foreach (System.Xml.Linq.XElement element in listElements)
                 {
-                    if (CheckXmlValue(element, listXmlErrors))
+                    if (!CheckXmlValue(element, listXmlErrors) && element != null && element.Value.Length > 0 && element.Value != "-")
                     {
                         res = false;
                     }
