@@ -200,6 +200,7 @@ namespace XmlProcessing.Rules
                                         // child-specific element is found, it falls back to the
                                         // child geometry element, so the parent's error element is
                                         // not reused for children.
+                                        errorElement = null;
                                         if (this.ErrorChildElementXmlPath != null && this.ErrorChildElementXmlPath.Length > 0)
                                         {
                                             errorElement = childGeometryPoly.XPathSelectElement(this.ErrorChildElementXmlPath);
