@@ -59,6 +59,14 @@ namespace IN4Converter.Tests
             ListError errors = data.CheckData(null);
 
             Assert.True(errors.Errors.Count == 0, Describe(errors));
+
+            // co-owners' shares given as a percent and as a fraction that make one whole
+            XDocument document = XDocument.Load(ValidPath);
+            At(document, Parcel + "/Proprietors/ProprietorInfo[1]/ParcelPart").ReplaceNodes(new XElement("Percent", "4.35"));
+            At(document, Parcel + "/Proprietors/ProprietorInfo[2]/ParcelPart/Part/Numerator").Value = "9565";
+            At(document, Parcel + "/Proprietors/ProprietorInfo[2]/ParcelPart/Part/Denominator").Value = "10000";
+            errors = Check(document);
+            Assert.True(errors.Errors.Count == 0, Describe(errors));
         }
 
         [Fact]

@@ -469,12 +469,12 @@ namespace XmlProcessing.Rules
                 int nRound = 0;
                 // Chooses a decimal scale for the percent: 12.5 becomes 125/1000 and 33.25 becomes
                 // 3325/10000 before it is added to the fractions.
-                if (dAllPercents % 1 >= 0.1)
+                if (Math.Round(dAllPercents % 1, 6) >= 0.1)
                 {
                     nMultiplyer = 10;
                     nRound = 1;
                 }
-                if (((dAllPercents * 10) % 1) >= 0.1)
+                if (Math.Round((dAllPercents * 10) % 1, 6) >= 0.1)
                 {
                     nMultiplyer = 100;
                     nRound = 2;
@@ -485,9 +485,9 @@ namespace XmlProcessing.Rules
                     dAllPercents = Math.Round(dAllPercents, nRound);
                 }
 
-                // Truncation to int can drop a last digit left by floating-point error, so such a
-                // total may fall short of one.
-                partDataCollector.AddPartData((int)(dAllPercents * nMultiplyer), 100 * nMultiplyer);
+                // Rounding to int absorbs a last digit left by floating-point error, so such a
+                // total does not fall short of one.
+                partDataCollector.AddPartData((int)Math.Round(dAllPercents * nMultiplyer), 100 * nMultiplyer);
 
 
                 PartData partSummary = partDataCollector.GetSummaryPartData();
