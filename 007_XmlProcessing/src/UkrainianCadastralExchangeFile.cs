@@ -545,9 +545,8 @@ namespace XmlProcessing
                                 XmlPoint point = points[i];
                                 string errorStr = "";
                                 string errorDescriptionStr = "";
-                                // point.Id is read before the null check below, so a null point
-                                // throws here.
-                                string errorPreStr = "Вузол " + point.Id.ToString() + ". ";
+                                // A null point has no Id, so its message carries no node number.
+                                string errorPreStr = "Вузол " + (point != null ? point.Id.ToString() : "") + ". ";
                                 int projNumberByY = -1;
                                 if (point != null && point.X > 1000000)
                                 {
@@ -574,7 +573,7 @@ namespace XmlProcessing
                                     if (projNumberByY == -1)
                                     {
                                         errorStr = errorPreStr + "Невірні координати точки. Координата \"Y\" не визначає зону проекції СК63.";
-                                        if (point.X < 0.0)
+                                        if (point != null && point.X < 0.0)
                                         {
                                             errorDescriptionStr = "Координата \"Y\" від'ємна і тому не визначає зону проекції.";	
                                         }
