@@ -575,6 +575,7 @@ namespace XmlProcessing
                         // these are kept as holes.
                         if (_externalBoundary.Union(sourceExtrnalPolygon.ExternalBoundary, ref newExternalBoundary, ref listInternalBoudaries) && newExternalBoundary != null && newExternalBoundary.PointsCount > 2)
                         {
+                            XmlBoundary originalExternalBoundary = new XmlBoundary(_externalBoundary);
                             // Init keeps the existing boundary object, so references to
                             // ExternalBoundary remain valid.
                             _externalBoundary.Init(newExternalBoundary);
@@ -641,9 +642,9 @@ namespace XmlProcessing
                                 for (int indexSourceInternal = 0; indexSourceInternal < sourceExtrnalPolygon._listInternalBoundaries.Count; indexSourceInternal++)
                                 {
                                     // _externalBoundary has already been replaced by the merged
-                                    // border here, so source holes are compared against the merged
-                                    // outline, not the original one.
-                                    isIntersect = sourceExtrnalPolygon._listInternalBoundaries[indexSourceInternal].IsIntersect(_externalBoundary, ref isOnBorder, ref isSameBorder, ref isIntersectBorder);
+                                    // border here, so source holes are compared against the copy
+                                    // of the original border saved before the merge.
+                                    isIntersect = sourceExtrnalPolygon._listInternalBoundaries[indexSourceInternal].IsIntersect(originalExternalBoundary, ref isOnBorder, ref isSameBorder, ref isIntersectBorder);
                                     if (!isIntersect)
                                     {
                                         //add boundary, not intersected with external boundary by this moment
@@ -654,7 +655,7 @@ namespace XmlProcessing
                                         //find difference and add it
                                         List<XmlBoundary> listInternalDifInclude = null;
                                         List<XmlBoundary> listInternalDifExternal = null;
-                                        sourceExtrnalPolygon._listInternalBoundaries[indexSourceInternal].GetDifference(_externalBoundary, ref listInternalDifInclude, ref listInternalDifExternal);
+                                        sourceExtrnalPolygon._listInternalBoundaries[indexSourceInternal].GetDifference(originalExternalBoundary, ref listInternalDifInclude, ref listInternalDifExternal);
                                         //add difference only included in the polygon external boundary
                                         if (listInternalDifExternal != null && listInternalDifExternal.Count > 0)
                                         {
