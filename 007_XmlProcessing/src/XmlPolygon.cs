@@ -552,10 +552,9 @@ namespace XmlProcessing
                             }
                             else
                             {
-                                // When no part accepts the source part, it is added as a separate
-                                // part by reference rather than copied, so it stays shared with
-                                // the source polygon.
-                                _listExtrnalPolygons.Add(localSourcePolygon);
+                                // When no part accepts the source part, a copy of it is added as a
+                                // separate part, so it is not shared with the source polygon.
+                                _listExtrnalPolygons.Add(new XmlExtrnalPolygon(localSourcePolygon));
                             }
                         }
                     }
