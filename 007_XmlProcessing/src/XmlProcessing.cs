@@ -445,13 +445,17 @@ namespace XmlProcessing
                 
                 // The file is opened with the detected encoding so that documents not in UTF-8
                 // read correctly.
-                using (Stream fs = File.Open(xmlFileName, FileMode.Open))
+                using (Stream fs = File.Open(xmlFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     xmlResult = LoadXMLData(fs, enc, ref xmlDoc, ref exchangeFileData, ref listXmlErrors, ref report);
                 }
             }
             catch (Exception ex)
             {
+                if (report == null)
+                {
+                    report = new StringBuilder();
+                }
                 processException(report, ex);
             }
 
@@ -469,6 +473,10 @@ namespace XmlProcessing
             }
             catch (Exception ex)
             {
+                if (report == null)
+                {
+                    report = new StringBuilder();
+                }
                 processException(report, ex);
             }
 
@@ -1533,7 +1541,7 @@ namespace XmlProcessing
                         {
                             using (System.IO.Stream resourceStream = Assembly.GetAssembly(typeof(XmlProcessing)).GetManifestResourceStream(resArray[loop]))
                             {
-                                LoadSchemaSet(resourceStream, ref xmlSchemaSet, ref report);
+                                res = LoadSchemaSet(resourceStream, ref xmlSchemaSet, ref report);
                                 break;
                             }
                         }
@@ -2118,7 +2126,7 @@ namespace XmlProcessing
         /// <returns>истина - если операция выполнена успешно. иначе - ложь</returns>
         public static Boolean GetXmlPolyline(XDocument xmlDocument, XElement elementPoint, ref XmlPolyline xmlPolyline, List<XmlPoint> listXmlPoint)
         {
-            bool res = false;
+            bool res = true;
 
             // Without a point list the points are read from the document, and their errors are not
             // collected.
@@ -4431,7 +4439,7 @@ namespace XmlProcessing
         /// <returns>Cadastral/Boundaries/Boundary/@ULID</returns>
         public static string GetXElementPath(XAttribute xmlAttribute)
         {
-            string xPath = xmlAttribute.Name.ToString();
+            string xPath = "/@" + xmlAttribute.Name.ToString();
 
             for (XElement nodeElem = xmlAttribute.Parent; nodeElem != null; nodeElem = nodeElem.Parent)
             {
