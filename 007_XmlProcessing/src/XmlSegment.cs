@@ -35,7 +35,7 @@ namespace XmlProcessing
 			_connecting = false;
 		}
 
-		public XmlSegment(XmlSegment source)
+		public XmlSegment(XmlSegment source) : base(XmlGeometryType.Segment)
 		{
 			//initialize parameters
 			Init(source);
