@@ -189,7 +189,7 @@ namespace XmlProcessing.Rules
 
                         // A new Regex is built for every element; a malformed Pattern makes the
                         // constructor throw, and this method does not catch the exception.
-                        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(regStart + this.Pattern + regEnd);
+                        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(regStart + "(?:" + this.Pattern + ")" + regEnd);
                         if (!regex.IsMatch(elVal))
                         {
                             if (isErr)
@@ -225,7 +225,7 @@ namespace XmlProcessing.Rules
                                     regStart = "^";
                                 }
 
-                                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(regStart + this.PossiblePatterns[pos] + regEnd);
+                                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(regStart + "(?:" + this.PossiblePatterns[pos] + ")" + regEnd);
                                 if (regex.IsMatch(elVal))
                                 {
                                     break;
