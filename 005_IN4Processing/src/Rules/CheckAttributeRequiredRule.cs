@@ -105,7 +105,7 @@ namespace IN4Processing.Rules
                                                 // Визначимо, в атрибуті поля залежні чи не залежні                                            
                                                 if (in4DataAttribute.AttributeModel != null &&
                                                     in4DataAttribute.AttributeModel.Type == In4AttributeType.Dependent &&
-                                                    in4DataAttribute.ListMultipleDependentFieldData != null)
+                                                    in4DataAttribute.ListMultipleDependentFieldData != null && value < in4DataAttribute.ListMultipleDependentFieldData.Count)
                                                 {
                                                     // Dependent attributes keep their fields in a
                                                     // separate per-value list, so the field must be read
