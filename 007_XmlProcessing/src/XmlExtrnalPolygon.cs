@@ -39,7 +39,7 @@ namespace XmlProcessing
 		/// Copy constructor; with a null source both members keep their field initializers (null
 		/// border, empty hole list).
 		/// </summary>
-		public XmlExtrnalPolygon(XmlExtrnalPolygon source)
+		public XmlExtrnalPolygon(XmlExtrnalPolygon source) : base(XmlGeometryType.Polygon)
 		{
 			//initialize parameters
 			Init(source);

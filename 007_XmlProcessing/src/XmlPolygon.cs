@@ -50,7 +50,7 @@ namespace XmlProcessing
         /// Конструктор.
         /// </summary>
         /// <param name="source">полигон-источник.</param>
-        public XmlPolygon(XmlPolygon source)
+        public XmlPolygon(XmlPolygon source) : base(XmlGeometryType.Polygon)
         {
             // Uses the deep copy in Init, so the new polygon shares no part objects with the
             // source.
