@@ -56,6 +56,10 @@ namespace Geometries.Visualization
                 brush = new System.Drawing.Drawing2D.HatchBrush(layerAppearance.FillHatchStyle, layerAppearance.LineColor, layerAppearance.FillColor);
 
             GeoLayer layer = Layer as GeoLayer;
+            if (layer == null)
+            {
+                return;
+            }
 
             GeoTypes type = layer.GeoType;
             // A layer with an undefined shape type takes the type of its first object; an empty
@@ -101,22 +105,15 @@ namespace Geometries.Visualization
                         // in both halves of the rectangle; otherwise it fills the whole rectangle.
                         if (layerAppearance.Radius < rectangle.Height / 2 && layerAppearance.Radius < rectangle.Width / 2)
                         {
-                            int d = 0;
-                            if (rectangle.Height < rectangle.Width)
-                            {
-                                // The inset comes from the longer side, so on a non-square
-                                // rectangle the result is a square. Example: 20x10 with radius 3
-                                // fails the height check (3 < 5 holds, 3 < 10 holds) and gives d =
-                                // 10 - 3 = 7, so the ellipse is 6x-4.
-                                d = rectangle.Width / 2 - layerAppearance.Radius;
-                            }
-                            else
-                                d = rectangle.Height / 2 - layerAppearance.Radius;
+                            // Each side gets its own inset. Example: 20x10 with radius 3 gives
+                            // 10 - 3 = 7 and 5 - 3 = 2, so the circle is drawn in a 6x6 box.
+                            int dx = rectangle.Width / 2 - layerAppearance.Radius;
+                            int dy = rectangle.Height / 2 - layerAppearance.Radius;
 
-                            ellipseRect.X += d;
-                            ellipseRect.Y += d;
-                            ellipseRect.Width -= d * 2;
-                            ellipseRect.Height -= d * 2;
+                            ellipseRect.X += dx;
+                            ellipseRect.Y += dy;
+                            ellipseRect.Width -= dx * 2;
+                            ellipseRect.Height -= dy * 2;
                         }
                         if (layerAppearance.FillStyle != GeoLayerAppearance.FillingStyle.Transparent && brush != null)
                         {
