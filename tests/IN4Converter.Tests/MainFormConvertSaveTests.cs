@@ -11,10 +11,10 @@ using Xunit;
 namespace IN4Converter.Tests
 {
     /// <summary>
-    /// Jobs 5-10 of the main window: Convert (IN4 to XML, XML to IN4), Convert all (single- and
-    /// multi-threaded), Save / Save as / Save all, New XML, Close / Close all / Exit with the save
-    /// prompt. Each test drives the real MainForm through its own handlers on copies of the sample
-    /// files in a fresh temp folder.
+    /// The main window's convert, save, new and close jobs: Convert (IN4 to XML, XML to IN4),
+    /// Convert all (single- and multi-threaded), Save / Save as / Save all, New XML, Close / Close
+    /// all / Exit with the save prompt. Each test drives the real MainForm through its own handlers
+    /// on copies of the sample files in a fresh temp folder.
     /// </summary>
     public class MainFormConvertSaveTests
     {
