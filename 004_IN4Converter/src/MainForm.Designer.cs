@@ -6,7 +6,7 @@ namespace IN4Converter
 
         /// <summary>
         /// Метод для підтримки конструктора — не змінюйте вміст цього методу в редакторі коду.
-        /// Поля елементів оголошено в MainForm.cs, Dispose — у MainForm.7.cs.
+        /// Поля елементів оголошено в MainForm.cs, Dispose — у MainForm.MapMenusAndGrids.cs.
         /// </summary>
         private void InitializeComponent()
         {
