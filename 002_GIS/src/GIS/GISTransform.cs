@@ -15,7 +15,7 @@ namespace GIS
         private GeoMatrix invertTransform = new GeoMatrix();
 
         /// <summary>
-        /// This field is not read in the shown code.
+        /// This field is not read; the point methods work on the arrays they are given.
         /// </summary>
         PointD[] points = new PointD[1];
         //-------------------------------------
