@@ -288,10 +288,10 @@ namespace IN4Processing
         private In4Geometry _errorGeometry;
 
         /// <summary>
-        /// The default source is Topology. Only the full constructor switches it to TopologyError
-        /// for non-exception errors, and the short constructors leave it as set here.
+        /// The default source is TopologyException. Only the full constructor switches it to
+        /// TopologyError for non-exception errors, and the short constructors leave it as set here.
         /// </summary>
-        private ErrorSource _source = ErrorSource.TopologyError;
+        private ErrorSource _source = ErrorSource.TopologyException;
 
         /// <summary>
         /// Конструктор системної помилки
@@ -379,10 +379,10 @@ namespace IN4Processing
             _errorGeometry = errorGeometry;
 
             // The source is tied to isException: system failures during topology processing report
-            // Topology, while geometry errors found in the data report TopologyError.
+            // TopologyException, while geometry errors found in the data report TopologyError.
             if (isException)
             {
-                _source = ErrorSource.TopologyError;
+                _source = ErrorSource.TopologyException;
             }
             else
             {
