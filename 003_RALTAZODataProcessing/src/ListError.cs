@@ -260,13 +260,11 @@ namespace RALTAZO.DataProcessing
       	
 		public string GetShortErrorReport()
 		{
-			ListErrorReport report = GetListErrorReport();
-			return report.GetShortReport();
+			return GetListErrorReport().GetShortReport();
 		}
 		public string GetFullErrorReport()
 		{
-			ListErrorReport report = GetListErrorReport();
-			return report.GetFullReport();
+			return GetListErrorReport().GetFullReport();
 		}
 
 

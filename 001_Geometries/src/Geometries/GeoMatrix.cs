@@ -211,10 +211,10 @@ namespace Geometries {
 		public bool IsInvertible {
 			get {
 				// The determinant of the 2x2 part; translation does not affect invertibility.
-				double an = m[0] * m[3] - m[1] * m[2];
+				double det = m[0] * m[3] - m[1] * m[2];
 
 				// Exact comparison, so a nearly singular matrix still counts as invertible.
-				if ( an != 0 ) {
+				if ( det != 0 ) {
 					return true;
 				}
 
@@ -226,28 +226,28 @@ namespace Geometries {
 		/// Inverts this <see cref="GeoMatrix"/> object.
 		/// </summary>
 		public void Invert( ) {
-			double an = m[0] * m[3] - m[1] * m[2];
+			double det = m[0] * m[3] - m[1] * m[2];
 
 			// A singular matrix is left unchanged without any error, so callers must check
 			// IsInvertible first.
-			if ( an == 0 ) {
+			if ( det == 0 ) {
 				return;
 			}
 
-			double anInv = 1 / an;
+			double detInv = 1 / det;
 
 			double[] res = ( double[] )m.Clone( );
 
-			res[0] = m[3] * anInv;
-			res[1] = -m[1] * anInv;
+			res[0] = m[3] * detInv;
+			res[1] = -m[1] * detInv;
 
-			res[2] = -m[2] * anInv;
-			res[3] = m[0] * anInv;
+			res[2] = -m[2] * detInv;
+			res[3] = m[0] * detInv;
 
 			// The new offset is minus the old offset mapped through the inverted 2x2 part, so a
 			// point maps back to where it started.
-			res[4] = ( m[2] * m[5] - m[3] * m[4] ) * anInv;
-			res[5] = ( m[1] * m[4] - m[0] * m[5] ) * anInv;
+			res[4] = ( m[2] * m[5] - m[3] * m[4] ) * detInv;
+			res[5] = ( m[1] * m[4] - m[0] * m[5] ) * detInv;
 
 			res.CopyTo( m, 0 );
 		}

@@ -60,8 +60,8 @@ namespace Shape
                         List<PointD> points = new List<PointD>();
                         // NumPoints counts every vertex of every part, so this list holds the
                         // whole flat array that parts are later cut from.
-                        int countOfPointsInPart = shpPolygon.NumPoints;
-                        for (int it = 0; it < countOfPointsInPart; it++)
+                        int countOfAllPoints = shpPolygon.NumPoints;
+                        for (int it = 0; it < countOfAllPoints; it++)
                         {
                             points.Add(new PointD(shpPolygon.Points[it].X, shpPolygon.Points[it].Y));
                         }
@@ -80,7 +80,7 @@ namespace Shape
                             // Позиция конца части
                             int partlastPointPosition = it + 1 < countOfParts ? shpPolygon.Parts[it + 1] : -1;
                             // Количество точек текущей части
-                            int countOfPointsInShpPart = partlastPointPosition != -1 ? partlastPointPosition - partFirstPointPosition : countOfPointsInPart - partFirstPointPosition;
+                            int countOfPointsInShpPart = partlastPointPosition != -1 ? partlastPointPosition - partFirstPointPosition : countOfAllPoints - partFirstPointPosition;
 
                             // Это первая часть, она всегда внешняя
                             if (it == 0)
@@ -154,8 +154,7 @@ namespace Shape
                         // Исходный объект
                         var shpPoint = shpObject as ShpPoint;
                         // Результат
-                        var point = new GeoPoint(new PointD(shpPoint.X, shpPoint.Y));
-                        geoObject = point;
+                        geoObject = new GeoPoint(new PointD(shpPoint.X, shpPoint.Y));
                     }
                     break;
             }

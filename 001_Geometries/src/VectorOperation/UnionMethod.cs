@@ -247,9 +247,7 @@ namespace VectorOperation
             int[] tempParts = new int[numParts];
             Marshal.Copy(parts, tempParts, 0, tempParts.Length);
             // The bounding box is passed as null; the native result carries none.
-            ShpObject shpObject = new ShpPolygon(null, numParts, numPoints, tempParts, pointList);
-
-            return shpObject;
+            return new ShpPolygon(null, numParts, numPoints, tempParts, pointList);
         }
 
         /// <summary>
@@ -504,9 +502,7 @@ namespace VectorOperation
 
             int[] tempParts = new int[numParts];
             Marshal.Copy(parts, tempParts, 0, tempParts.Length);
-            ShpObject shpObject = new ShpPolygon(null, numParts, numPoints, tempParts, pointList);
-
-            return shpObject;
+            return new ShpPolygon(null, numParts, numPoints, tempParts, pointList);
         }
 
         #endregion

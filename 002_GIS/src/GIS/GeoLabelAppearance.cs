@@ -46,7 +46,7 @@ namespace GIS
 		{
 			if(labelFont == null)
 			{
-				labelFont = new Font(FontName, (float)FontSize, FontStyle, GraphicsUnit.Point);
+				labelFont = new Font(FontName, FontSize, FontStyle, GraphicsUnit.Point);
 			}
 
 			return labelFont;

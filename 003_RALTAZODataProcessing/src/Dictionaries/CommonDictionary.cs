@@ -114,8 +114,7 @@ namespace RALTAZO.DataProcessing.Dictionaries
 		
 		public bool AddItem(string key, string title)
 		{
-			DictionaryItem tmpdi = new DictionaryItem(key,title);
-			return AddItem(tmpdi);
+			return AddItem(new DictionaryItem(key,title));
 		}
 	}
 }

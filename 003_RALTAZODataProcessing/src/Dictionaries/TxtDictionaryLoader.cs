@@ -30,8 +30,7 @@ namespace RALTAZO.DataProcessing.Dictionaries
 					if(i > 0){
 						string key = sLine.Substring(0,i);
 						string title = sLine.Substring(i+1).Trim();
-						bool b = dic.AddItem(key, title);
-						if(!b){
+						if(!dic.AddItem(key, title)){
 							report.Append(string.Format("Помилка завантаження класифікатора '{0}': ключ '{1}' уже присутній в класифікаторі.", dictionaryName, key));
 						}
 					}

@@ -28,10 +28,10 @@ namespace RALTAZO.DataProcessing.Dictionaries
 				if(File.Exists(path + @"\" + sFile)) {
 					using(Stream stream = File.OpenRead(path + @"\" + sFile)) {
 						xmlReader = XmlReader.Create(stream);
-						XmlSerializer dialogSerializer = new XmlSerializer(typeof(CommonDictionary));
+						XmlSerializer serializer = new XmlSerializer(typeof(CommonDictionary));
 						// Deserialization sets Items through its setter, which leaves the
 						// dictionary unsorted until the first lookup.
-						dic = (CommonDictionary)dialogSerializer.Deserialize(xmlReader);
+						dic = (CommonDictionary)serializer.Deserialize(xmlReader);
 					}//using
 				} else {
 
@@ -48,8 +48,8 @@ namespace RALTAZO.DataProcessing.Dictionaries
 								using(Stream stream = Assembly.GetAssembly(typeof(CommonDictionary)).GetManifestResourceStream(resNames[iResIndex]))
 								{
 									xmlReader = XmlReader.Create(stream);
-									XmlSerializer dialogSerializer = new XmlSerializer(typeof(CommonDictionary));
-									dic = (CommonDictionary)dialogSerializer.Deserialize(xmlReader);
+									XmlSerializer serializer = new XmlSerializer(typeof(CommonDictionary));
+									dic = (CommonDictionary)serializer.Deserialize(xmlReader);
 									break;
 								}//using
 							}

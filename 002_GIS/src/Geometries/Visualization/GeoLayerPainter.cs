@@ -68,8 +68,7 @@ namespace Geometries.Visualization
                                 {
                                     lineWidth = 1;
                                 }
-                                Pen pen = new Pen(labelAppearance.TextOutlineColor, lineWidth);
-                                g.DrawPath(pen, path);
+                                g.DrawPath(new Pen(labelAppearance.TextOutlineColor, lineWidth), path);
                             }
 
                             // The fill is drawn after the outline path so the glyph body sits on

@@ -135,8 +135,7 @@ namespace Geometries.Visualization
             GeoTypes type = layer.GeoType;
             if (type == GeoTypes.Unknown && layer.Objects.Count > 0)
             {
-                GeoObject geoObject = layer.Objects[0];
-                type = geoObject.GeoType;
+                type = layer.Objects[0].GeoType;
             }
 
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;

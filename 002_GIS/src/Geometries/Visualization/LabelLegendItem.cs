@@ -66,8 +66,7 @@ namespace Geometries.Visualization
             // undefined layer gets no symbol.
             if (type == GeoTypes.Unknown && layer.Objects.Count > 0)
             {
-                GeoObject geoObject = layer.Objects[0];
-                type = geoObject.GeoType;
+                type = layer.Objects[0].GeoType;
             }
 
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
