@@ -10,8 +10,7 @@ namespace IN4Converter.Tests
         {
             MainFormDriver.Run(driver =>
             {
-                MainForm form = driver.Form;
-                Assert.True(form.Visible);
+                Assert.True(driver.Form.Visible);
                 TabControl tabs = driver.Get<TabControl>("tabControl");
                 Assert.Equal(3, tabs.TabPages.Count);
                 Assert.Same(driver.Get<TabPage>("tabPage3"), tabs.TabPages[2]);

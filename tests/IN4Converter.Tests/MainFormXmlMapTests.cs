@@ -180,8 +180,7 @@ namespace IN4Converter.Tests
                 Assert.Equal(new[] { XmlProcessing.XmlProcessing.CommonXSDItem }, schemas.Properties.Items.Cast<object>());
                 Assert.StartsWith("UkrainianCadastralExchangeFile", schemas.Text);
                 driver.Click("cbListXSDSchemas_SelectedIndexChanged", schemas);
-                XmlProcessing.XmlProcessing processing = driver.Form.Context.XmlProcessingData;
-                Assert.Same(XmlProcessing.XmlProcessing.CommonXSDItem.SchemaSet, processing.SchemaSet);
+                Assert.Same(XmlProcessing.XmlProcessing.CommonXSDItem.SchemaSet, driver.Form.Context.XmlProcessingData.SchemaSet);
             });
         }
 
