@@ -683,34 +683,34 @@ namespace IN4Converter
 
             GeoObject polygon = null;
             In4ModelObject contourObjectModel = null;
-            In4ToXmlModelObject baseInxToInModelObject = null;
-            In4ToXmlModelObject contourInxToInModelObject = null;
+            In4ToXmlModelObject baseIn4ToXmlModelObject = null;
+            In4ToXmlModelObject contourIn4ToXmlModelObject = null;
             if (baseObjectModel != null)
             {
                 contourObjectModel = baseObjectModel.GetChildObject("Polygon");
-                baseInxToInModelObject = In4ToXmlModel.BaseIn4ToXmlModel.GetObjectModel(baseObjectModel.Name);
+                baseIn4ToXmlModelObject = In4ToXmlModel.BaseIn4ToXmlModel.GetObjectModel(baseObjectModel.Name);
                 if (contourObjectModel != null)
                 {
-                    contourInxToInModelObject = In4ToXmlModel.BaseIn4ToXmlModel.GetObjectModel(contourObjectModel.Name);
+                    contourIn4ToXmlModelObject = In4ToXmlModel.BaseIn4ToXmlModel.GetObjectModel(contourObjectModel.Name);
                 }
             }
-            if (contourObjectModel != null && baseInxToInModelObject != null && contourInxToInModelObject != null)
+            if (contourObjectModel != null && baseIn4ToXmlModelObject != null && contourIn4ToXmlModelObject != null)
             {
                 bool isOuterLine = true;
                 List<In4Point> outerPoints = null;
                 List<List<In4Point>> islandListOfPoints = new List<List<In4Point>>();
                 List<List<In4Point>> holeListOfPoints = new List<List<In4Point>>();
 
-                string pathXmlPolygon = baseInxToInModelObject.XmlPathForPolygon;
-                if (contourInxToInModelObject.FullXmlPath != null && contourInxToInModelObject.FullXmlPath.Length > 0)
+                string pathXmlPolygon = baseIn4ToXmlModelObject.XmlPathForPolygon;
+                if (contourIn4ToXmlModelObject.FullXmlPath != null && contourIn4ToXmlModelObject.FullXmlPath.Length > 0)
                 {
                     if (pathXmlPolygon != null && pathXmlPolygon.Length > 0)
                     {
-                        pathXmlPolygon += "/" + contourInxToInModelObject.FullXmlPath;
+                        pathXmlPolygon += "/" + contourIn4ToXmlModelObject.FullXmlPath;
                     }
                     else
                     {
-                        pathXmlPolygon = contourInxToInModelObject.FullXmlPath;
+                        pathXmlPolygon = contourIn4ToXmlModelObject.FullXmlPath;
                     }
                 }
 
@@ -750,12 +750,12 @@ namespace IN4Converter
                 #region "Полигоны дочерних объектов"
                 XElement xmlBoundary = null;
                 // This branch is also taken when baseObjectModel is null or has no model mapping.
-                // In that case baseInxToInModelObject is null and dereferencing it throws.
-                if (baseInxToInModelObject.XmlPathForBoundary != null &&
-                    baseInxToInModelObject.XmlPathForBoundary.Length > 0)
+                // In that case baseIn4ToXmlModelObject is null and dereferencing it throws.
+                if (baseIn4ToXmlModelObject.XmlPathForBoundary != null &&
+                    baseIn4ToXmlModelObject.XmlPathForBoundary.Length > 0)
                 {
                     xmlBoundary = xmlBaseObject.XPathSelectElement(
-                        baseInxToInModelObject.XmlPathForBoundary);
+                        baseIn4ToXmlModelObject.XmlPathForBoundary);
                 }
                 if (xmlBoundary != null)
                 {
@@ -1488,11 +1488,11 @@ namespace IN4Converter
             {
                 if (_in4Status == DocumentStatus.Edited && _in4Text != null)
                 {
-                    Encoding wic = Encoding.GetEncoding("utf-8");
+                    Encoding utf8 = Encoding.GetEncoding("utf-8");
                     // Every line ends in "\r\n", whether the text box handed back "\n" (Windows)
                     // or "\r\n" (Mono).
                     string textContent = _in4Text.Replace("\r\n", "\n").Replace("\n", "\r\n");
-                    System.IO.File.WriteAllText(FileNameIN4, textContent, wic);
+                    System.IO.File.WriteAllText(FileNameIN4, textContent, utf8);
                     _in4Status = DocumentStatus.Saved;
                     if (OptionsForm.IsSaveListIn4Errors && _in4Document != null &&
                         _in4Document.ListErrors != null)
@@ -1518,7 +1518,7 @@ namespace IN4Converter
                         }
                         // The log path is the file name with "log" appended, e.g. a.in4 becomes
                         // a.in4log, and it is overwritten on each save.
-                        System.IO.File.WriteAllText(FileNameIN4 + "log", errorString.ToString(), wic);
+                        System.IO.File.WriteAllText(FileNameIN4 + "log", errorString.ToString(), utf8);
                     }
                 }
             }
@@ -1559,7 +1559,7 @@ namespace IN4Converter
                         if (OptionsForm.IsSaveListXmlErrors && this.XmlProcessingData != null &&
                             this.XmlProcessingData.ListXmlError != null)
                         {
-                            Encoding wic = Encoding.GetEncoding("utf-8");
+                            Encoding utf8 = Encoding.GetEncoding("utf-8");
                             StringBuilder errorString = new StringBuilder();
                             errorString.Append(string.Format("{0,5}|{1,12}|{2}\r\n",
                                 "№ пп.",
@@ -1589,7 +1589,7 @@ namespace IN4Converter
                                     "",
                                     this.XmlProcessingData.ListXmlError[i].Description));
                             }
-                            System.IO.File.WriteAllText(FileNameXml + "log", errorString.ToString(), wic);
+                            System.IO.File.WriteAllText(FileNameXml + "log", errorString.ToString(), utf8);
                         }
                     }
                 }

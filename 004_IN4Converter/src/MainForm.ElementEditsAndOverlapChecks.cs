@@ -764,7 +764,7 @@ namespace IN4Converter
                                         {
                                             // The result is expected to be a ShpPolygon; any other
                                             // shape gives a null reference here.
-                                            GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon) as GeoPolygon;
+                                            GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon);
                                             if (geoPol != null)
                                             {
                                                 geometryErrorsLayer.Objects.Add(geoPol);
@@ -779,7 +779,7 @@ namespace IN4Converter
                                     }
                                     else
                                     {
-                                        GeoPolygon geoPol = IL_GP as GeoPolygon;
+                                        GeoPolygon geoPol = IL_GP;
                                         geometryErrorsLayer.Objects.Add(geoPol);
                                         geometryErrors.Add(new GeometryError(ErrorType.Warning,
                                                     InnerLayerObjectName + " '" + ILcode + "' знаходиться за межами " + OuterLayerFullObjectName + " '" + OLcode + "'", ErrorCategory.GeometryError, geoPol));
@@ -964,7 +964,7 @@ namespace IN4Converter
                                 //перетинаємо полігони
                                 if (op.DoOperation(OperationType.Intersection, IL1_ShpPol, IL2_ShpPol, out res))
                                 {
-                                    GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon) as GeoPolygon;
+                                    GeoPolygon geoPol = Convertor.FromShape(res as ShpPolygon);
                                     if (geoPol != null)
                                     {
                                         geometryErrorsLayer.Objects.Add(geoPol);

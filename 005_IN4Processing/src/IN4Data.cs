@@ -549,7 +549,7 @@ namespace IN4Processing
 		/// </summary>
 		/// <param name="checkReport">A message report.</param>
 		/// <param name="listError">The list of errors.</param>
-		/// <param name="definedCoordinateSystem">True if the coordinate system is SK63x and it's parameters os defined.</param>
+		/// <param name="definedCoordinateSystem">True if the coordinate system is SC63_X and it's parameters os defined.</param>
 		/// <returns></returns>
 		public bool CheckProjection(ref string checkReport, ref ListError listError, ref bool definedCoordinateSystem)
 		{
@@ -813,7 +813,7 @@ namespace IN4Processing
 						LogProjections();
 					}
 				}
-				// Every system except SK63x adds a critical-severity entry here, even when isError
+				// Every system except SC63_X adds a critical-severity entry here, even when isError
 				// stays false, as for the local system.
 				listError.AddError(new In4Error(ErrorType.Critical, nLastLineNumber, nLastLinePosition, sLastLineInFile, sFieldValue, errorMessage, errorExplanation, ErrorCategory.CoordinateSystemError));
 				checkReport = errorMessage;
@@ -857,7 +857,7 @@ namespace IN4Processing
 		/// </summary>
 		/// <param name="checkReport">A message report.</param>
 		/// <param name="listError">The list of errors.</param>
-		/// <param name="definedCoordinateSystem">True if the coordinate system is SK63x and it's parameters os defined.</param>
+		/// <param name="definedCoordinateSystem">True if the coordinate system is SC63_X and it's parameters os defined.</param>
 		/// <returns></returns>
         public bool CheckBeforeConversion(ref string checkReport, ref ListError listError, ref bool definedCoordinateSystem)
 		{

@@ -188,7 +188,7 @@ namespace IN4Processing
                     // descendant is collected in depth-first order.
                     if (ChildObjects[i].Name != "N")
                     {
-                        listObjects.Add((In4DataObject)ChildObjects[i]);
+                        listObjects.Add(ChildObjects[i]);
 
                         List<In4DataObject> tmpList = ChildObjects[i].GetListAllObjectsExceptPoints();
                         if (tmpList != null && tmpList.Count > 0)
@@ -214,7 +214,7 @@ namespace IN4Processing
                 for (int i = 0; i < ChildObjects.Count; i++)
                 {
                     if (ChildObjects[i].Name == objectName)
-                        listObjects.Add((In4DataObject)ChildObjects[i]);
+                        listObjects.Add(ChildObjects[i]);
 
                     List<In4DataObject> tmpList = ChildObjects[i].GetListAllObjectsByName(objectName);
                     if (tmpList != null && tmpList.Count > 0)
@@ -239,7 +239,7 @@ namespace IN4Processing
                 for (int i = 0; i < ChildObjects.Count; i++)
                 {
                     if (ChildObjects[i].Name == objectName)
-                        listObjects.Add((In4DataObject)ChildObjects[i]);
+                        listObjects.Add(ChildObjects[i]);
                 }
             }
 
@@ -777,7 +777,7 @@ namespace IN4Processing
         {
             List<In4Point> listPoints = new List<In4Point>();
             DataProjection dataPrj = this.GetProjection();
-            In4ModelObject Nmodel = (In4ModelObject)this.ObjectModel.GetChildObject("N");
+            In4ModelObject Nmodel = this.ObjectModel.GetChildObject("N");
             if (Nmodel != null)
                 if (ChildObjects != null)
                 {
@@ -785,7 +785,7 @@ namespace IN4Processing
                     In4ModelAttribute atrbtModX = Nmodel.GetAttribute("X");
                     if (atrbtModY != null && atrbtModX != null)
                         for (int i = 0; i < ChildObjects.Count; i++)
-                            if ((In4ModelObject)ChildObjects[i].ObjectModel == Nmodel)
+                            if (ChildObjects[i].ObjectModel == Nmodel)
                                 if (ChildObjects[i].IsAttribute(atrbtModY.Name) && ChildObjects[i].IsAttribute(atrbtModX.Name))
                                 {
                                     object oValue = ChildObjects[i].GetAttributeValue(atrbtModY.Name);
@@ -927,8 +927,8 @@ namespace IN4Processing
                         zoneNumber = (int)(searchPoint.X / 1000000);
                 }
 
-                // For UTM, the zone string read from the data is used only when no zone could be
-                // taken from a point's X value.
+                // For USC2000, the zone string read from the data is used only when no zone could
+                // be taken from a point's X value.
                 if (csType == CoordinateSystemType.USC2000 && zoneNumber == -1)
                 {
                     int intFormulaDS = -1;
@@ -951,7 +951,7 @@ namespace IN4Processing
                             break;
                         case 30:
                             zoneNumber = 10;
-                            // In Krov1942_3 or Krov1942_6 the leading digits of X already give the
+                            // In SC42_3 or SC42_6 the leading digits of X already give the
                             // zone. For example, X = 4312345.6 gives 4312345.6 / 1000000,
                             // truncated to 4.
                             break;
@@ -972,7 +972,7 @@ namespace IN4Processing
                     }
                 }
 
-                // if krov 1942 3 degree
+                // if SC42_3 (3-degree zones)
                 if (csType == CoordinateSystemType.SC42_3)
                 {
                     // search formula DS
@@ -1021,7 +1021,7 @@ namespace IN4Processing
                     for (int p = 0; p < model.Projections.Count; p++)
                         if (model.Projections[p].CoordinateSystemType == csType && model.Projections[p].ZoneNumber == zoneNumber)
                         {
-                            projection = (DataProjection)model.Projections[p];
+                            projection = model.Projections[p];
                             return projection;
                         }
             }
@@ -1104,7 +1104,7 @@ namespace IN4Processing
         {
             bool result = false;
 
-            In4ModelObject nModel = (In4ModelObject)this.ObjectModel.GetChildObject("N");
+            In4ModelObject nModel = this.ObjectModel.GetChildObject("N");
             if (nModel != null)
             {
                 if (this.ChildObjects != null)
@@ -1117,8 +1117,8 @@ namespace IN4Processing
                         bool isFrst = true;
                         for (int i = 0; i < this.ChildObjects.Count; i++)
                         {
-                            In4DataObject nData = (In4DataObject)this.ChildObjects[i];
-                            if ((In4ModelObject)nData.ObjectModel == nModel)
+                            In4DataObject nData = this.ChildObjects[i];
+                            if (nData.ObjectModel == nModel)
                             {
                                 // The result starts as true only once an N child has been seen. An
                                 // object with no N children returns false.
@@ -1171,7 +1171,7 @@ namespace IN4Processing
             In4Boundary boundary = null;
             DataProjection dataPrj = this.GetProjection();
 
-            In4ModelObject Nmodel = (In4ModelObject)this.ObjectModel.GetChildObject("N");
+            In4ModelObject Nmodel = this.ObjectModel.GetChildObject("N");
             if (Nmodel != null)
             {
                 if (this.ChildObjects != null)
@@ -1191,8 +1191,8 @@ namespace IN4Processing
                             
                         for (int i = 0; i < ChildObjects.Count; i++)
                         {
-                            In4DataObject nDataObject = (In4DataObject)ChildObjects[i];
-                            if ((In4ModelObject)nDataObject.ObjectModel == Nmodel)
+                            In4DataObject nDataObject = ChildObjects[i];
+                            if (nDataObject.ObjectModel == Nmodel)
                             {	
                                 try
                                 {
@@ -1732,7 +1732,7 @@ namespace IN4Processing
                                             {
                                                 if (vecOp.DoOperation(OperationType.Intersection, tmpPol1, tmpPol2, out intersectionResult))
                                                 {
-                                                    Geometries.GeoPolygon tmpPol = Convertor.FromShape(intersectionResult as ShpPolygon) as Geometries.GeoPolygon;
+                                                    Geometries.GeoPolygon tmpPol = Convertor.FromShape(intersectionResult as ShpPolygon);
                                                     if (tmpPol != null && tmpPol.Points != null && tmpPol.Points.Count > 2)
                                                     {
                                                         isFoundPol = true;

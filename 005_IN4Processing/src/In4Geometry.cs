@@ -767,8 +767,7 @@ namespace IN4Processing
             }
             else
             {
-                Geometries.GeoLine line = new Geometries.GeoLine(list);
-                return line;
+                return new Geometries.GeoLine(list);
             }
         }
 

@@ -408,9 +408,7 @@ namespace IN4Processing
             // ignores its value.
             get
             {
-                string location = "";
-
-                return location;
+                return "";
             }
             set
             {

@@ -61,7 +61,7 @@ namespace IN4Processing
         /// </summary>
         public In4Rule()
         {
-            // Any serves as the "not set" value; AddError turns an Any level into Error when it
+            // None serves as the "not set" value; AddError turns a None level into Error when it
             // builds the report entry.
             errLevel = ErrorType.None;
             errCategory = ErrorCategory.None;

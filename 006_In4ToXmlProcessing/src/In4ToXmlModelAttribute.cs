@@ -286,10 +286,8 @@ namespace In4ToXmlProcessing
 			//Количество значений атрибута для записи в Xml формат
 			//(Если данные не являются множественными, то количество равно 1, иначе - элементов в списке)
 			int attributeValuesCount = 1;
-			// Assumes ListMultipleValue is a List<Object>; another collection type throws
-			// InvalidCastException here.
 			if (in4DataAttribute.In4Data.Multiple)
-				attributeValuesCount = ((List<Object>)in4DataAttribute.In4Data.ListMultipleValue).Count;
+				attributeValuesCount = in4DataAttribute.In4Data.ListMultipleValue.Count;
 
 			for (int i = 0; i < attributeValuesCount; i++)
 			{
@@ -299,7 +297,7 @@ namespace In4ToXmlProcessing
 				In4DataDependentField currentDependentFieldData = null;
 				if (in4DataAttribute.In4Data.Multiple)
 				{
-					currentValue = ((List<Object>)in4DataAttribute.In4Data.ListMultipleValue)[i];
+					currentValue = in4DataAttribute.In4Data.ListMultipleValue[i];
 					// Per-value field and dependent-field lists may be shorter than the value
 					// list; missing entries stay null instead of throwing.
 					if (in4DataAttribute.ListMultipleFieldData != null && i < in4DataAttribute.ListMultipleFieldData.Count)
@@ -321,7 +319,7 @@ namespace In4ToXmlProcessing
 
 					List<XElement> ListEventElement = new List<XElement>();
 
-					In4ToXmlModelObject In4ModelObject = GetIn4ToXmlModelObject();
+					In4ToXmlModelObject in4ToXmlModelObject = GetIn4ToXmlModelObject();
 
 					int ListEventElementCount = 1;
 
@@ -400,8 +398,8 @@ namespace In4ToXmlProcessing
 
 						//Создание полигона из геометрических данных атрибута.
 						if (this.IsCreatePolygon)
-							if (In4ModelObject != null)
-								if (!In4ModelObject.LoadPolygonToXmlDocument(in4DataAttribute.ParentObjectData, xmlDocument, eventElement, this.XmlPathForPolygon,
+							if (in4ToXmlModelObject != null)
+								if (!in4ToXmlModelObject.LoadPolygonToXmlDocument(in4DataAttribute.ParentObjectData, xmlDocument, eventElement, this.XmlPathForPolygon,
 										this.BaseXmlSchemaElement))
 									result = false;
 

@@ -217,7 +217,7 @@ namespace In4ToXmlProcessing
 			// Multiple values must be a List<Object>; each value is written to its own element
 			// chosen by index.
 			if (in4DataDependentField.In4Data.Multiple)
-				attributeValuesCount = ((List<Object>)in4DataDependentField.In4Data.ListMultipleValue).Count;
+				attributeValuesCount = in4DataDependentField.In4Data.ListMultipleValue.Count;
 
 			for (int valueIndex = 0; valueIndex < attributeValuesCount; valueIndex++)
 			{
@@ -226,7 +226,7 @@ namespace In4ToXmlProcessing
 				In4DataDependentField currentDependentFieldData = null;
 				if (in4DataDependentField.In4Data.Multiple)
 				{
-					currentValue = ((List<Object>)in4DataDependentField.In4Data.ListMultipleValue)[valueIndex];
+					currentValue = in4DataDependentField.In4Data.ListMultipleValue[valueIndex];
 
 					if (in4DataDependentField.ListMultipleFieldData != null && valueIndex < in4DataDependentField.ListMultipleFieldData.Count)
 						currentListFieldData = in4DataDependentField.ListMultipleFieldData[valueIndex];

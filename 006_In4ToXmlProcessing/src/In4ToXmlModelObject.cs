@@ -902,8 +902,8 @@ namespace In4ToXmlProcessing
         (objectModelBoundary != null) && (objectModelBoundary.In4ModelEntity is In4ModelObject) &&
         (countObjectsLines > 1) && (xmlPathForLoadBoundary != null) && (xmlPathForLoadBoundary.Length > 0))
       {
-        // Only Polygon, Boundary or Line data objects are written as an outline here; other
-        // geometry types return false.
+        // Only Polygon, SimplePolygon or Polyline data objects are written as an outline here;
+        // other geometry types return false.
         if ((in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polygon) ||
         (in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon) ||
         (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polyline))
@@ -932,7 +932,7 @@ namespace In4ToXmlProcessing
 
               In4DataObject in4DataObjectBoundary = new In4DataObject((In4ModelObject)objectModelBoundary.In4ModelEntity);
               In4DataAttribute in4DataAttributeClosed = new In4DataAttribute((In4ModelAttribute)attributeModelClosed.In4ModelEntity);
-              // Boundary and Polygon data give a closed outline; Line data gives an open one.
+              // SimplePolygon and Polygon data give a closed outline; Polyline gives an open one.
               if ((in4DataObject.ObjectModel.GeometryType == In4GeometryType.SimplePolygon) ||
                 (in4DataObject.ObjectModel.GeometryType == In4GeometryType.Polygon))
               {
@@ -1231,9 +1231,9 @@ namespace In4ToXmlProcessing
             {
               if (in4DataObject.ChildObjects[indChildObject].ObjectModel != null)
               {
-                // Only Boundary, Line and Polygon children are written recursively with their own
-                // models, and each of them moves the progress bar by one step. Point children are
-                // not written here; they feed the outline rebuilding below.
+                // Only SimplePolygon, Polyline and Polygon children are written recursively with
+                // their own models, and each of them moves the progress bar by one step. Point
+                // children are not written here; they feed the outline rebuilding below.
                 if (in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.SimplePolygon ||
                   in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Polyline ||
                   in4DataObject.ChildObjects[indChildObject].ObjectModel.GeometryType == In4GeometryType.Polygon)

@@ -174,7 +174,7 @@ namespace In4ToXmlProcessing
                 }
             }
             output = Trim(input, ref position);
-            return ((double)outputIntInt) + ((double)outputIntDouble);
+            return ((double)outputIntInt) + outputIntDouble;
         }
     }
 }

@@ -16,8 +16,8 @@ namespace IN4Processing.Rules
         /// </summary>
         public CheckAttributeRequiredRule()
         {
-            // Reported under the Info category rather than Error, so a missing required value is
-            // surfaced as information unless a rule definition sets its own category.
+            // Reported under the None category, so a missing required value carries no category
+            // unless a rule definition sets its own.
             ErrCategory = ErrorCategory.None;
             // With IsMultiple false, CheckOnMultiple accepts any entity; when true, only entities
             // holding more than one repeated value pass IsIn4DataOK.

@@ -251,10 +251,10 @@ namespace IN4Processing.Rules
                         substringObject = listObjects[objectCounter];
 						// Walks from the checked object up through its parents to the first object
 						// named SubstringObjectName; the checked object itself counts if its name
-						// matches. A parent that is not an In4DataObject makes the cast throw.
+						// matches.
 						while (substringObject != null && substringObject.Name != SubstringObjectName)
 						{
-							substringObject = (In4DataObject)substringObject.Parent;
+							substringObject = substringObject.Parent;
 						}
 
 						if (substringObject != null)

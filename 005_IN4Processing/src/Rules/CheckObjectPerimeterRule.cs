@@ -69,18 +69,17 @@ namespace IN4Processing.Rules
 
                             if (value is double)
                             {
-                                double perimeter = (double)value;
-                                // Despite its name, this variable holds the computed perimeter.
-                                double area = listObjects[i].GetPerimeter();
+                                double statedPerimeter = (double)value;
+                                double computedPerimeter = listObjects[i].GetPerimeter();
                                 // A zero computed perimeter is reported instead of being compared.
-                                if (area == 0)
+                                if (computedPerimeter == 0)
                                 {
                                     errorDescription = "Периметр об'єкту \"" + ObjectName + "\" дорівнює нулю.";
                                     AddError(listError, lineNum, position, lineInFile, codeText, errorDescription);
                                 }
                                 else
                                 {
-                                    double deviation = perimeter - area;
+                                    double deviation = statedPerimeter - computedPerimeter;
                                     if (deviation < 0) deviation = -deviation;
 
                                     // The tolerance is strictly greater than 0.1 metre, so 10.0
@@ -89,7 +88,7 @@ namespace IN4Processing.Rules
                                     {
                                         CultureInfo cultEng = new CultureInfo("en-us");
                                         errorDescription = "Периметр об'єкту \"" + ObjectName + "\" дорівнює " +
-                                                           area.ToString("F01", cultEng) + "м, що відрізняється від периметру вказаного в атрибуті \"" +
+                                                           computedPerimeter.ToString("F01", cultEng) + "м, що відрізняється від периметру вказаного в атрибуті \"" +
                                                            AttributeName + "\".";
                                         AddError(listError, lineNum, position, lineInFile, codeText, errorDescription);
                                     }
