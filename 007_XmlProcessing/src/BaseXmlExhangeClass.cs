@@ -179,7 +179,7 @@ namespace XmlProcessing
                                     _listChild = new List<IBaseXmlExhangeClass>();
                                 }
 
-                                _listChild.Add((IBaseXmlExhangeClass)(BaseXmlExhangeClass)objFromIList);
+                                _listChild.Add((BaseXmlExhangeClass)objFromIList);
                                 ((BaseXmlExhangeClass)objFromIList)._parent = this;
 
                                 isContainXmlBaseObject = true;
@@ -208,7 +208,7 @@ namespace XmlProcessing
                             _listChild = new List<IBaseXmlExhangeClass>();
                         }
 
-                        _listChild.Add((IBaseXmlExhangeClass)(BaseXmlExhangeClass)pObject);
+                        _listChild.Add((BaseXmlExhangeClass)pObject);
                         ((BaseXmlExhangeClass)pObject)._parent = this;
                     }
                 }
@@ -405,8 +405,7 @@ namespace XmlProcessing
                 int maxSize = 1;
                 if (progressBar != null)
                 {
-                    int assum = GetAllDescendantsAndSelfCount();
-                    progressBar.ProcessMaxSize = assum / maxSize;
+                    progressBar.ProcessMaxSize = GetAllDescendantsAndSelfCount() / maxSize;
                 }
             }
 

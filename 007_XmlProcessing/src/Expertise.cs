@@ -80,8 +80,8 @@ namespace XmlProcessing
         [XmlElement("ExpertiseRequired")]
         public string ExpertiseRequired
         {
-            // These stay raw codes. The dictionary fields of this class are never filled by the
-            // code shown, so nothing here checks the codes against a dictionary.
+            // These stay raw codes. The dictionary fields of this class are never filled, so nothing
+            // here checks the codes against a dictionary.
             get
             {
                 return _expertiseRequired;

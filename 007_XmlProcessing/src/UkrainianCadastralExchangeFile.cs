@@ -239,7 +239,7 @@ namespace XmlProcessing
                     double y = list[i].Y;
                     double newX = 0.0;
                     double newY = 0.0;
-                    CoordinateTransformation.Transfor(x, y, null, ref newX, ref newY, (ICoordinateSystem)projection);
+                    CoordinateTransformation.Transfor(x, y, null, ref newX, ref newY, projection);
                     x = newX;
                     y = newY;
                     // The first point seeds all four bounds, so the caller's starting values are
@@ -276,7 +276,7 @@ namespace XmlProcessing
 
         /// <summary>
         /// Maps the XML coordinate system element to the library enum and also returns
-        /// CoordinateSystemParam through projParam. The result is undefined, and projParam is left
+        /// CoordinateSystemParam through projParam. The result is None, and projParam is left
         /// untouched, when there are no points or no coordinate system.
         /// </summary>
         public RALTAZO.DataProcessing.CoordinateSystemType GetCoordinateSystemType(ref string projParam)
@@ -442,8 +442,7 @@ namespace XmlProcessing
                     {
                         projectionZoneNumber = 0;
                     }
-                    // csType was already checked against undefined above, so this branch cannot
-                    // run.
+                    // csType was already checked against None above, so this branch cannot run.
                     if (csType == RALTAZO.DataProcessing.CoordinateSystemType.None)
                     {
                         csType = RALTAZO.DataProcessing.CoordinateSystemType.Local;
@@ -598,7 +597,7 @@ namespace XmlProcessing
                                     break;
                                 }
                             }
-                            // When the objects fall in different zones, that gives one DESCRIPTION
+                            // When the objects fall in different zones, that gives one Info
                             // entry for the whole file and does not count as an error. hasError is
                             // not changed here.
                             if (projNumberObj > 0)
@@ -694,7 +693,7 @@ namespace XmlProcessing
                     errorStr = "Визначена система координат \"WGS84\". Допустимою для обробки являється тільки СК63 район \"X\".";
                     hasError = true;
                 }
-                // In this branch, an entry is always added as an ERROR, even when hasError stays
+                // In this branch, an entry is always added as an Error, even when hasError stays
                 // false, for example for a local system or a valid SC42.
                 listError.AddError(new XmlError(ErrorType.Error, errorStr, errorDescriptionStr, ErrorCategory.CoordinateError));
                 checkReport = errorStr;

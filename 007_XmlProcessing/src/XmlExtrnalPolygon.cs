@@ -225,8 +225,8 @@ namespace XmlProcessing
 							if (listXmlErrors != null)
 							{
 								string error = "Внутрішній полігон площадного об'єкту виходить за межі зовнішнього.";
-								string warning = null;
-								XmlProcessing.AddError(geometryElement, RALTAZO.DataProcessing.ErrorType.Error, error, warning, RALTAZO.DataProcessing.ErrorCategory.None, listXmlErrors);
+								string description = null;
+								XmlProcessing.AddError(geometryElement, RALTAZO.DataProcessing.ErrorType.Error, error, description, RALTAZO.DataProcessing.ErrorCategory.None, listXmlErrors);
 							}
 						}
 					}

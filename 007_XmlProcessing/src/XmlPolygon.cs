@@ -587,8 +587,7 @@ namespace XmlProcessing
                         }
                         else
                         {
-                            GeoPolygon retPolygon = _listExtrnalPolygons[i].GetGeoPolygon();
-                            polygon.AddIsland(retPolygon);
+                            polygon.AddIsland(_listExtrnalPolygons[i].GetGeoPolygon());
                         }
                     }
                 }

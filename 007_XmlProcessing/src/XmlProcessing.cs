@@ -1202,9 +1202,9 @@ namespace XmlProcessing
 
                                 foreach (XElement xel in xmlElement.DescendantsAndSelf())
                                 {
-                                    string xmlAttributePath = GetXElementPath(xel);
-                                    XmlDictionary xmlDictionary = XmlCheckingSet.GetXmlDictionaryByXmlPath(xmlAttributePath);
-                                    XmlDictionaryToXmlPath xmlDictionaryToXmlPath = XmlCheckingSet.GetXmlDictionaryToXmlPathByXmlPath(xmlAttributePath);
+                                    string xmlElementPath = GetXElementPath(xel);
+                                    XmlDictionary xmlDictionary = XmlCheckingSet.GetXmlDictionaryByXmlPath(xmlElementPath);
+                                    XmlDictionaryToXmlPath xmlDictionaryToXmlPath = XmlCheckingSet.GetXmlDictionaryToXmlPathByXmlPath(xmlElementPath);
 
                                     if (xmlDictionary != null && xmlDictionaryToXmlPath != null && xmlDictionaryToXmlPath.CheckByDictionary == true)
                                     {
@@ -2921,11 +2921,11 @@ namespace XmlProcessing
                     {
                         bool isDescribedInternItems = false;
 
-                        XElement xelGisting = elementExternals.Element("Internals");
+                        XElement xelInternals = elementExternals.Element("Internals");
                     
-                        if (xelGisting != null)
+                        if (xelInternals != null)
                         {
-                            foreach (XElement xelBoundary in xelGisting.Elements("Boundary"))
+                            foreach (XElement xelBoundary in xelInternals.Elements("Boundary"))
                             {                            
                                 XmlBoundary xmlBoundary = null;
                                 if (!GetXmlBoundary(xmlDocument, xelBoundary, listXmlPolyline, ref xmlBoundary, listXmlErrors))
@@ -2946,23 +2946,23 @@ namespace XmlProcessing
                                     // current choice when the current choice contains it.
                                     if (listExternalXmlPolygon.Count > 1)
                                     {
-                                        int isPositionCheck = -1;
+                                        int innermostIndex = -1;
                                         for (int loop = 0; loop < listExternalXmlPolygon.Count; loop++)
                                         {
                                             if (listExternalXmlPolygon[loop].IsInside(xmlBoundary, ref isErrorInSame, ref isErrorInClosed, ref isSelfIntersecting))
                                             {
-                                                if (isPositionCheck == -1)
+                                                if (innermostIndex == -1)
                                                 {
-                                                    isPositionCheck = loop;
+                                                    innermostIndex = loop;
                                                 }
-                                                else if (listExternalXmlPolygon[isPositionCheck].IsInside(listExternalXmlPolygon[loop], ref isErrorInSame, ref isErrorInClosed, ref isSelfIntersecting))
+                                                else if (listExternalXmlPolygon[innermostIndex].IsInside(listExternalXmlPolygon[loop], ref isErrorInSame, ref isErrorInClosed, ref isSelfIntersecting))
                                                 {
-                                                    isPositionCheck = loop;
+                                                    innermostIndex = loop;
                                                 }
                                             }
                                         }
 
-                                        if (isPositionCheck == -1)
+                                        if (innermostIndex == -1)
                                         {
                                             isFalseBoundaryPoints = true;
                                         }
@@ -2971,7 +2971,7 @@ namespace XmlProcessing
                                             // When no ring contains the boundary, polygonNumber
                                             // stays 0, so the boundary is still attached to the
                                             // first ring after the error is reported.
-                                            polygonNumber = isPositionCheck;
+                                            polygonNumber = innermostIndex;
                                         }
                                     }
                                     else
@@ -3013,7 +3013,7 @@ namespace XmlProcessing
                                         AddError(xelBoundary, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);                                   
                                     }
                                 }
-                            } // foreach (XElement xelBoundary in xelGisting.Elements("Boundary")) 
+                            } // foreach (XElement xelBoundary in xelInternals.Elements("Boundary")) 
 
                             // An Internals element whose boundaries all fail is reported as a
                             // missing internal polygon.
@@ -3026,10 +3026,10 @@ namespace XmlProcessing
                                     string message = "Відсутня межа внутрішнього полігона об’єкта.";
                                     string fullDescription = "Елемент \"Boundary\" не знайдено або його структура моє помилки.";
 
-                                    AddError(xelGisting, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
+                                    AddError(xelInternals, ErrorType.Error, message, fullDescription, ErrorCategory.GeometryError, listXmlErrors);
                                 }
                             }
-                        } // if (xelGisting != null)
+                        } // if (xelInternals != null)
 
                         // The polygon is returned even when res is false, as long as at least one
                         // external ring was built.
@@ -4057,12 +4057,12 @@ namespace XmlProcessing
                 return null;
             }
 
-            string attributeName = elementSchema.Name;
+            string elementName = elementSchema.Name;
             if (elementSchema.QualifiedName != null)
             {
-                attributeName = elementSchema.QualifiedName.Name;
+                elementName = elementSchema.QualifiedName.Name;
             }
-            XElement retXElement = new XElement(attributeName);
+            XElement retXElement = new XElement(elementName);
 
             XmlSchemaComplexType schemaComplexType = elementSchema.ElementSchemaType as XmlSchemaComplexType;
 

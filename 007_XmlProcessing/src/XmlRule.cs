@@ -38,8 +38,8 @@ namespace XmlProcessing
         private string _className;
 
         /// <summary>
-        /// Undefined type and category are the "not set" markers. CreateError turns an Undefined
-        /// type into Error when the error is built.
+        /// None type and category are the "not set" markers. CreateError turns a None type into
+        /// Error when the error is built.
         /// </summary>
         public XmlRule()
         {
@@ -518,8 +518,7 @@ namespace XmlProcessing
         public virtual bool CheckXmlData(XDocument xmlDocument, List<XmlError> listXmlErrors)
         {
             // The base document check accepts everything. Subclasses override it to report errors.
-            bool result = true;
-            return (result);
+            return true;
         }
 
         /// <summary>
@@ -528,8 +527,7 @@ namespace XmlProcessing
         public virtual bool CheckXmlData(XElement xmlElement, List<XmlError> listXmlErrors)
         {
             // The base element check also accepts everything.
-            bool result = true;
-            return (result);
+            return true;
         }
 
         /// <summary>
@@ -538,8 +536,7 @@ namespace XmlProcessing
         public virtual bool IsXmlDataOK(BaseXmlExhangeClass xmlExhangeClass, int multipleIndex)
         {
             // The base exchange-object check reports failure unless a subclass overrides it.
-            bool result = false;
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -640,7 +637,7 @@ namespace XmlProcessing
         {
             //В случае, если тип ошибки не определен, то установить его равным "Ошибка"
             ErrorType _errorType = ErrType;
-            // Only the error being built gets the Error type. The rule's ErrType stays Undefined.
+            // Only the error being built gets the Error type. The rule's ErrType stays None.
             if (_errorType == ErrorType.None)
                 _errorType = ErrorType.Error;
             XmlError xmlError = new XmlError(element, _errorType, description, fullDescription, ErrCategory);

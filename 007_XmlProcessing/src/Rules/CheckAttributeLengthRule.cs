@@ -127,7 +127,7 @@ namespace XmlProcessing.Rules
         {
             // Follows the alphabet rule's convention: true once a non-empty value with no rule
             // failure has been checked, false on any failure or when the value is skipped.
-            bool noRules = false;
+            bool res = false;
             bool noElement = true;
 
             if (element != null && element.Value != null && listXmlErrors != null)
@@ -140,7 +140,7 @@ namespace XmlProcessing.Rules
                     if (noElement)
                     {
                         noElement = false;
-                        noRules = true;
+                        res = true;
                     }
 
                     string parentName = "";
@@ -340,12 +340,12 @@ namespace XmlProcessing.Rules
                             AddError(listXmlErrors, element, errMessage);
                         }
 
-                        noRules = false;
+                        res = false;
                     }
                 }
             }
 
-            return noRules;
+            return res;
         }
     }
 }

@@ -523,8 +523,7 @@ namespace XmlProcessing.Rules
         {
             // The per-element form does nothing and always succeeds; checking is done per parcel
             // in the document form.
-            bool bCorrect = true;
-            return bCorrect;
+            return true;
         }
 
 
