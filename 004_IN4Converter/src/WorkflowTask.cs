@@ -169,25 +169,13 @@ namespace IN4Converter
 
         public void WaitWhileTasksFinished()
         {
-            // Reads the queue and counter under the lock; it returns at once when nothing is
-            // queued or running.
-            bool mustWait = false;
-            lock (locker)
-            {
-                if (workflowTasks.Count > 0 || countTasksInWork > 0)
-                {
-                    isWaitStarted = true;
-                    mustWait = true;
-                }
-            }
-            if (mustWait)
-            {
-                mainWH.WaitOne();
-            }
+            WaitWhileTasksFinished(Timeout.InfiniteTimeSpan);
         }
 
         public void WaitWhileTasksFinished(TimeSpan timeout)
         {
+            // Reads the queue and counter under the lock; it returns at once when nothing is
+            // queued or running.
             bool mustWait = false;
             lock (locker)
             {
