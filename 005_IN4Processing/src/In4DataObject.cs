@@ -972,8 +972,8 @@ namespace IN4Processing
                     }
                 }
 
-                // if SC42_3 (3-degree zones)
-                if (csType == CoordinateSystemType.SC42_3)
+                // if SC42_3 (3-degree zones), when no zone could be taken from a point's X value
+                if (csType == CoordinateSystemType.SC42_3 && zoneNumber == -1)
                 {
                     // search formula DS
                     int intFormulaDS = -1;

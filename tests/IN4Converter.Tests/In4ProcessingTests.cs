@@ -162,6 +162,13 @@ namespace IN4Converter.Tests
                 Assert.Equal(zone, projection.ZoneNumber);
             }
             Assert.Equal(reported, errors.Errors.Any(e => e.Type == ErrorType.Critical && e.Category == ErrorCategory.CoordinateSystemError));
+            if (type == CoordinateSystemType.SC42_3)
+            {
+                // The parcel's own projection, which its map points go through, takes the zone
+                // from the first point's Y as well, not from the CS area alone.
+                DataProjection parcelProjection = data.GetListAllObjectsByName("SR").Single().GetProjection();
+                Assert.Equal(projection.Name, parcelProjection == null ? null : parcelProjection.Name);
+            }
         }
 
         [Fact]
