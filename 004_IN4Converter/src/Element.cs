@@ -749,9 +749,9 @@ namespace IN4Converter
             {
                 #region "Полигоны дочерних объектов"
                 XElement xmlBoundary = null;
-                // This branch is also taken when baseObjectModel is null or has no model mapping.
-                // In that case baseIn4ToXmlModelObject is null and dereferencing it throws.
-                if (baseIn4ToXmlModelObject.XmlPathForBoundary != null &&
+                // This branch is also taken when baseObjectModel is null or has no model mapping;
+                // such an object then gets no polygon.
+                if (baseIn4ToXmlModelObject != null && baseIn4ToXmlModelObject.XmlPathForBoundary != null &&
                     baseIn4ToXmlModelObject.XmlPathForBoundary.Length > 0)
                 {
                     xmlBoundary = xmlBaseObject.XPathSelectElement(
