@@ -3,7 +3,7 @@ namespace XmlProcessing
     /// <summary>
     /// Marker for the two kinds of person LegalEntityOrFullName holds: LegalEntityInfo or
     /// FullNameType. XmlSerializer cannot serialize a property typed as an interface, so
-    /// LegalEntityOrFullName stays out of reach of the serialized root.
+    /// LegalEntityOrFullName's property is typed as object and its setter takes only these.
     /// </summary>
     public interface ILegalPerson
     {

@@ -38,10 +38,10 @@ namespace XmlProcessing
         /// </remarks>
         [XmlElement("LegalEntity", typeof(LegalEntityInfo))]
         [XmlElement("FullName", typeof(FullNameType))]
-        public ILegalPerson LegalPerson
+        public object LegalPerson
         {
             get { return _legalPerson; }
-            set { _legalPerson = value; }
+            set { _legalPerson = (ILegalPerson)value; }
         }
     }
 }
