@@ -918,8 +918,13 @@ namespace IN4Converter
                         IL1_GP = Layer.Objects[i] as GeoPolygon;
                     }
 
+                    // An object without a polygon overlaps nothing.
+                    if (IL1_GP == null)
+                    {
+                        continue;
+                    }
                     //форматуємо перший полігон
-                    ShpPolygon IL1_ShpPol = IL1_GP == null ? null : Convertor.ToShape(IL1_GP);
+                    ShpPolygon IL1_ShpPol = Convertor.ToShape(IL1_GP);
 
                     for (int k = i + 1; k < Layer.Objects.Count; k++)
                     {
@@ -954,7 +959,7 @@ namespace IN4Converter
                             }
 
                             //перевіряємо перетин границь BoundingBox, якщо немає - то перетину не буде
-                            if (IL1_GP != null && IL2_GP != null && IL1_GP.BoundingBox.IsIntersect(IL2_GP.BoundingBox))
+                            if (IL2_GP != null && IL1_GP.BoundingBox.IsIntersect(IL2_GP.BoundingBox))
                             {
                                 //форматуємо другий полігон
                                 ShpPolygon IL2_ShpPol = Convertor.ToShape(IL2_GP);
